@@ -56,7 +56,7 @@ public class AchievementShield : Armour {
 		return description;
 	}
 
-	public override void  SetAchievement ( string id , int group , int level , string ttl , string desc  ){
+	public void  SetAchievement ( string id , int group , int level , string ttl , string desc  ){
 		this.id = id;
 		this.group = group;
 		this.level = level;

@@ -88,7 +88,7 @@ public class Armour : Equipment {
 			return "too small";
 	}
 
-	public override int  CompareSize ( Armour other  ){
+	public int  CompareSize ( Armour other  ){
 		return sizeScale[(int)(size)].CompareTo( sizeScale[(int)(other.size)] );
 	}
 

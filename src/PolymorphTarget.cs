@@ -38,7 +38,7 @@ public class PolymorphTarget : EffectFunctions
 	}
 	
 	
-	public override bool IsPolymorphableItem(Item it)
+	public bool IsPolymorphableItem(Item it)
 	{
 		// Items qualify only when unowned or owned by a dead creature, not in a shop, not
 		// containers and not unique.

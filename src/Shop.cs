@@ -357,7 +357,7 @@ public class Shop : SpecialWalls
 		}
 	
 	/// Use shop services
-	public override IEnumerator ProvideService(ShopService ss)
+	public IEnumerator ProvideService(ShopService ss)
 		{
 		ShopServiceInfo.currentShop = this;
 		var s = allServices[(int)ss];
@@ -667,7 +667,7 @@ public class Shop : SpecialWalls
 			}
 		}
 	
-	public override IEnumerator DoServices()
+	public IEnumerator DoServices()
 		{
 		ShopServiceInfo.currentShop = this;
 		string[] ans = new string[0];
@@ -860,7 +860,7 @@ public class Shop : SpecialWalls
 		}
 
 	/// Add specific item to stock
-	public override void AddToStock(Item it)
+	public void AddToStock(Item it)
 		{
 		var s = this;
 		ItemType type = it.type;
@@ -1045,7 +1045,7 @@ public class Shop : SpecialWalls
 		}
 	
 	/// The shop stock was stolen; immediate removal and gameplay consequences
-	public override void Steal(Item[] items, bool caught)
+	public void Steal(Item[] items, bool caught)
 		{
 		// Priced before ownership is cleared, while items still count as this shop's stock.
 		int stolenValue = Price(items);
@@ -1078,7 +1078,7 @@ public class Shop : SpecialWalls
 	public override IEnumerator Interact() {return Player.DoShop(this);}
 	
 	/// Adjust prices depending on opinion of shopkeeper towards you
-  	public override float CustomerFavourAdjustment()
+  	public float CustomerFavourAdjustment()
 		{
 		float cha = Player.creature.CHA.Value();
 		if (customerStatus == CustomerStatus.Bad)
@@ -1094,7 +1094,7 @@ public class Shop : SpecialWalls
 		}
 	
 	/// Calculate price of a single item
-	public override int Price(Item it)
+	public int Price(Item it)
 		{
 		int baseTotal = it.ShopCost();
 		// Coins are always worth their face value.
@@ -1117,7 +1117,7 @@ public class Shop : SpecialWalls
 		}
 		
 	/// Calculate cost of a list of items
-	public override int Price(Item[] items)
+	public int Price(Item[] items)
 		{
 		int total = 0;
 		// Price is per unit, so it is multiplied by the stack count; null entries are skipped.
@@ -1126,7 +1126,7 @@ public class Shop : SpecialWalls
 		}
 	
 	/// Calculate cost of a list of items
-	public override int Price(Inventory inv)
+	public int Price(Inventory inv)
 		{
 		int total = 0;
 		for (int i=0; i<inv.items.Length; ++i)
@@ -1143,7 +1143,7 @@ public class Shop : SpecialWalls
 		}
 	
 	/// Label for the price of an item
-	public override string PriceLabel(Item it, int n)
+	public string PriceLabel(Item it, int n)
 		{
 		if (it == chest)
 			return "not for sale";
@@ -1158,26 +1158,26 @@ public class Shop : SpecialWalls
 		}
 	
 	/// Is the item a stocked item of this shop?
-	public override bool OwnsItem(Item it)
+	public bool OwnsItem(Item it)
 		{
 		// Ownership lapses once the keeper is dead.
 		return ShopKeeperAlive() && it.shopOwner == this;
 		}
 	
 	/// Is the item a stocked item of this shop and not the special shop chest?
-	public override bool OwnsItemNotChest(Item it)
+	public bool OwnsItemNotChest(Item it)
 		{
 		return it != chest && ShopKeeperAlive() && it.shopOwner == this;
 		}
 
 	/// Is the item not a stocked item of this shop?
-	public override bool NotOwnsItem(Item it)
+	public bool NotOwnsItem(Item it)
 		{
 		return !ShopKeeperAlive() || it.shopOwner != this;
 		}
 	
 	/// Return owned items from an inventory, including ones in possessed containers
-	public override Item[] GetOwned(Inventory inv)
+	public Item[] GetOwned(Inventory inv)
 		{
 		Item[] r = new Item[0];
 		foreach (var it in inv.items)
@@ -1193,13 +1193,13 @@ public class Shop : SpecialWalls
 		}
 	
 	/// Is the shopkeeper willing to asses the properties of this item type?
-	public override bool CanIdentify(Item it)
+	public bool CanIdentify(Item it)
 		{
 		return System.Array.IndexOf(sell, it.type.category) >= 0 && System.Array.IndexOf(forbiddenToBuyOrSellItemTypes, it.type) < 0;
 		}
 
 	/// Is the shopkeeper willing to purchase this item?
-	public override bool WillBuy(Item it)
+	public bool WillBuy(Item it)
 		{
 		// Goods this shop already owns can always be handed back.
 		if (it.shopOwner == this) // Fix for appearance of discrepancy between selling and buying the same item from a shop
@@ -1233,7 +1233,7 @@ public class Shop : SpecialWalls
 		}
 	
 	/// Access to inventory in this shop (both generally stocked and specially owned items that have not been stolen)
-	public override Inventory GetInventory()
+	public Inventory GetInventory()
 		{
 		// Includes owned items on display within the shop's width plus 5, then non-coin chest
 		// contents.
@@ -1256,7 +1256,7 @@ public class Shop : SpecialWalls
 		}
 
 	/// Sell items
-	public override void SellTaken(Item[] items)
+	public void SellTaken(Item[] items)
 		{
 		var s = this;
 		// Passing null flags makes unaffordable entries null, so those are skipped below.
@@ -1268,7 +1268,7 @@ public class Shop : SpecialWalls
 		}
 	
 	/// Sell flagged items
-	public override void SellFlagged(Inventory inv)
+	public void SellFlagged(Inventory inv)
 		{
 		var s = this;
 		int total = s.SellFlagged(inv.items, inv.flags);
@@ -1278,7 +1278,7 @@ public class Shop : SpecialWalls
 		}
 	
 	/// Take player's money for services rendered
-	public override void ChargePlayer(int total)
+	public void ChargePlayer(int total)
 		{
 		// Nothing to charge and no debt means there is nothing to report.
 		if (total == 0 && storeCredit >= 0)
@@ -1366,20 +1366,20 @@ public class Shop : SpecialWalls
 		}
 		
 	/// Buy items
-	public override void Buy(Item[] items)
+	public void Buy(Item[] items)
 		{
 		BuyFlagged(items, null);
 		}
 	
 	/// Buy flagged items
-	public override void BuyFlagged()
+	public void BuyFlagged()
 		{
 		var inv = Player.creature.inventory;
 		BuyFlagged(inv.items, inv.flags);
 		}
 	
 	/// Buy flagged items
-	public override void BuyFlagged(Item[] items, int[] flags)
+	public void BuyFlagged(Item[] items, int[] flags)
 		{
 		int total = 0;
 		Item[] bought = new Item[0];

@@ -27,7 +27,7 @@ public class Steal : EffectFunctions
 		return CastSty.Target;
 	}
 	
-	public override Item FindItemToSteal(EffectInput input)
+	public Item FindItemToSteal(EffectInput input)
 	{
 		Item item = null;
 		// An item the activator already targeted on this creature is taken first.

@@ -4,7 +4,7 @@ public class TeleportTame : EffectFunctions
 {
 	public float range = 100;
 	
-	public override bool IsTame( Creature c )
+	public bool IsTame( Creature c )
 	{
 		// Only living tame creatures count.
 		return c.IsAlive() && c.tame.On();

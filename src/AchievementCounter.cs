@@ -1,0 +1,9 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AchievementCounter
+{
+	public void Add(int n) { throw new System.NotImplementedException(); }
+}
