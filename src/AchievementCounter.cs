@@ -5,5 +5,6 @@ using UnityEngine;
 
 public class AchievementCounter
 {
-	public void Add(int n) { throw new System.NotImplementedException(); }
+	public int count;
+	public void Add(int n) { count += n; }
 }

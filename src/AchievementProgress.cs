@@ -5,10 +5,14 @@ using UnityEngine;
 
 public class AchievementProgress
 {
-	public AchievementCounter weaponsSold;
+	public AchievementCounter weaponsSold = new AchievementCounter();
 
 	public static class Achievement
 	{
-		public static Texture Icon(string id, int group, int level) { throw new System.NotImplementedException(); }
+		/// <summary>The icon of an achievement at a level: the resource "Achievements/id-level".</summary>
+		public static Texture Icon(string id, int group, int level)
+		{
+			return Resources.Load("Achievements/" + id + "-" + level) as Texture;
+		}
 	}
 }

@@ -3,10 +3,33 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>An item holding others: they are its children, inactive, and in its inventory.</summary>
 public class Container : Item
 {
-	public Inventory inventory;
-	public void Add(Item it) { throw new System.NotImplementedException(); }
-	public void DestroyContents() { throw new System.NotImplementedException(); }
-	public bool ContainsStolenItems(Shop shop) { throw new System.NotImplementedException(); }
+	public Inventory inventory = new Inventory();
+
+	public void Add(Item it)
+	{
+		it.RemoveFromInventories();
+		it.SetActive(false);
+		it.transform.parent = transform;
+		inventory.AppendToTemporary(it);
+	}
+
+	public void DestroyContents()
+	{
+		foreach (var it in inventory.items)
+			if (it) Destroy(it.gameObject);
+		inventory = new Inventory();
+	}
+
+	public bool ContainsStolenItems(Shop shop)
+	{
+		foreach (var it in inventory.items) {
+			if (!it) continue;
+			var c = it as Container;
+			if (it.shopOwner == shop || (c && c.ContainsStolenItems(shop))) return true;
+		}
+		return false;
+	}
 }

@@ -1,9 +1,8 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>An effect sent off in a direction, reaching as far as Range.</summary>
 public class DirectionalAttack : EffectFunctions
 {
-	public virtual float Range(Item item) { throw new System.NotImplementedException(); }
+	public virtual float Range(Item item) { return item.type.weaponAttack.range; }
 }

@@ -1,8 +1,7 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>What an effect works with: who activates it, on whom or what, and with which item.</summary>
 public class EffectInput
 {
 	public Creature activator;
@@ -10,5 +9,10 @@ public class EffectInput
 	public Item item;
 	public ItemType itemType;
 	public Item targetItem;
-	public float SkillPower() { throw new System.NotImplementedException(); }
+
+	/// <summary>The activator's skill with the item type, 0 to 4 (Master and above give 4).</summary>
+	public float SkillPower()
+	{
+		return activator && itemType != null ? activator.SkillPower(itemType) * 4 : 0;
+	}
 }

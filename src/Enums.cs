@@ -35,6 +35,16 @@ public enum ItemMaterialType
 	Unknown,
 	Cloth,
 	Leather,
+	Wood,
+	Paper,
+	Iron,
+	Copper,
+	Silver,
+	Gold,
+	Mithril,
+	Glass,
+	Mineral,
+	Gemstone,
 }
 
 public enum ArmourSize
@@ -63,6 +73,9 @@ public enum StatType
 public enum Skill
 {
 	None,
+	Dagger,
+	PickAxe,
+	Bow,
 }
 
 public enum SkillLevel
@@ -77,6 +90,10 @@ public enum SkillLevel
 
 public enum Race
 {
+	Human,
+	Gnome,
+	Dwarf,
+	Animal,
 	Vortex,
 }
 
@@ -89,11 +106,13 @@ public enum Branch
 
 public enum Shielding
 {
+	None,
 	Front,
 }
 
 public enum CastSty
 {
+	Self,
 	Target,
 }
 
@@ -115,15 +134,23 @@ public enum ShopBuyType
 public enum ShopMode
 {
 	Services,
+	Buy,
+	Sell,
 }
 
 public enum UIMode
 {
 	None,
+	Message,
+	Dialog,
+	List,
+	InventoryOne,
+	InventoryMultiple,
 }
 
 public enum Menu
 {
+	None,
 	Store,
 }
 

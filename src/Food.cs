@@ -5,5 +5,12 @@ using UnityEngine;
 
 public class Food : Item
 {
-	public void SetFromIngredient(Food ingredient) { throw new System.NotImplementedException(); }
+	/// <summary>A dish made from the ingredient keeps its blessing or curse and its enchantment.</summary>
+	public void SetFromIngredient(Food ingredient)
+	{
+		buc = ingredient.buc;
+		bucKnown = ingredient.bucKnown;
+		enchantment = ingredient.enchantment;
+		enchantmentKnown = ingredient.enchantmentKnown;
+	}
 }

@@ -1,8 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// What the menus know of a saved game: its name and how deep it has gone.
+/// </summary>
+[System.Serializable]
 public class GameInfo
 {
 	public string name;

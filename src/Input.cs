@@ -105,7 +105,7 @@ public class GameInputKey : GameInputField {
 	public static string KeyLabel(KeyCode k) {
 		var s = k.ToString();
 		return k >= KeyCode.A && k <= KeyCode.Z ? s :
-			k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9 ? s :
+			k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9 ? s.Substring(5) :
 			k >= KeyCode.JoystickButton0 && k <= KeyCode.JoystickButton19 ? "J" + (k - KeyCode.JoystickButton0) :
 			k >= KeyCode.Keypad0 && k <= KeyCode.Keypad9 ? "KP" + s.Substring(6) :
 			k == KeyCode.KeypadPeriod ? "KP." :

@@ -3,7 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>Layer masks for raycasts.</summary>
 public class Layers
 {
-	public static int AllWalls;
+	// The wall layers 8 and 9.
+	public static int AllWalls = (1 << 8) | (1 << 9);
 }

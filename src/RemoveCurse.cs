@@ -74,7 +74,7 @@ public class RemoveCurse : EffectFunctions
 				ci.Uncurse();
 				if(absorb)
 				{
-					UI.DoQuickMessage(input.activator.My()+ " "
+					UI.DoQuickMessage(input.activator.I()+ " "
 						+ input.activator.PluralVerb("absorb") + " the curse of "
 						+ ci.LabelYourNoBuc());
 					// Absorbing costs 20 HP each; at 20 HP or less it drops to 1 HP (when above

@@ -419,7 +419,7 @@ public class Shop : SpecialWalls
 					if (!it.Bless())
 						{
 						it.bucKnown = true;
-						UI.DoQuickMessage(UI.inventorySelectedItem.LabelThe() + " glows golden.");
+						UI.DoQuickMessage(it.LabelThe() + " glows golden.");
 						}
 					ChargePlayer(cost);
 					}

@@ -1,9 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>One of the player's talents (gastronomy, commerce, larceny): a level from 0 to 3.</summary>
+[Serializable]
 public class Talent
 {
-	public int Value() { throw new System.NotImplementedException(); }
+	public int level;
+	public int Value() { return level; }
 }

@@ -1,26 +1,131 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
 using UnityEngine;
 
+/// <summary>
+/// The save game's tree of named values. Its text form has one node a line: tabs for the depth, the
+/// key, and "=value" when the node has a value.
+/// </summary>
 public class TextTree
 {
-	public TextTree Add(string key) { throw new System.NotImplementedException(); }
-	public void Add(string key, string value) { throw new System.NotImplementedException(); }
-	public void Add(string key, int value) { throw new System.NotImplementedException(); }
-	public void Add(string key, int value, int defaultValue) { throw new System.NotImplementedException(); }
-	public void Add(string key, float value) { throw new System.NotImplementedException(); }
-	public void Add(string key, double value) { throw new System.NotImplementedException(); }
-	public void Add(string key, bool value) { throw new System.NotImplementedException(); }
-	public void Add(string key, Creature value) { throw new System.NotImplementedException(); }
-	public void Add(string key, Item value) { throw new System.NotImplementedException(); }
-	public TextTree Subtree(string key) { throw new System.NotImplementedException(); }
-	public string GetString(string key, string defaultValue) { throw new System.NotImplementedException(); }
-	public int GetInt(string key) { throw new System.NotImplementedException(); }
-	public int GetInt(string key, int defaultValue) { throw new System.NotImplementedException(); }
-	public float GetFloat(string key) { throw new System.NotImplementedException(); }
-	public double GetDouble(string key) { throw new System.NotImplementedException(); }
-	public bool GetBoolean(string key) { throw new System.NotImplementedException(); }
-	public Creature GetCreature(string key) { throw new System.NotImplementedException(); }
-	public Item GetItem(string key) { throw new System.NotImplementedException(); }
+	public string key;
+	public string value;
+	public List<TextTree> children = new List<TextTree>();
+
+	public TextTree Add(string key) {
+		var n = new TextTree();
+		n.key = key;
+		children.Add(n);
+		return n;
+	}
+	public void Add(string key, string value) { if (value != null) Add(key).value = value; }
+	public void Add(string key, int value) { Add(key, value.ToString(CultureInfo.InvariantCulture)); }
+	// A value equal to its default is left out; the getter's default brings it back.
+	public void Add(string key, int value, int defaultValue) { if (value != defaultValue) Add(key, value); }
+	public void Add(string key, float value) { Add(key, value.ToString("R", CultureInfo.InvariantCulture)); }
+	public void Add(string key, double value) { Add(key, value.ToString("R", CultureInfo.InvariantCulture)); }
+	public void Add(string key, bool value) { Add(key, value ? "1" : "0"); }
+	// A creature is kept as its type, name, place, hp, state and inventory, and made again on load.
+	public void Add(string key, Creature value) {
+		if (!value) return;
+		var n = Add(key);
+		n.Add("type", value.monsterType.name);
+		n.Add("name", value.characterName);
+		n.Add("x", value.transform.position.x);
+		n.Add("y", value.transform.position.y);
+		n.Add("z", value.transform.position.z);
+		n.Add("hp", value.hp);
+		n.Add("asleep", value.sleep.On());
+		n.Add("peaceful", value.peace.On());
+		var inv = n.Add("inventory");
+		for (int i = 0; i < value.inventory.items.Length; i++)
+			inv.Add(i.ToString(), value.inventory.items[i]);
+	}
+	public void Add(string key, Item value) { if (value) value.SerializeTo(Add(key), value.count, value.equipped); }
+
+	public TextTree Subtree(string key) {
+		foreach (var n in children)
+			if (n.key == key) return n;
+		return null;
+	}
+	public string GetString(string key, string defaultValue) {
+		var n = Subtree(key);
+		return n != null && n.value != null ? n.value : defaultValue;
+	}
+	public int GetInt(string key) { return GetInt(key, 0); }
+	public int GetInt(string key, int defaultValue) {
+		var s = GetString(key, null);
+		return s != null ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
+	}
+	public float GetFloat(string key) { return (float)GetDouble(key); }
+	public double GetDouble(string key) {
+		var s = GetString(key, null);
+		return s != null ? double.Parse(s, CultureInfo.InvariantCulture) : 0;
+	}
+	public bool GetBoolean(string key) { return GetString(key, "0") == "1"; }
+	public Creature GetCreature(string key) {
+		var n = Subtree(key);
+		if (n == null) return null;
+		var pos = new Vector3(n.GetFloat("x"), n.GetFloat("y"), n.GetFloat("z"));
+		var c = Dungeon.instance.GenerateCreature(pos, Dungeon.MonsterTypeNamed(n.GetString("type", null)), Dungeon.instance.rnd, false, n.GetBoolean("asleep"), false);
+		c.characterName = n.GetString("name", null);
+		c.hp = n.GetFloat("hp");
+		c.peace.Set(n.GetBoolean("peaceful"));
+		var inv = n.Subtree("inventory");
+		for (int i = 0; inv.Subtree(i.ToString()) != null; i++)
+			c.AddToInventory(inv.GetItem(i.ToString()));
+		return c;
+	}
+	public Item GetItem(string key) {
+		var n = Subtree(key);
+		if (n == null) return null;
+		var it = Dungeon.instance.itemTypes[n.GetInt("type")].GenerateInactive(null);
+		it.Deserialize(n);
+		it.transform.parent = Dungeon.instance.RoomAt(it.transform.position) ? Dungeon.instance.RoomAt(it.transform.position).transform : null;
+		it.SetActive(true);
+		return it;
+	}
+
+	public override string ToString() {
+		var sb = new StringBuilder();
+		foreach (var n in children) n.Write(sb, 0);
+		return sb.ToString();
+	}
+	void Write(StringBuilder sb, int depth) {
+		sb.Append('\t', depth).Append(Escape(key));
+		if (value != null) sb.Append('=').Append(Escape(value));
+		sb.Append('\n');
+		foreach (var n in children) n.Write(sb, depth + 1);
+	}
+	static string Escape(string s) {
+		return s.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\t", "\\t").Replace("=", "\\e");
+	}
+	static string Unescape(string s) {
+		var sb = new StringBuilder();
+		for (int i = 0; i < s.Length; i++) {
+			if (s[i] != '\\' || i + 1 == s.Length) { sb.Append(s[i]); continue; }
+			char c = s[++i];
+			sb.Append(c == 'n' ? '\n' : c == 't' ? '\t' : c == 'e' ? '=' : c);
+		}
+		return sb.ToString();
+	}
+
+	public static TextTree Parse(string text) {
+		var root = new TextTree();
+		var path = new List<TextTree> { root };
+		foreach (var line in text.Split('\n')) {
+			if (line.Length == 0) continue;
+			int depth = 0;
+			while (line[depth] == '\t') depth++;
+			int eq = line.IndexOf('=', depth);
+			var n = path[depth].Add(Unescape(eq < 0 ? line.Substring(depth) : line.Substring(depth, eq - depth)));
+			if (eq >= 0) n.value = Unescape(line.Substring(eq + 1));
+			path.RemoveRange(depth + 1, path.Count - depth - 1);
+			path.Add(n);
+		}
+		return root;
+	}
 }

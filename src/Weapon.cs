@@ -5,5 +5,9 @@ using UnityEngine;
 
 public class Weapon : Equipment
 {
-	public bool IsLauncherFor(Item ammo) { throw new System.NotImplementedException(); }
+	/// <summary>A launcher fires the projectiles that need its skill (a bow, arrows).</summary>
+	public bool IsLauncherFor(Item ammo)
+	{
+		return ammo && ammo.IsProjectile() && !IsProjectile() && ammo.type.skillRequired == type.skillRequired;
+	}
 }

@@ -1,512 +1,656 @@
+// Stand-in for the Unity engine's object model: objects, game objects, components, transforms, messages, coroutines, and the frame loop that the host runs (Host).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
 	public class Object
 	{
-		public string name { get; set; }
-		public static implicit operator bool(Object exists) { throw new System.NotImplementedException(); }
-		public static bool operator ==(Object x, Object y) { throw new System.NotImplementedException(); }
-		public static bool operator !=(Object x, Object y) { throw new System.NotImplementedException(); }
-		public static Object Instantiate(Object original) { throw new System.NotImplementedException(); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { throw new System.NotImplementedException(); }
-		public static void Destroy(Object obj) { throw new System.NotImplementedException(); }
-		public static void DontDestroyOnLoad(Object target) { throw new System.NotImplementedException(); }
+		string objectName;
+		internal bool destroyed;
+
+		// A component's name is its game object's name.
+		public string name {
+			get { Component c = this as Component; return c != null && (object)c.go != null ? c.go.name : objectName; }
+			set { Component c = this as Component; if (c != null && (object)c.go != null) c.go.name = value; else objectName = value; }
+		}
+
+		static bool Alive(Object o) { return (object)o != null && !o.destroyed; }
+		// Unity's "fake null": a destroyed object equals null and converts to false.
+		public static implicit operator bool(Object exists) { return Alive(exists); }
+		public static bool operator ==(Object x, Object y)
+		{
+			if ((object)y == null) return !Alive(x);
+			if ((object)x == null) return !Alive(y);
+			return ReferenceEquals(x, y);
+		}
+		public static bool operator !=(Object x, Object y) { return !(x == y); }
+		public override bool Equals(object other) { return other is Object ? this == (Object)other : other == null && !Alive(this); }
+		public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		public static Object Instantiate(Object original) { return Host.Clone(original, false, Vector3.zero, Quaternion.identity); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, true, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, false, Vector3.zero, Quaternion.identity); }
+
+		// Takes effect at once (Unity waits for the end of the frame).
+		public static void Destroy(Object obj)
+		{
+			if (!obj) return;
+			GameObject go = obj as GameObject;
+			Component c = obj as Component;
+			if (go != null) {
+				Transform p = go.transform.parentT;
+				Host.DestroyTree(go);
+				if (p != null) p.children.Remove(go.transform);
+			} else if (c is Transform) {
+				Debug.LogError("Can't destroy Transform component of '" + c.name + "'.");
+			} else if (c != null) {
+				c.Kill();
+				c.destroyed = true;
+				if ((object)c.go != null) c.go.components.Remove(c);
+			} else obj.destroyed = true;
+		}
+		public static void DestroyImmediate(Object obj) { Destroy(obj); }
+		public static void DontDestroyOnLoad(Object target) { }
+		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal List<Component> components = new List<Component>();
+		bool active = true;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name)
+		{
+			this.name = name;
+			Transform t = new Transform();
+			t.go = this;
+			components.Add(t);
+			Host.objects.Add(this);
+		}
+
+		public Transform transform { get { return (Transform)components[0]; } }
+		public int layer { get; set; }
+		public bool activeSelf { get { return active; } internal set { active = value; } }
+		public bool activeInHierarchy { get { Transform p = transform.parentT; return active && !destroyed && (p == null || p.go.activeInHierarchy); } }
+
+		// Sends OnEnable/OnDisable (and Awake the first time) down the hierarchy to the behaviours.
+		public void SetActive(bool value)
+		{
+			if (destroyed || active == value) return;
+			active = value;
+			Host.RefreshTree(this);
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		// Awake is sent at once when the object is active in the hierarchy (else when it becomes active),
+		// then OnEnable when the behaviour is enabled, as Unity does.
+		public Component AddComponent(Type componentType)
+		{
+			Component c = Attach(componentType);
+			c.Refresh();
+			return c;
+		}
+		internal Component Attach(Type componentType)
+		{
+			Component c = (Component)Activator.CreateInstance(componentType, true);
+			c.go = this;
+			components.Add(c);
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb != null) Host.behaviours.Add(mb);
+			return c;
+		}
+
+		public T GetComponent<T>()
+		{
+			foreach (Component c in components) if (!c.destroyed && c is T) return (T)(object)c;
+			return default(T);
+		}
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public T[] GetComponents<T>()
+		{
+			List<T> found = new List<T>();
+			foreach (Component c in components) if (!c.destroyed && c is T) found.Add((T)(object)c);
+			return found.ToArray();
+		}
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			List<T> found = new List<T>();
+			Collect(found, includeInactive, true);
+			return found.Count > 0 ? found[0] : default(T);
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> found = new List<T>();
+			Collect(found, includeInactive, false);
+			return found.ToArray();
+		}
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.parentT) {
+				T c = t.go.GetComponent<T>();
+				if (c != null) return c;
+			}
+			return default(T);
+		}
+		void Collect<T>(List<T> found, bool includeInactive, bool first)
+		{
+			if (destroyed || !includeInactive && !activeInHierarchy) return;
+			foreach (Component c in components)
+				if (!c.destroyed && c is T) { found.Add((T)(object)c); if (first) return; }
+			foreach (Transform t in transform.children) {
+				if (first && found.Count > 0) return;
+				t.go.Collect(found, includeInactive, first);
+			}
+		}
+
+		public void SendMessage(string methodName) { Host.SendMessage(this, methodName, null, false); }
+		public void SendMessage(string methodName, object value) { Host.SendMessage(this, methodName, value, true); }
+
+		// An active object by name, or by path "a/b" ("/a/b": a is a root object).
+		public static GameObject Find(string name)
+		{
+			if (string.IsNullOrEmpty(name)) return null;
+			bool rooted = name[0] == '/';
+			if (rooted) name = name.Substring(1);
+			int slash = name.IndexOf('/');
+			string first = slash < 0 ? name : name.Substring(0, slash);
+			foreach (GameObject go in Host.objects) {
+				if (go.destroyed || go.name != first || !go.activeInHierarchy || rooted && go.transform.parentT != null) continue;
+				if (slash < 0) return go;
+				Transform t = go.transform.Find(name.Substring(slash + 1));
+				if (t != null && t.go.activeInHierarchy) return t.go;
+			}
+			return null;
+		}
 	}
 
 	public class Component : Object
 	{
-		public Transform transform { get; set; }
-		public GameObject gameObject { get; set; }
-		public Renderer renderer { get; set; }
-		public Animation animation { get; set; }
-		public T GetComponent<T>() { throw new System.NotImplementedException(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { throw new System.NotImplementedException(); }
+		internal GameObject go;
+		public GameObject gameObject { get { return go; } }
+		public Transform transform { get { return (object)go == null ? null : go.transform; } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+
+		public T GetComponent<T>() { return (object)go == null ? default(T) : go.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return (object)go == null ? null : go.GetComponent(type); }
+		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+		public void SendMessage(string methodName) { go.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+
+		// Brings the messages up to date with the object's state (only behaviours get messages).
+		internal virtual void Refresh() { }
+		internal virtual void Kill() { }
 	}
 
 	public class Behaviour : Component
 	{
-		public bool enabled { get; set; }
+		internal bool isEnabled = true;
+		public bool enabled {
+			get { return isEnabled; }
+			set { if (isEnabled == value) return; isEnabled = value; Refresh(); }
+		}
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public Coroutine StartCoroutine(IEnumerator routine) { throw new System.NotImplementedException(); }
+		internal bool awoken, onEnabled, started;
+
+		internal bool Runs() { return !destroyed && isEnabled && awoken && go.activeInHierarchy; }
+
+		internal override void Refresh()
+		{
+			if (destroyed) return;
+			if (!awoken && go.activeInHierarchy) { awoken = true; Send("Awake"); }
+			bool on = !destroyed && go.activeInHierarchy && isEnabled;
+			if (on != onEnabled) { onEnabled = on; Send(on ? "OnEnable" : "OnDisable"); }
+			// Deactivating the game object stops its coroutines; disabling the behaviour does not.
+			if (!go.activeInHierarchy) StopAllCoroutines();
+		}
+
+		internal override void Kill()
+		{
+			if (onEnabled) { onEnabled = false; Send("OnDisable"); }
+			if (awoken) Send("OnDestroy");
+			StopAllCoroutines();
+		}
+
+		internal void Send(string message)
+		{
+			MethodInfo m = Host.Message(GetType(), message, 0);
+			if (m != null) Host.Call(this, m, null);
+		}
+
+		// Runs the routine to its first yield at once; Host.Frame steps it afterwards.
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			Coroutine co = new Coroutine(this);
+			if (routine == null || destroyed || !go.activeInHierarchy) {
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive or destroyed!");
+				co.done = true;
+				return co;
+			}
+			co.stack.Push(routine);
+			Host.coroutines.Add(co);
+			co.Advance();
+			return co;
+		}
+		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+		public void StopAllCoroutines() { foreach (Coroutine c in Host.coroutines) if (c.owner == this) c.done = true; }
 	}
 
-	public class GameObject : Object
+	public class Transform : Component, IEnumerable
 	{
-		public Transform transform { get; set; }
-		public int layer { get; set; }
-		public bool activeSelf { get; set; }
-		public bool activeInHierarchy { get; set; }
-		public void SetActive(bool value) { throw new System.NotImplementedException(); }
-		public T GetComponent<T>() { throw new System.NotImplementedException(); }
-		public T[] GetComponentsInChildren<T>() { throw new System.NotImplementedException(); }
-		public void SendMessage(string methodName, object value) { throw new System.NotImplementedException(); }
-		public static GameObject Find(string name) { throw new System.NotImplementedException(); }
-	}
+		internal Transform parentT;
+		internal List<Transform> children = new List<Transform>();
 
-	public class Transform : Component
-	{
-		public Vector3 position { get; set; }
-		public Quaternion rotation { get; set; }
-		public Quaternion localRotation { get; set; }
-		public Vector3 localScale { get; set; }
-		public Vector3 forward { get; set; }
-		public Transform parent { get; set; }
-		public Transform Find(string name) { throw new System.NotImplementedException(); }
-		public Vector3 TransformPoint(Vector3 position) { throw new System.NotImplementedException(); }
-		public Vector3 TransformDirection(Vector3 direction) { throw new System.NotImplementedException(); }
-	}
+		public Vector3 localPosition { get; set; }
+		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		public Vector3 localScale { get; set; } = Vector3.one;
 
-	public struct Vector2
-	{
-		public Vector2(float x, float y) { }
-		public static Vector2 zero { get; set; }
-		public static Vector2 operator +(Vector2 a, Vector2 b) { throw new System.NotImplementedException(); }
-	}
+		public Vector3 position {
+			get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
+			set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation {
+			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
+			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+		}
+		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
-	public struct Vector3
-	{
-		public float x;
-		public float y;
-		public float z;
-		public Vector3(float x, float y, float z) { }
-		public float magnitude { get; set; }
-		public float sqrMagnitude { get; set; }
-		public static Vector3 zero { get; set; }
-		public static Vector3 forward { get; set; }
-		public static Vector3 down { get; set; }
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { throw new System.NotImplementedException(); }
-		public static Vector3 operator +(Vector3 a, Vector3 b) { throw new System.NotImplementedException(); }
-		public static Vector3 operator -(Vector3 a, Vector3 b) { throw new System.NotImplementedException(); }
-		public static Vector3 operator *(Vector3 a, float d) { throw new System.NotImplementedException(); }
-		public static bool operator ==(Vector3 a, Vector3 b) { throw new System.NotImplementedException(); }
-		public static bool operator !=(Vector3 a, Vector3 b) { throw new System.NotImplementedException(); }
-	}
+		// Setting the parent keeps the world position, rotation and scale, as in Unity.
+		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
+		public void SetParent(Transform p) { SetParent(p, true); }
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if ((object)p == null || p.destroyed) p = null;
+			if (p == parentT) return;
+			if (p != null && p.IsChildOf(this)) { Debug.LogError("Can't make '" + name + "' a child of its own child."); return; }
+			Vector3 wp = position;
+			Quaternion wr = rotation;
+			Vector3 ws = lossyScale;
+			if (parentT != null) parentT.children.Remove(this);
+			parentT = p;
+			if (p != null) p.children.Add(this);
+			if (worldPositionStays) {
+				position = wp;
+				rotation = wr;
+				localScale = p == null ? ws : Divide(ws, p.lossyScale);
+			}
+			Host.RefreshTree(go);
+		}
+		public bool IsChildOf(Transform p)
+		{
+			for (Transform t = this; t != null; t = t.parentT) if (ReferenceEquals(t, p)) return true;
+			return false;
+		}
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
+		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-	public struct Quaternion
-	{
-		public static Quaternion identity { get; set; }
-		public static Quaternion Euler(Vector3 euler) { throw new System.NotImplementedException(); }
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { throw new System.NotImplementedException(); }
-		public static Quaternion operator *(Quaternion lhs, Quaternion rhs) { throw new System.NotImplementedException(); }
-	}
+		// A child (inactive ones too) by name or by path "a/b".
+		public Transform Find(string name)
+		{
+			Transform t = this;
+			foreach (string part in name.Split('/')) {
+				Transform next = null;
+				foreach (Transform c in t.children) if (c.name == part) { next = c; break; }
+				if (next == null) return null;
+				t = next;
+			}
+			return t;
+		}
 
-	public struct Color
-	{
-		public float a;
-		public Color(float r, float g, float b) { }
-		public Color(float r, float g, float b, float a) { }
-		public static Color green { get; set; }
-		public static Color red { get; set; }
-	}
+		public Vector3 TransformPoint(Vector3 position)
+		{
+			Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, position);
+			return parentT == null ? v : parentT.TransformPoint(v);
+		}
+		public Vector3 InverseTransformPoint(Vector3 position)
+		{
+			Vector3 v = parentT == null ? position : parentT.InverseTransformPoint(position);
+			return Divide(Quaternion.Inverse(localRotation) * (v - localPosition), localScale);
+		}
+		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
+		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
-	public struct Rect
-	{
-		public bool Contains(Vector2 point) { throw new System.NotImplementedException(); }
-	}
-
-	public static class Mathf
-	{
-		public static float Abs(float f) { throw new System.NotImplementedException(); }
-		public static float Min(float a, float b) { throw new System.NotImplementedException(); }
-		public static float Lerp(float a, float b, float t) { throw new System.NotImplementedException(); }
-		public static int CeilToInt(float f) { throw new System.NotImplementedException(); }
-		public static int FloorToInt(float f) { throw new System.NotImplementedException(); }
-		public static int RoundToInt(float f) { throw new System.NotImplementedException(); }
-	}
-
-	public class Texture : Object
-	{
-	}
-
-	public class Texture2D : Texture
-	{
-	}
-
-	public class Material : Object
-	{
-		public Texture mainTexture { get; set; }
-	}
-
-	public class Renderer : Component
-	{
-		public Material material { get; set; }
-		public Material sharedMaterial { get; set; }
-	}
-
-	public class TextAsset : Object
-	{
-		public string text { get; set; }
-	}
-
-	public class Light : Behaviour
-	{
-	}
-
-	public class AnimationClip : Object
-	{
-	}
-
-	public class AnimationState
-	{
-		public bool enabled { get; set; }
-		public float weight { get; set; }
-		public float time { get; set; }
-		public float speed { get; set; }
-		public int layer { get; set; }
-	}
-
-	public class Animation : Behaviour
-	{
-		public AnimationClip clip { get; set; }
-		public AnimationState this[string name] { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public bool Play(string animation) { throw new System.NotImplementedException(); }
-		public void Sample() { throw new System.NotImplementedException(); }
-	}
-
-	public class ParticleSystem : Component
-	{
-		public int particleCount { get; set; }
-		public bool enableEmission { get; set; }
-	}
-
-	public class Rigidbody : Component
-	{
-		public Vector3 angularVelocity { get; set; }
-		public bool isKinematic { get; set; }
-	}
-
-	public class ConstantForce : Behaviour
-	{
-	}
-
-	public class Collider : Component
-	{
-	}
-
-	public class Collision
-	{
-		public GameObject gameObject { get; set; }
-	}
-
-	public struct RaycastHit
-	{
-		public float distance { get; set; }
-	}
-
-	public static class Physics
-	{
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { throw new System.NotImplementedException(); }
-	}
-
-	public static class Gizmos
-	{
-		public static Color color { get; set; }
-		public static void DrawCube(Vector3 center, Vector3 size) { throw new System.NotImplementedException(); }
-	}
-
-	public static class Debug
-	{
-		public static void Log(object message) { throw new System.NotImplementedException(); }
-		public static void LogError(object message) { throw new System.NotImplementedException(); }
-	}
-
-	public static class Resources
-	{
-		public static Object Load(string path) { throw new System.NotImplementedException(); }
-		public static void UnloadAsset(Object assetToUnload) { throw new System.NotImplementedException(); }
-	}
-
-	public static class Application
-	{
-		public static void LoadLevel(int index) { throw new System.NotImplementedException(); }
-	}
-
-	public static class SystemInfo
-	{
-		public static string deviceUniqueIdentifier { get; set; }
-		public static string operatingSystem { get; set; }
-	}
-
-	public static class PlayerPrefs
-	{
-		public static void SetInt(string key, int value) { throw new System.NotImplementedException(); }
-		public static int GetInt(string key, int defaultValue) { throw new System.NotImplementedException(); }
-		public static void SetString(string key, string value) { throw new System.NotImplementedException(); }
-		public static string GetString(string key) { throw new System.NotImplementedException(); }
-	}
-
-	public static class Time
-	{
-		public static float deltaTime { get; set; }
-		public static float realtimeSinceStartup { get; set; }
-	}
-
-	public static class Input
-	{
-		public static bool anyKey { get; set; }
-		public static bool GetKey(KeyCode key) { throw new System.NotImplementedException(); }
-		public static bool GetKeyDown(KeyCode key) { throw new System.NotImplementedException(); }
-		public static bool GetKeyUp(KeyCode key) { throw new System.NotImplementedException(); }
-		public static string[] GetJoystickNames() { throw new System.NotImplementedException(); }
+		static Vector3 Divide(Vector3 a, Vector3 b)
+		{
+			return new Vector3(b.x != 0 ? a.x / b.x : 0, b.y != 0 ? a.y / b.y : 0, b.z != 0 ? a.z / b.z : 0);
+		}
 	}
 
 	public class YieldInstruction
 	{
+		// A coroutine that yields this waits while it is true.
+		public virtual bool keepWaiting { get { return false; } }
 	}
 
 	public class Coroutine : YieldInstruction
 	{
+		internal MonoBehaviour owner;
+		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal object wait;
+		internal bool done;
+		internal int frame;
+
+		protected Coroutine() { }
+		internal Coroutine(MonoBehaviour owner) { this.owner = owner; }
+		public override bool keepWaiting { get { return !done; } }
+
+		// Runs to the next yield. A yielded IEnumerator runs as a sub-coroutine at once.
+		internal void Advance()
+		{
+			frame = Host.frameCount;
+			wait = null;
+			try {
+				while (!done && stack.Count > 0) {
+					IEnumerator e = stack.Peek();
+					if (!e.MoveNext()) { stack.Pop(); continue; }
+					IEnumerator sub = e.Current as IEnumerator;
+					if (sub != null) { stack.Push(sub); continue; }
+					WaitForSeconds w = e.Current as WaitForSeconds;
+					if (w != null) w.until = Time.now + w.seconds;
+					wait = e.Current;
+					return;
+				}
+			} catch {
+				done = true;
+				throw;
+			}
+			done = true;
+			// Those waiting on this coroutine go on at once, as in Unity.
+			foreach (Coroutine c in Host.coroutines.ToArray()) if (c.wait == this && !c.done) c.Advance();
+		}
 	}
 
-	public class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds : YieldInstruction
 	{
-		public WaitForSeconds(float seconds) { }
+		internal float seconds;
+		internal double until;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+		public override bool keepWaiting { get { return Time.now < until - 1e-6; } }
 	}
 
-	public class WaitForEndOfFrame : YieldInstruction
+	// Resumes after the frame's Repaint pass.
+	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
+		public override bool keepWaiting { get { return true; } }
 	}
 
-	public class PropertyAttribute : Attribute
+	public static class Time
 	{
+		internal static double now;
+		public static float time { get { return (float)now; } }
+		public static float deltaTime { get; internal set; } = 0.1f;
+		// The stand-in's clock is the frames' clock, so a run repeats exactly.
+		public static float realtimeSinceStartup { get { return (float)now; } }
+		public static int frameCount { get { return Host.frameCount; } }
 	}
 
-	public class MultilineAttribute : PropertyAttribute
+	// The host's side of the engine: it runs the frames, as Unity's player loop would.
+	public static class Host
 	{
-	}
+		public static List<string> screen = new List<string>();
+		public static float deltaTime = 0.1f;
+		public static string[] joystickNames = new string[0];
+		internal static int frameCount;
+		internal static List<GameObject> objects = new List<GameObject>();
+		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		internal static List<Coroutine> coroutines = new List<Coroutine>();
+		internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
+		static Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
 
-	public class Event
-	{
-		public static Event current { get; set; }
-		public EventType type { get; set; }
-		public KeyCode keyCode { get; set; }
-		public bool shift { get; set; }
-		public Vector2 mousePosition { get; set; }
-		public void Use() { throw new System.NotImplementedException(); }
-	}
+		// One frame: the keys are pressed during it (see Input). Time advances; Start (once) then Update on
+		// every active, enabled behaviour; coroutines step; OnGUI once per key event, then Layout and Repaint.
+		public static void Frame(params KeyCode[] keys)
+		{
+			frameCount++;
+			Time.deltaTime = deltaTime;
+			Time.now += deltaTime;
+			Input.NewFrame(keys);
+			behaviours.RemoveAll(b => b.destroyed);
+			MonoBehaviour[] bs = behaviours.ToArray();
+			foreach (MonoBehaviour b in bs) if (b.Runs() && !b.started) { b.started = true; b.Send("Start"); }
+			foreach (MonoBehaviour b in bs) if (b.Runs() && b.started) b.Send("Update");
+			StepCoroutines(false);
+			foreach (Event e in Input.events) RunGUI(e);
+			RunGUI(new Event { type = EventType.Layout });
+			screen.Clear();
+			RunGUI(new Event { type = EventType.Repaint });
+			StepCoroutines(true);
+			Event.current = new Event { type = EventType.Ignore };
+		}
 
-	public class GUILayoutOption
-	{
-	}
+		static void RunGUI(Event e)
+		{
+			Event.current = e;
+			GUI.BeginPass();
+			foreach (MonoBehaviour b in behaviours.ToArray()) {
+				if (!b.Runs() || !b.started || Message(b.GetType(), "OnGUI", 0) == null) continue;
+				GUI.skin = null;
+				GUI.enabled = true;
+				GUI.color = Color.white;
+				b.Send("OnGUI");
+			}
+			GUI.EndPass();
+		}
 
-	public class GUIStyleState
-	{
-		public Texture2D background { get; set; }
-		public Color textColor { get; set; }
-	}
+		static void StepCoroutines(bool endOfFrame)
+		{
+			coroutines.RemoveAll(c => c.done || !c.owner);
+			foreach (Coroutine c in coroutines.ToArray()) {
+				if (c.done || !c.owner) continue;
+				YieldInstruction y = c.wait as YieldInstruction;
+				// A coroutine moves at most once a frame in the regular step, as in Unity.
+				if (endOfFrame ? c.wait is WaitForEndOfFrame : c.frame != frameCount && (y == null || !y.keepWaiting)) c.Advance();
+			}
+		}
 
-	public class GUIStyle
-	{
-		public GUIStyle(GUIStyle other) { }
-		public static implicit operator GUIStyle(string str) { throw new System.NotImplementedException(); }
-		public string name { get; set; }
-		public GUIStyleState normal { get; set; }
-		public GUIStyleState active { get; set; }
-		public GUIStyleState focused { get; set; }
-		public GUIStyleState onNormal { get; set; }
-		public GUIStyleState onActive { get; set; }
-		public GUIStyleState onFocused { get; set; }
-	}
+		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
+		public static void PlaceResource(string path, Object obj) { resources[path] = obj; }
 
-	public class GUIContent
-	{
-		public GUIContent(string text) { }
-		public GUIContent(Texture image) { }
-		public string text { get; set; }
-	}
+		// A clean world for a test: every object destroyed (without messages), PlayerPrefs cleared,
+		// resources, input, time, coroutines, GUI state and Application's records reset.
+		public static void Reset()
+		{
+			ResetKeepPrefs();
+			PlayerPrefs.DeleteAll();
+		}
+		public static void ResetKeepPrefs()
+		{
+			foreach (GameObject go in objects) {
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
+			objects.Clear();
+			behaviours.Clear();
+			coroutines.Clear();
+			resources.Clear();
+			screen.Clear();
+			joystickNames = new string[0];
+			deltaTime = 0.1f;
+			frameCount = 0;
+			Time.now = 0;
+			Time.deltaTime = deltaTime;
+			Input.Reset();
+			GUI.Reset();
+			Application.Reset();
+			Event.current = new Event { type = EventType.Ignore };
+		}
 
-	public class GUISettings
-	{
-		public Color cursorColor { get; set; }
-	}
+		internal static void RefreshTree(GameObject go)
+		{
+			foreach (Component c in go.components.ToArray()) c.Refresh();
+			foreach (Transform t in go.transform.children.ToArray()) RefreshTree(t.go);
+		}
 
-	public class GUISkin : Object
-	{
-		public GUIStyle button { get; set; }
-		public GUIStyle toggle { get; set; }
-		public GUIStyle textField { get; set; }
-		public GUIStyle textArea { get; set; }
-		public GUIStyle horizontalSlider { get; set; }
-		public GUIStyle horizontalSliderThumb { get; set; }
-		public GUISettings settings { get; set; }
-		public GUIStyle GetStyle(string styleName) { throw new System.NotImplementedException(); }
-	}
+		internal static void DestroyTree(GameObject go)
+		{
+			foreach (Component c in go.components.ToArray()) c.Kill();
+			foreach (Transform t in go.transform.children.ToArray()) DestroyTree(t.go);
+			foreach (Component c in go.components) c.destroyed = true;
+			go.destroyed = true;
+			objects.Remove(go);
+		}
 
-	public class GUI
-	{
-		public static bool enabled { get; set; }
-		public static GUISkin skin { get; set; }
-		public static bool Button(Rect position, string text, GUIStyle style) { throw new System.NotImplementedException(); }
-		public static void Label(Rect position, string text, GUIStyle style) { throw new System.NotImplementedException(); }
-		public static void SetNextControlName(string name) { throw new System.NotImplementedException(); }
-		public static string GetNameOfFocusedControl() { throw new System.NotImplementedException(); }
-		public static void FocusControl(string name) { throw new System.NotImplementedException(); }
-	}
+		// A message method by name, private ones too; the most derived class's declaration wins.
+		internal static MethodInfo Message(Type type, string name, int argCount)
+		{
+			MethodInfo found;
+			if (messages.TryGetValue((type, name, argCount), out found)) return found;
+			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == argCount) { found = m; break; }
+			messages[(type, name, argCount)] = found;
+			return found;
+		}
 
-	public class GUILayout
-	{
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static void Label(string text, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static bool Toggle(bool value, Texture image, GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static float HorizontalSlider(float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static string PasswordField(string password, char maskChar, int maxLength, GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static void EndHorizontal() { throw new System.NotImplementedException(); }
-		public static void BeginVertical(params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { throw new System.NotImplementedException(); }
-		public static void EndVertical() { throw new System.NotImplementedException(); }
-		public static void Space(float pixels) { throw new System.NotImplementedException(); }
-		public static void FlexibleSpace() { throw new System.NotImplementedException(); }
-		public static GUILayoutOption Width(float width) { throw new System.NotImplementedException(); }
-		public static GUILayoutOption Height(float height) { throw new System.NotImplementedException(); }
-		public static GUILayoutOption ExpandWidth(bool expand) { throw new System.NotImplementedException(); }
-	}
+		// Exceptions reach the host (Unity would log them and go on).
+		internal static void Call(MonoBehaviour target, MethodInfo m, object[] args)
+		{
+			object result = null;
+			try {
+				result = m.Invoke(target, args);
+			} catch (TargetInvocationException e) {
+				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+			}
+			IEnumerator routine = result as IEnumerator;
+			if (routine != null) target.StartCoroutine(routine);
+		}
 
-	public class GUILayoutUtility
-	{
-		public static Rect GetLastRect() { throw new System.NotImplementedException(); }
-	}
+		internal static void SendMessage(GameObject go, string name, object value, bool hasArg)
+		{
+			bool received = false;
+			foreach (Component c in go.components.ToArray()) {
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb == null || mb.destroyed) continue;
+				MethodInfo m = (hasArg ? Message(mb.GetType(), name, 1) : null) ?? Message(mb.GetType(), name, 0);
+				if (m == null) continue;
+				received = true;
+				Call(mb, m, m.GetParameters().Length == 1 ? new object[] { value } : null);
+			}
+			if (!received) Debug.LogError("SendMessage " + name + " has no receiver!");
+		}
 
-	public class GUIUtility
-	{
-		public static int keyboardControl { get; set; }
-		public static object GetStateObject(Type t, int controlID) { throw new System.NotImplementedException(); }
-	}
+		// Instantiate: a GameObject (or a component's GameObject) is cloned with its children and
+		// components; serialized fields (public or [SerializeField]) are copied, references into the
+		// cloned hierarchy point to the clones. Awake/OnEnable go to the active clones. Other objects
+		// (textures, materials, ...) are copied field by field.
+		internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+		{
+			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject source = original as GameObject;
+			if (source == null && original is Component) source = ((Component)original).go;
+			if (source == null) {
+				Object copy = original.ShallowCopy();
+				copy.name = original.name + "(Clone)";
+				return copy;
+			}
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			GameObject root = CloneTree(source, null, map);
+			root.name = source.name + "(Clone)";
+			foreach (KeyValuePair<Object, Object> pair in map)
+				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
+			if (place) {
+				root.transform.position = position;
+				root.transform.rotation = rotation;
+			}
+			RefreshTree(root);
+			return map[original];
+		}
 
-	public class TextEditor
-	{
-		public int pos;
-		public int selectPos;
-	}
+		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
+		{
+			GameObject go = new GameObject(source.name);
+			go.activeSelf = source.activeSelf;
+			go.layer = source.layer;
+			Transform t = go.transform, st = source.transform;
+			t.localPosition = st.localPosition;
+			t.localRotation = st.localRotation;
+			t.localScale = st.localScale;
+			if (parent != null) { t.parentT = parent; parent.children.Add(t); }
+			map[source] = go;
+			map[st] = t;
+			foreach (Component c in source.components) {
+				if (c is Transform || c.destroyed) continue;
+				Component copy = go.Attach(c.GetType());
+				Behaviour b = c as Behaviour;
+				if (b != null) ((Behaviour)copy).isEnabled = b.isEnabled;
+				map[c] = copy;
+			}
+			foreach (Transform child in st.children) CloneTree(child.go, t, map);
+			return go;
+		}
 
-	public class TouchScreenKeyboard
-	{
-		public static TouchScreenKeyboard Open(string text) { throw new System.NotImplementedException(); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline) { throw new System.NotImplementedException(); }
-		public string text { get; set; }
-		public bool done { get; set; }
-	}
+		static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+		{
+			for (Type t = from.GetType(); t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+					if (!Serialized(f)) continue;
+					object v = CopyValue(f.GetValue(from), map, 0);
+					if (v != Skip) f.SetValue(to, v);
+				}
+		}
 
-	public enum EventType
-	{
-		KeyDown = 4,
-		KeyUp = 5,
-		Repaint = 7,
-		Layout = 8,
-	}
+		// The stand-in's own types keep all their data; the game's classes only what Unity serializes.
+		static bool Serialized(FieldInfo f)
+		{
+			if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+			return f.DeclaringType.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+		}
 
-	public enum TouchScreenKeyboardType
-	{
-		Default,
-	}
+		static readonly object Skip = new object();
 
-	public enum KeyCode
-	{
-		None = 0,
-		Tab = 9,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		Comma = 44,
-		Period = 46,
-		Alpha0 = 48,
-		Alpha1 = 49,
-		Alpha2 = 50,
-		Alpha3 = 51,
-		Alpha4 = 52,
-		Alpha5 = 53,
-		Alpha6 = 54,
-		Alpha7 = 55,
-		Alpha8 = 56,
-		Alpha9 = 57,
-		A = 97,
-		B = 98,
-		C = 99,
-		D = 100,
-		E = 101,
-		F = 102,
-		G = 103,
-		H = 104,
-		I = 105,
-		J = 106,
-		K = 107,
-		L = 108,
-		M = 109,
-		N = 110,
-		O = 111,
-		P = 112,
-		Q = 113,
-		R = 114,
-		S = 115,
-		T = 116,
-		U = 117,
-		V = 118,
-		W = 119,
-		X = 120,
-		Y = 121,
-		Z = 122,
-		Keypad0 = 256,
-		Keypad1 = 257,
-		Keypad2 = 258,
-		Keypad3 = 259,
-		Keypad4 = 260,
-		Keypad5 = 261,
-		Keypad6 = 262,
-		Keypad7 = 263,
-		Keypad8 = 264,
-		Keypad9 = 265,
-		KeypadPeriod = 266,
-		KeypadDivide = 267,
-		KeypadMultiply = 268,
-		KeypadMinus = 269,
-		KeypadPlus = 270,
-		KeypadEnter = 271,
-		KeypadEquals = 272,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276,
-		Insert = 277,
-		Home = 278,
-		End = 279,
-		PageUp = 280,
-		PageDown = 281,
-		JoystickButton0 = 330,
-		JoystickButton1 = 331,
-		JoystickButton2 = 332,
-		JoystickButton3 = 333,
-		JoystickButton4 = 334,
-		JoystickButton5 = 335,
-		JoystickButton6 = 336,
-		JoystickButton7 = 337,
-		JoystickButton8 = 338,
-		JoystickButton9 = 339,
-		JoystickButton10 = 340,
-		JoystickButton11 = 341,
-		JoystickButton12 = 342,
-		JoystickButton13 = 343,
-		JoystickButton14 = 344,
-		JoystickButton15 = 345,
-		JoystickButton16 = 346,
-		JoystickButton17 = 347,
-		JoystickButton18 = 348,
-		JoystickButton19 = 349,
-		Joystick1Button0 = 350,
-		Joystick2Button0 = 370,
-		Joystick3Button0 = 390,
-		Joystick4Button0 = 410,
+		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
+		{
+			if (v == null) return null;
+			Object o = v as Object;
+			if ((object)o != null) { Object m; return map.TryGetValue(o, out m) ? m : o; }
+			Type type = v.GetType();
+			if (type.IsValueType || v is string) return v;
+			if (depth > 8) return null;
+			Array a = v as Array;
+			if (a != null) {
+				Array copy = Array.CreateInstance(type.GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++) {
+					object e = CopyValue(a.GetValue(i), map, depth + 1);
+					copy.SetValue(e == Skip ? null : e, i);
+				}
+				return copy;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
+				IList copy = (IList)Activator.CreateInstance(type);
+				foreach (object e in (IList)v) { object c = CopyValue(e, map, depth + 1); copy.Add(c == Skip ? null : c); }
+				return copy;
+			}
+			if (type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System")) {
+				object copy = RuntimeHelpers.GetUninitializedObject(type);
+				CopyFields(v, copy, map);
+				return copy;
+			}
+			return Skip;
+		}
 	}
-
 }

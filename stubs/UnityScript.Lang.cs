@@ -1,16 +1,26 @@
-using System;
+// Stand-in for UnityScript's runtime: its dynamic JavaScript-style Array (UnityScript.Lang.Array).
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityScript.Lang
 {
 	public class Array : CollectionBase
 	{
 		public Array() { }
-		public int length { get; set; }
-		public int Add(object value) { throw new System.NotImplementedException(); }
-		public object Pop() { throw new System.NotImplementedException(); }
-		public Array Concat(ICollection items) { throw new System.NotImplementedException(); }
+		public int length { get { return Count; } }
+		public object this[int index] { get { return List[index]; } set { List[index] = value; } }
+		public int Add(object value) { return List.Add(value); }
+		public object Pop()
+		{
+			object last = List[Count - 1];
+			RemoveAt(Count - 1);
+			return last;
+		}
+		public Array Concat(ICollection items)
+		{
+			Array result = new Array();
+			foreach (object o in this) result.Add(o);
+			foreach (object o in items) result.Add(o);
+			return result;
+		}
 	}
-
 }

@@ -1,0 +1,245 @@
+// Stand-in for the Unity engine's assets, data-only components and services: textures, animation, physics (no colliders), PlayerPrefs, Resources, Application, SystemInfo, Debug.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D() { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+
+	public class Material : Object
+	{
+		public Texture mainTexture { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled { get; set; } = true;
+		public Material sharedMaterial { get; set; }
+		// One material for both (Unity would give this renderer its own copy).
+		public Material material {
+			get { if ((object)sharedMaterial == null) sharedMaterial = new Material(); return sharedMaterial; }
+			set { sharedMaterial = value; }
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		public TextAsset() : this("") { }
+		public TextAsset(string text) { this.text = text; }
+		public string text { get; private set; }
+	}
+
+	public class Light : Behaviour
+	{
+		public float intensity { get; set; } = 1;
+		public Color color { get; set; } = Color.white;
+	}
+
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+	public class AnimationClip : Object
+	{
+		public float length { get; set; }
+		public WrapMode wrapMode { get; set; }
+	}
+
+	[Serializable]
+	public class AnimationState
+	{
+		public string name { get; set; }
+		public AnimationClip clip { get; set; }
+		public bool enabled { get; set; }
+		public float weight { get; set; }
+		public float time { get; set; }
+		public float speed { get; set; } = 1;
+		public int layer { get; set; }
+		public WrapMode wrapMode { get; set; }
+		public float length { get { return clip ? clip.length : 0; } }
+		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
+	}
+
+	// Legacy animation: one state per clip, by name. Playing only records what plays; nothing moves.
+	public class Animation : Behaviour, IEnumerable
+	{
+		List<AnimationState> states = new List<AnimationState>();
+		AnimationClip defaultClip;
+
+		// Setting the default clip adds a state for it, named after it.
+		public AnimationClip clip {
+			get { return defaultClip; }
+			set { defaultClip = value; if (value && this[value.name] == null) AddClip(value, value.name); }
+		}
+		public WrapMode wrapMode { get; set; }
+		public AnimationState this[string name] {
+			get { foreach (AnimationState s in states) if (s.name == name) return s; return null; }
+		}
+		public int GetClipCount() { return states.Count; }
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip ? clip.wrapMode : WrapMode.Default });
+		}
+		public bool isPlaying { get { foreach (AnimationState s in states) if (s.enabled) return true; return false; } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
+		public bool Play() { return defaultClip && Play(defaultClip.name); }
+		// Stops the other states of its layer, as Unity's default play mode does.
+		public bool Play(string animation)
+		{
+			AnimationState s = this[animation];
+			if (s == null) return false;
+			foreach (AnimationState o in states) if (o.layer == s.layer && o != s) { o.enabled = false; o.time = 0; }
+			s.enabled = true;
+			s.weight = 1;
+			return true;
+		}
+		public void CrossFade(string animation) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength) { Play(animation); }
+		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
+		public void Sample() { }
+		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
+	}
+
+	public class ParticleSystem : Component
+	{
+		public int particleCount { get; set; }
+		public bool enableEmission { get; set; } = true;
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 angularVelocity { get; set; }
+		public bool isKinematic { get; set; }
+	}
+
+	public class ConstantForce : Behaviour
+	{
+		public Vector3 force { get; set; }
+		public Vector3 torque { get; set; }
+	}
+
+	public class Collider : Component
+	{
+	}
+
+	// Made by whoever plays the physics (there is none here), to call OnCollisionEnter.
+	public class Collision
+	{
+		public GameObject gameObject { get; set; }
+		public Transform transform { get { return gameObject ? gameObject.transform : null; } }
+	}
+
+	public struct RaycastHit
+	{
+		public float distance { get; set; }
+		public Vector3 point { get; set; }
+	}
+
+	// There are no colliders: nothing is hit.
+	public static class Physics
+	{
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, -1); }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color { get; set; }
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { Console.Error.WriteLine(message); }
+		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+	}
+
+	// What the host placed (Host.PlaceResource), else null.
+	public static class Resources
+	{
+		public static Object Load(string path) { Object o; return Host.resources.TryGetValue(path, out o) ? o : null; }
+		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+		public static void UnloadAsset(Object assetToUnload) { }
+	}
+
+	// Loading a level, opening a URL and quitting are only recorded.
+	public static class Application
+	{
+		public static int loadedLevel { get; private set; } = -1;
+		public static string openedURL { get; private set; }
+		public static bool quitRequested { get; private set; }
+		public static void LoadLevel(int index) { loadedLevel = index; }
+		public static void OpenURL(string url) { openedURL = url; }
+		public static void Quit() { quitRequested = true; }
+		internal static void Reset()
+		{
+			loadedLevel = -1;
+			openedURL = null;
+			quitRequested = false;
+		}
+	}
+
+	public static class SystemInfo
+	{
+		// An id made from this machine: the MD5 of its name, in hex.
+		public static string deviceUniqueIdentifier {
+			get { return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant(); }
+		}
+		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
+	}
+
+	// Kept in memory for the process; Host.Reset clears it.
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> prefs = new Dictionary<string, object>();
+		static T Get<T>(string key, T defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
+
+		public static void SetInt(string key, int value) { prefs[key] = value; }
+		public static int GetInt(string key) { return Get(key, 0); }
+		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
+		public static void SetFloat(string key, float value) { prefs[key] = value; }
+		public static float GetFloat(string key) { return Get(key, 0f); }
+		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
+		public static void SetString(string key, string value) { prefs[key] = value; }
+		public static string GetString(string key) { return Get(key, ""); }
+		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
+		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
+		public static void DeleteKey(string key) { prefs.Remove(key); }
+		public static void DeleteAll() { prefs.Clear(); }
+		public static void Save() { }
+	}
+
+	public abstract class PropertyAttribute : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class MultilineAttribute : PropertyAttribute
+	{
+	}
+
+	// Makes Instantiate copy a non-public field.
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
+	{
+	}
+}

@@ -1,0 +1,357 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+// The dungeon's room features, run through the level, its rooms and frames.
+public class RoomFeatureTests
+{
+	static Creature P { get { return Player.creature; } }
+
+	static void Frames(int n, params KeyCode[] keys) { for (int i = 0; i < n; i++) Host.Frame(keys); }
+
+	// Walks the player along x with the move keys until it stands at x.
+	static void Walk(float x)
+	{
+		for (int i = 0; i < 200 && Mathf.Abs(P.transform.position.x - x) > 0.3f; i++)
+			Host.Frame(P.transform.position.x < x ? KeyCode.D : KeyCode.A);
+	}
+
+	// Moves the player the game's way, then runs a frame so it enters the room and wall there.
+	static void Put(float x)
+	{
+		Dungeon.instance.TryMoveCreatureAt(P.transform.position, new Vector3(x, 0, 0), P);
+		Host.Frame();
+	}
+
+	// Picks answer i of the open dialog (Tab moves the focus, Return pressed and released picks);
+	// the waiting coroutine goes on in the frame after.
+	static void Answer(int answer)
+	{
+		for (int i = 0; i < answer; i++) Host.Frame(KeyCode.Tab);
+		Frames(1, KeyCode.Return);
+		Frames(2);
+	}
+
+	static void Interact(int answer)
+	{
+		Host.Frame(KeyCode.F);
+		Answer(answer);
+	}
+
+	static string LastMessage { get { return UI.messages[UI.messages.Count - 1]; } }
+
+	static int Alive(string type)
+	{
+		return Creature.AllInRange(Vector3.zero, 1000, c => c.IsAlive() && c.monsterType.name == type).Length;
+	}
+
+	[Fact]
+	public void SpawningWallSpawnsOnEnteringThenOnInteractGivesLootOnceThenItsMessage()
+	{
+		Level.Build();
+		var wall = (SpawningWall)Level.rooms[2].walls[0];
+		wall.quaffable = true;
+		Walk(25);
+		Frames(25);
+		Assert.Equal(2, Alive("jackal"));
+		Assert.Contains("jackals come out of the hole!", UI.messages);
+		Interact(1);
+		Frames(25);
+		Assert.Equal(4, Alive("jackal"));
+		Interact(1);
+		Assert.Equal("You find an apple!", LastMessage);
+		Interact(1);
+		Assert.Equal("The hole is empty.", LastMessage);
+		Host.Frame(KeyCode.Q);
+		Assert.True(P.confusion.On() && P.sickness.On());
+	}
+
+	[Fact]
+	public void ThroneRulerSleepsOnTheSeatWakesOnAskingAndOnceGoneTheThroneIsClaimed()
+	{
+		Level.Build();
+		var room = Level.AddRoom();
+		var throne = Level.Wall<Throne>(room, "Throne");
+		throne.monsterType = "dwarf";
+		throne.monsterName = "Durin";
+		throne.spawnPoint = new GameObject("Seat").transform;
+		throne.spawnPoint.position = new Vector3(46, 0, 3);
+		var banner = new GameObject("Banner");
+		throne.destroyOnClaim = new[] { banner };
+		room.gameObject.SetActive(true);
+		var ruler = throne.creature;
+		Assert.True(ruler.sleep.On() && throne.UsesCreature(ruler));
+		Assert.Equal(3f, ruler.transform.position.z);
+		Put(45);
+		Interact(1);
+		Assert.False(ruler.sleep.On());
+		ruler.LoseHP(1000, "a test");
+		Interact(1);
+		Assert.True(Dungeon.BranchInfoFor(Branch.FortLudios).ruledByPlayer);
+		Assert.False(banner);
+	}
+
+	[Fact]
+	public void TrapWallIsDetectedOnScreenAndGoesOffOnceWhenACreatureMovesIn()
+	{
+		Level.Build();
+		var wall = (TrapWall)Level.rooms[3].walls[0];
+		wall.type.mapIcon = new Texture2D();
+		var trap = wall.GetComponentsInChildren<Trap>(true)[0];
+		Assert.Null(wall.MapIcon());
+		Player.detectTraps = true;
+		Put(30);
+		Assert.True(trap.isDetected);
+		Assert.Equal("You detect a dart trap", LastMessage);
+		Assert.Contains(Minimap.instance.marks, m => m.label == "dart trap");
+		var newt = Level.Monster("newt", Level.rooms[3], 2);
+		float hp = newt.hp;
+		Step(newt, 35);
+		Step(newt, 35.2f);
+		Assert.Equal(2, trap.activations);
+		Assert.True(newt.hp < hp);
+		Assert.Equal(Color.red, wall.MapColor());
+		Assert.Equal(wall.type.mapIcon, wall.MapIcon());
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	[Fact]
+	public void TrainIsBuiltFromItsResourcesRunsOnTheClockCarriesThePlayerAndSlowsWithADeadDriver()
+	{
+		Level.Build();
+		var assets = new GameObject("Assets");
+		assets.SetActive(false);
+		var left = Child(assets, "LeftTunnel");
+		var anim = Child(Child(left, "TrainController"), "Train").AddComponent<Animation>();
+		anim.AddClip(new AnimationClip(), "TrainTravel");
+		anim.AddClip(new AnimationClip(), "WheelsTurn");
+		var cabin = Child(anim.gameObject, "CabinBase");
+		Child(cabin, "DriverPosition").transform.localPosition = new Vector3(1, 0.5f, 0);
+		Child(cabin, "KillerCollider").AddComponent<KillerCollider>();
+		Host.PlaceResource("T/Left", left);
+		Host.PlaceResource("T/Right", Child(assets, "RightTunnel"));
+		Host.PlaceResource("T/Track", Child(assets, "Track"));
+		var mine = Level.AddRoom();
+		mine.gameObject.name = "MineFace";
+		var pick = new InventorySpec { items = "pickaxe", chance = 0.1f };
+		mine.extras = new[] { new RoomExtra { initialItems = new InventorySpecList { items = new[] { pick } } } };
+		var train = Level.Wall<TrainController>(Level.AddRoom(), "Train");
+		train.leftTunnelResource = "T/Left";
+		train.rightTunnelResource = "T/Right";
+		train.extraTrackResource = "T/Track";
+		train.driverInventory = new InventorySpec[0];
+		Level.AddRoom().isPassage = true;
+		Level.Wall<TrainExit>(Level.AddRoom(), "Exit");
+		for (int i = 4; i < 8; i++) Level.rooms[i].gameObject.SetActive(true);
+		Assert.Equal(1f, pick.chance);
+		Put(52);
+		Assert.Equal(75f, GameObject.Find("RightTunnel(Clone)").transform.position.x);
+		Assert.Equal(59f, GameObject.Find("Track(Clone)").transform.position.x);
+		var driver = Creature.AllInRange(Vector3.zero, 1000, c => c.monsterType.name == "gnome")[0];
+		Assert.Equal(new Vector3(56, 0.5f, 0), driver.transform.position);
+		var tc = GameObject.Find("LeftTunnel(Clone)/TrainController").transform;
+		P.standingOnObject = tc.Find("Train").gameObject;
+		for (int i = 0; i < 100 && tc.position.x == 55; i++) Host.Frame();
+		float x = tc.position.x;
+		Host.Frame();
+		float step = tc.position.x - x;
+		Assert.Equal(tc.position.x - 55, P.transform.position.x - 52, 3);
+		driver.LoseHP(1000, "a test");
+		Host.Frame();
+		x = tc.position.x;
+		Host.Frame();
+		Assert.Equal(step / 4, tc.position.x - x, 3);
+	}
+
+	[Fact]
+	public void ValveTurnsOnAndOffRunningTheMineShaftAndSwitchingItsObjects()
+	{
+		Level.Build();
+		var go = new GameObject("Valve");
+		go.SetActive(false);
+		go.transform.position = new Vector3(4, 0, 0);
+		go.AddComponent<Renderer>();
+		var valve = go.AddComponent<ValveTap>();
+		valve.onParticles = valve.offParticles = new ParticleSystem[0];
+		var on = new GameObject("Steam");
+		var off = new GameObject("Still");
+		valve.onObject = new[] { on };
+		valve.offObject = new[] { off };
+		go.SetActive(true);
+		Assert.False(on.activeSelf);
+		Walk(4);
+		Host.Frame(KeyCode.F);
+		Assert.True(Dungeon.instance.gnomishMines.mineShaftOperational && on.activeSelf && !off.activeSelf);
+		Answer(0);
+		Host.Frame(KeyCode.F);
+		Assert.False(Dungeon.instance.gnomishMines.mineShaftOperational || on.activeSelf);
+	}
+
+	[Fact]
+	public void KillerColliderKillsThePlayerOnContactUnlessExcluded()
+	{
+		Level.Build();
+		var killer = new GameObject("Crusher").AddComponent<KillerCollider>();
+		killer.Exclude(P);
+		killer.SendMessage("OnCollisionEnter", new Collision { gameObject = P.gameObject });
+		Assert.True(P.IsAlive());
+		killer = new GameObject("Blade").AddComponent<KillerCollider>();
+		killer.SendMessage("OnTriggerEnter", new GameObject("Stone").AddComponent<Collider>());
+		Assert.True(P.IsAlive());
+		killer.SendMessage("OnTriggerEnter", P.gameObject.AddComponent<Collider>());
+		Assert.True(P.IsDead());
+		Assert.Contains("something hits you", UI.messages);
+	}
+
+	[Fact]
+	public void GeneratorsGiveVoltageAndUnparentFromRoomLeavesItsRoomOnAwake()
+	{
+		Level.Build();
+		var rotor = new GameObject("Rotor").AddComponent<Rigidbody>();
+		rotor.angularVelocity = new Vector3(0, 3, 4);
+		var gen = rotor.gameObject.AddComponent<VoltageGenerator>();
+		gen.rotor = rotor;
+		gen.voltsPerAngularVelocity = 2;
+		var wheel = new GameObject("Wheel").AddComponent<Animation>();
+		wheel.clip = new AnimationClip { name = "spin" };
+		wheel["spin"].speed = 1.5f;
+		var drive = wheel.gameObject.AddComponent<VoltageGeneratorAnimated>();
+		drive.driveFrom = wheel;
+		Assert.Equal(10f, gen.Voltage(), 3);
+		Assert.Equal(1.5f, drive.Voltage(), 3);
+		var room = Level.AddRoom();
+		var lamp = Child(room.gameObject, "Lamp");
+		lamp.AddComponent<UnparentFromRoom>();
+		Assert.Equal(room.transform, lamp.transform.parent);
+		room.gameObject.SetActive(true);
+		Assert.Null(lamp.transform.parent);
+	}
+
+	class LogWall : SpecialWalls
+	{
+		public string log = "";
+		public int moves;
+		public override void Init() { log += "I"; }
+		public override void FirstEnabled() { log += "F"; }
+		public override void Build() { log += "B"; }
+		public override void Unbuild() { log += "U"; }
+		public override void PlayerEnter() { log += "E"; }
+		public override IEnumerator PlayerExit() { log += "X"; yield break; }
+		public override void PlayerEnterRoom() { log += "R"; }
+		public override void PlayerExitRoom() { log += "r"; }
+		public override void OnMonsterMoving(Creature c) { moves++; }
+	}
+
+	[Fact]
+	public void RoomStartsItsWallsOnceBuildsOnEachEnableAndPassesOnThePlayersComings()
+	{
+		Level.Build();
+		var room = Level.AddRoom();
+		var wall = Level.Wall<LogWall>(room, "Log");
+		room.gameObject.SetActive(true);
+		room.gameObject.SetActive(false);
+		room.gameObject.SetActive(true);
+		Put(41);
+		Walk(45);
+		Walk(48);
+		Put(35);
+		Assert.Equal("IFBUBREXr", wall.log);
+		Assert.Equal(15, wall.moves);
+	}
+
+	[Fact]
+	public void DungeonFindsTypesByNameKeepsMovesInsideAndConnectsRoomsAlongTheRow()
+	{
+		Level.Build();
+		var rooms = Level.rooms;
+		Assert.Null(Dungeon.MonsterTypeNamed("dragon"));
+		Assert.Null(Dungeon.ItemTypesNamed("ruby"));
+		Assert.Equal(ItemCategory.Food, Dungeon.ItemTypeNamed("apple", null).category);
+		Assert.True(Dungeon.instance.TryMoveCreatureAt(P.transform.position, new Vector3(-1, 0, 0), P).hit);
+		Assert.Equal(2f, P.transform.position.x);
+		var newt = Dungeon.instance.GenerateCreature(new Vector3(5, 3, 0), Dungeon.MonsterTypeNamed("newt"), new RandomStream(3), false, true, true);
+		Assert.True(newt.sleep.On() && newt.transform.position.y == 0);
+		Assert.Null(rooms[0].PathLeft());
+		Assert.True(rooms[1].IsDirectlyXConnectedTo(rooms[2]) && !rooms[0].IsDirectlyConnectedTo(rooms[2]));
+		Assert.False(rooms[0].IsVisiblyXConnectedTo(rooms[2]));
+		rooms[1].isPassage = true;
+		Assert.True(rooms[0].IsVisiblyXConnectedTo(rooms[2]));
+	}
+
+	static CreatureSpawn Spawn(string type, int depth)
+	{
+		return new CreatureSpawn { creature = type, depth = depth, count = 3, max = 3, addInventory = new InventorySpec[0] };
+	}
+
+	static void Attempt()
+	{
+		P.UseTime(1.2f);
+		Host.Frame();
+	}
+
+	[Fact]
+	public void SpawningWallTakesItsEntryByDepthAndSkipsSpawnsThatItsChecksStop()
+	{
+		Level.Build();
+		var room = Level.AddRoom();
+		room.depth = 3;
+		Dungeon.BranchInfoFor(Branch.Main).top = 1;
+		var wall = Level.Wall<SpawningWall>(room, "Nest");
+		wall.spawns = new[] { Spawn("newt", 0), Spawn("jackal", 2), Spawn("dwarf", 3) };
+		wall.spawnPoint = wall.transform;
+		wall.spawnMode = SpawningWall.SpawnMode.Always;
+		wall.spawnRate = 1;
+		wall.unkinematicWhenSpawned = new Rigidbody[0];
+		wall.noSpawnIfBranchRuledByPlayer = Branch.FortLudios;
+		wall.noSpawnIfClosestIsPlayerWithin = 3;
+		wall.noSpawnUnlessFriends = new[] { "gnome" };
+		Dungeon.BranchInfoFor(Branch.FortLudios).ruledByPlayer = true;
+		room.gameObject.SetActive(true);
+		Attempt();
+		Dungeon.BranchInfoFor(Branch.FortLudios).ruledByPlayer = false;
+		Put(44);
+		Attempt();
+		Put(41);
+		Attempt();
+		Assert.Equal(0, Alive("jackal"));
+		Level.Monster("gnome", room, 2);
+		Attempt();
+		Assert.Equal(1, Alive("jackal"));
+		Assert.Equal(0, Alive("newt") + Alive("dwarf"));
+	}
+
+	[Fact]
+	public void TrapSparesTheStealthyAndUnseenFiresAgainOnReentryAndEndsSpent()
+	{
+		Level.Build();
+		var wall = (TrapWall)Level.rooms[3].walls[0];
+		var trap = wall.GetComponentsInChildren<Trap>(true)[0];
+		trap.offScreenHitChance = 0;
+		var newt = Level.Monster("newt", Level.rooms[3], 1);
+		newt.hp = 100;
+		newt.stealth = 0.5f;
+		Step(newt, 35);
+		newt.stealth = 0;
+		Step(newt, 38);
+		Step(newt, 35);
+		Assert.Equal(3, trap.activations);
+		Put(30);
+		for (int i = 0; i < 4; i++) {
+			Step(newt, 38);
+			Step(newt, 35);
+		}
+		Assert.Equal(0, trap.activations);
+		Assert.Equal(UI.instance.unimportantMapIconColor, wall.MapColor());
+	}
+
+	static void Step(Creature c, float x)
+	{
+		Dungeon.instance.TryMoveCreatureAt(c.transform.position, new Vector3(x, 0, 0), c);
+	}
+}
