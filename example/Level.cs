@@ -5,15 +5,25 @@ using UnityEngine;
 /// Unity's part for the start and the tests: builds one dungeon level in code, the objects and
 /// field values a scene file would hold. The rooms lie in a row along x, room i from x = 10*i to
 /// 10*i+10: room 0 the start (the player at x 2), room 1 a shop, room 2 a spawning wall, room 3 a
-/// trap wall; each wall is 4 wide around x = 10*i+5.
+/// trap wall, room 4 a throne (its seat at x 46, z 3), room 5 the mine face (the valve at x 53,
+/// the generators and a lamp), room 6 the mine train, room 7 a passage, room 8 the train's exit.
+/// Each wall is 4 wide around x = 10*i+5.
 /// </summary>
 public static class Level
 {
 	public static Room[] rooms;
+	public static Throne throne;
+	public static TrainController train;
+	public static ValveTap valve;
+	public static VoltageGenerator generator;
+	public static VoltageGeneratorAnimated drive;
+	public static GameObject lamp;
 
-	public static Dungeon Build()
+	/// <summary>Builds the level; with keepPrefs a saved game in PlayerPrefs is loaded.</summary>
+	public static Dungeon Build(bool keepPrefs = false)
 	{
-		Host.Reset();
+		if (keepPrefs) Host.ResetKeepPrefs();
+		else Host.Reset();
 		var dungeon = new GameObject("Dungeon").AddComponent<Dungeon>();
 		dungeon.monsterTypes = new MonsterType[] {
 			new MonsterType { name = "human" },
@@ -25,27 +35,37 @@ public static class Level
 			new MonsterType { name = "shopkeeper" },
 		};
 		dungeon.itemTypes = new ItemType[] {
-			ItemTypeOf("dagger", ItemCategory.Weapon),
-			ItemTypeOf("pick-axe", ItemCategory.Weapon),
-			ItemTypeOf("bow", ItemCategory.Weapon),
-			ItemTypeOf("arrow", ItemCategory.Weapon),
-			ItemTypeOf("leather armor", ItemCategory.Suit),
-			ItemTypeOf("helmet", ItemCategory.Helm),
-			ItemTypeOf("small shield", ItemCategory.Shield),
-			ItemTypeOf("amulet of life saving", ItemCategory.Amulet),
-			ItemTypeOf("water", ItemCategory.Potion),
-			ItemTypeOf("scroll of identify", ItemCategory.Scroll),
-			ItemTypeOf("wand of striking", ItemCategory.Wand),
-			ItemTypeOf("apple", ItemCategory.Food),
-			ItemTypeOf("chest", ItemCategory.Container),
-			ItemTypeOf("gold piece", ItemCategory.Coin),
+			ItemTypeOf("dagger", ItemCategory.Weapon, 4, 10),
+			ItemTypeOf("pick-axe", ItemCategory.Weapon, 50, 100),
+			ItemTypeOf("bow", ItemCategory.Weapon, 60, 30),
+			ItemTypeOf("arrow", ItemCategory.Weapon, 2, 1),
+			ItemTypeOf("leather armor", ItemCategory.Suit, 5, 150),
+			ItemTypeOf("helmet", ItemCategory.Helm, 10, 30),
+			ItemTypeOf("small shield", ItemCategory.Shield, 3, 30),
+			ItemTypeOf("amulet of life saving", ItemCategory.Amulet, 150, 20),
+			ItemTypeOf("water", ItemCategory.Potion, 100, 20),
+			ItemTypeOf("scroll of identify", ItemCategory.Scroll, 20, 5),
+			ItemTypeOf("wand of striking", ItemCategory.Wand, 150, 7),
+			ItemTypeOf("apple", ItemCategory.Food, 7, 2),
+			ItemTypeOf("chest", ItemCategory.Container, 16, 350),
+			ItemTypeOf("gold piece", ItemCategory.Coin, 1, 0.01f),
+			ItemTypeOf("shield", ItemCategory.Shield, 0, 50),
 		};
+		// The achievement shield's model: its "Visual" child shows the achievement's icon.
+		var shield = new GameObject("achievement shield");
+		shield.SetActive(false);
+		shield.AddComponent<AchievementShield>();
+		var visual = new GameObject("Visual");
+		visual.transform.parent = shield.transform;
+		visual.AddComponent<Renderer>().material = new Material();
+		dungeon.itemTypes[14].prefab = shield;
 		dungeon.itemTypes[4].mainMaterial = ItemMaterialType.Leather;
 		dungeon.classes = new PlayerClass[] { new PlayerClass { monsterType = "human" } };
 
 		var uiObject = new GameObject("UI");
 		var ui = uiObject.AddComponent<UI>();
 		if (ui.input == null) ui.input = new GameInput();
+		ui.skin = new GUISkin();
 		uiObject.AddComponent<Minimap>();
 
 		// Prefabs: kept under an inactive object, as assets are outside the scene.
@@ -95,6 +115,58 @@ public static class Level
 		trap.damage = "1d3";
 		var trapWall = Wall<TrapWall>(rooms[3], "Trap");
 		trapWall.traps = new TrapSpec[] { new TrapSpec { trap = trap, depthMin = 0, depthMax = 100 } };
+
+		// Room 4: a throne, its ruler asleep on the raised seat (a gnome lord, so the train's driver
+		// is the level's one gnome).
+		throne = Wall<Throne>(AddRoom(), "Throne");
+		throne.monsterType = "gnome lord";
+		throne.monsterName = "Grumble";
+		throne.spawnPoint = Part(throne.transform, "Seat", new Vector3(46, 0, 3)).transform;
+		throne.destroyOnClaim = new[] { Part(throne.transform, "Banner", new Vector3(45, 3, 4)) };
+
+		// Room 5: the mine face (the train guarantees its pickaxe), the mine shaft's valve, two
+		// generators and a lamp that leaves the room when it wakes.
+		var mine = AddRoom();
+		mine.gameObject.name = "MineFace";
+		var pick = new InventorySpec { items = "pickaxe", chance = 0.1f };
+		mine.extras = new[] { new RoomExtra { initialItems = new InventorySpecList { items = new[] { pick } } } };
+		var valveObject = Part(mine.transform, "Valve", new Vector3(53, 1, 0));
+		valveObject.AddComponent<Renderer>();
+		valve = valveObject.AddComponent<ValveTap>();
+		valve.onParticles = valve.offParticles = new ParticleSystem[0];
+		valve.onObject = new[] { Part(valveObject.transform, "Steam", new Vector3(53, 2, 0)) };
+		valve.offObject = new[] { Part(valveObject.transform, "Still", new Vector3(53, 2, 0)) };
+		var rotor = Part(mine.transform, "Rotor", new Vector3(56, 1, 1)).AddComponent<Rigidbody>();
+		generator = rotor.gameObject.AddComponent<VoltageGenerator>();
+		generator.rotor = rotor;
+		generator.voltsPerAngularVelocity = 2;
+		var wheel = Part(mine.transform, "Wheel", new Vector3(58, 1, 1)).AddComponent<Animation>();
+		wheel.clip = new AnimationClip { name = "spin" };
+		drive = wheel.gameObject.AddComponent<VoltageGeneratorAnimated>();
+		drive.driveFrom = wheel;
+		lamp = Part(mine.transform, "Lamp", new Vector3(55, 3, 0));
+		lamp.AddComponent<UnparentFromRoom>();
+
+		// Rooms 6 to 8: the mine train, a passage, and the exit at the track's far end. The tunnels
+		// and track are blank placeholders for the train's resources: the train with its clips,
+		// the driver's seat and the cabin's killer collider.
+		var left = Part(prefabs.transform, "LeftTunnel", Vector3.zero);
+		var anim = Part(Part(left.transform, "TrainController", Vector3.zero).transform, "Train", Vector3.zero).AddComponent<Animation>();
+		anim.AddClip(new AnimationClip(), "TrainTravel");
+		anim.AddClip(new AnimationClip(), "WheelsTurn");
+		var cabin = Part(anim.transform, "CabinBase", Vector3.zero);
+		Part(cabin.transform, "DriverPosition", new Vector3(1, 0.5f, 0));
+		Part(cabin.transform, "KillerCollider", Vector3.zero).AddComponent<KillerCollider>();
+		Host.PlaceResource("Gnomish/Train/LeftTunnel", left);
+		Host.PlaceResource("Gnomish/Train/RightTunnel", Part(prefabs.transform, "RightTunnel", Vector3.zero));
+		Host.PlaceResource("Gnomish/Train/Track", Part(prefabs.transform, "Track", Vector3.zero));
+		train = Wall<TrainController>(AddRoom(), "Train");
+		train.leftTunnelResource = "Gnomish/Train/LeftTunnel";
+		train.rightTunnelResource = "Gnomish/Train/RightTunnel";
+		train.extraTrackResource = "Gnomish/Train/Track";
+		train.driverInventory = new InventorySpec[0];
+		AddRoom().isPassage = true;
+		Wall<TrainExit>(AddRoom(), "Exit");
 
 		var player = dungeon.GenerateCreature(new Vector3(2, 0, 0), Dungeon.MonsterTypeNamed("human"), dungeon.rnd, true, false, true);
 		player.gameObject.name = "Player";
@@ -153,8 +225,17 @@ public static class Level
 		return wall;
 	}
 
-	static ItemType ItemTypeOf(string name, ItemCategory category)
+	static ItemType ItemTypeOf(string name, ItemCategory category, int cost, float weight)
 	{
-		return new ItemType { identifiedName = name, category = category };
+		return new ItemType { identifiedName = name, category = category, cost = cost, weight = weight };
+	}
+
+	// An object under parent, at pos in the world.
+	static GameObject Part(Transform parent, string name, Vector3 pos)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.position = pos;
+		return go;
 	}
 }

@@ -82,10 +82,11 @@ public class TextTree
 	public Item GetItem(string key) {
 		var n = Subtree(key);
 		if (n == null) return null;
-		var it = Dungeon.instance.itemTypes[n.GetInt("type")].GenerateInactive(null);
+		// Made awake first, so that what Awake sets up does not undo what is loaded.
+		var it = Dungeon.instance.itemTypes[n.GetInt("type")].Generate(Vector3.zero, Quaternion.identity, null);
 		it.Deserialize(n);
-		it.transform.parent = Dungeon.instance.RoomAt(it.transform.position) ? Dungeon.instance.RoomAt(it.transform.position).transform : null;
-		it.SetActive(true);
+		var room = Dungeon.instance.RoomAt(it.transform.position);
+		if (room) it.transform.parent = room.transform;
 		return it;
 	}
 

@@ -40,6 +40,7 @@ public partial class UI : MonoBehaviour
 		instance = this;
 		messages.Clear();
 		mode = UIMode.None;
+		input.LoadFromPrefs();
 	}
 
 	public virtual void Update()

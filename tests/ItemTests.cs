@@ -73,13 +73,7 @@ public class ItemTests
 	public void AchievementShieldTakesItsTitleDescriptionAndIcon()
 	{
 		Level.Build();
-		var prefab = new GameObject("achievement shield");
-		prefab.SetActive(false);
-		prefab.AddComponent<AchievementShield>();
-		var visual = new GameObject("Visual");
-		visual.transform.parent = prefab.transform;
-		visual.AddComponent<Renderer>().material = new Material();
-		var type = new ItemType { identifiedName = "shield", category = ItemCategory.Shield, prefab = prefab };
+		var type = Dungeon.ItemTypeNamed("shield", null);
 		var icon = new Texture2D();
 		Host.PlaceResource("Achievements/shopper-2", icon);
 

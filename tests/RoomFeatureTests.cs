@@ -70,15 +70,8 @@ public class RoomFeatureTests
 	public void ThroneRulerSleepsOnTheSeatWakesOnAskingAndOnceGoneTheThroneIsClaimed()
 	{
 		Level.Build();
-		var room = Level.AddRoom();
-		var throne = Level.Wall<Throne>(room, "Throne");
-		throne.monsterType = "dwarf";
-		throne.monsterName = "Durin";
-		throne.spawnPoint = new GameObject("Seat").transform;
-		throne.spawnPoint.position = new Vector3(46, 0, 3);
-		var banner = new GameObject("Banner");
-		throne.destroyOnClaim = new[] { banner };
-		room.gameObject.SetActive(true);
+		var throne = Level.throne;
+		var banner = throne.destroyOnClaim[0];
 		var ruler = throne.creature;
 		Assert.True(ruler.sleep.On() && throne.UsesCreature(ruler));
 		Assert.Equal(3f, ruler.transform.position.z);
@@ -114,54 +107,29 @@ public class RoomFeatureTests
 		Assert.Equal(wall.type.mapIcon, wall.MapIcon());
 	}
 
-	static GameObject Child(GameObject parent, string name)
+	// The train's driver, the level's one gnome.
+	static Creature Driver()
 	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
+		return Creature.AllInRange(Vector3.zero, 1000, c => c.monsterType.name == "gnome")[0];
 	}
 
 	[Fact]
 	public void TrainIsBuiltFromItsResourcesRunsOnTheClockCarriesThePlayerAndSlowsWithADeadDriver()
 	{
 		Level.Build();
-		var assets = new GameObject("Assets");
-		assets.SetActive(false);
-		var left = Child(assets, "LeftTunnel");
-		var anim = Child(Child(left, "TrainController"), "Train").AddComponent<Animation>();
-		anim.AddClip(new AnimationClip(), "TrainTravel");
-		anim.AddClip(new AnimationClip(), "WheelsTurn");
-		var cabin = Child(anim.gameObject, "CabinBase");
-		Child(cabin, "DriverPosition").transform.localPosition = new Vector3(1, 0.5f, 0);
-		Child(cabin, "KillerCollider").AddComponent<KillerCollider>();
-		Host.PlaceResource("T/Left", left);
-		Host.PlaceResource("T/Right", Child(assets, "RightTunnel"));
-		Host.PlaceResource("T/Track", Child(assets, "Track"));
-		var mine = Level.AddRoom();
-		mine.gameObject.name = "MineFace";
-		var pick = new InventorySpec { items = "pickaxe", chance = 0.1f };
-		mine.extras = new[] { new RoomExtra { initialItems = new InventorySpecList { items = new[] { pick } } } };
-		var train = Level.Wall<TrainController>(Level.AddRoom(), "Train");
-		train.leftTunnelResource = "T/Left";
-		train.rightTunnelResource = "T/Right";
-		train.extraTrackResource = "T/Track";
-		train.driverInventory = new InventorySpec[0];
-		Level.AddRoom().isPassage = true;
-		Level.Wall<TrainExit>(Level.AddRoom(), "Exit");
-		for (int i = 4; i < 8; i++) Level.rooms[i].gameObject.SetActive(true);
-		Assert.Equal(1f, pick.chance);
-		Put(52);
-		Assert.Equal(75f, GameObject.Find("RightTunnel(Clone)").transform.position.x);
-		Assert.Equal(59f, GameObject.Find("Track(Clone)").transform.position.x);
-		var driver = Creature.AllInRange(Vector3.zero, 1000, c => c.monsterType.name == "gnome")[0];
-		Assert.Equal(new Vector3(56, 0.5f, 0), driver.transform.position);
+		Assert.Equal(1f, Level.rooms[5].extras[0].initialItems.items[0].chance);
+		Put(62);
+		Assert.Equal(85f, GameObject.Find("RightTunnel(Clone)").transform.position.x);
+		Assert.Equal(69f, GameObject.Find("Track(Clone)").transform.position.x);
+		var driver = Driver();
+		Assert.Equal(new Vector3(66, 0.5f, 0), driver.transform.position);
 		var tc = GameObject.Find("LeftTunnel(Clone)/TrainController").transform;
 		P.standingOnObject = tc.Find("Train").gameObject;
-		for (int i = 0; i < 100 && tc.position.x == 55; i++) Host.Frame();
+		for (int i = 0; i < 100 && tc.position.x == 65; i++) Host.Frame();
 		float x = tc.position.x;
 		Host.Frame();
 		float step = tc.position.x - x;
-		Assert.Equal(tc.position.x - 55, P.transform.position.x - 52, 3);
+		Assert.Equal(tc.position.x - 65, P.transform.position.x - 62, 3);
 		driver.LoseHP(1000, "a test");
 		Host.Frame();
 		x = tc.position.x;
@@ -173,19 +141,10 @@ public class RoomFeatureTests
 	public void ValveTurnsOnAndOffRunningTheMineShaftAndSwitchingItsObjects()
 	{
 		Level.Build();
-		var go = new GameObject("Valve");
-		go.SetActive(false);
-		go.transform.position = new Vector3(4, 0, 0);
-		go.AddComponent<Renderer>();
-		var valve = go.AddComponent<ValveTap>();
-		valve.onParticles = valve.offParticles = new ParticleSystem[0];
-		var on = new GameObject("Steam");
-		var off = new GameObject("Still");
-		valve.onObject = new[] { on };
-		valve.offObject = new[] { off };
-		go.SetActive(true);
+		var on = Level.valve.onObject[0];
+		var off = Level.valve.offObject[0];
 		Assert.False(on.activeSelf);
-		Walk(4);
+		Put(53);
 		Host.Frame(KeyCode.F);
 		Assert.True(Dungeon.instance.gnomishMines.mineShaftOperational && on.activeSelf && !off.activeSelf);
 		Answer(0);
@@ -197,7 +156,10 @@ public class RoomFeatureTests
 	public void KillerColliderKillsThePlayerOnContactUnlessExcluded()
 	{
 		Level.Build();
-		var killer = new GameObject("Crusher").AddComponent<KillerCollider>();
+		Put(62);
+		var killer = GameObject.Find("LeftTunnel(Clone)/TrainController/Train/CabinBase/KillerCollider").GetComponent<KillerCollider>();
+		killer.Kill(Driver());
+		Assert.True(Driver().IsAlive());
 		killer.Exclude(P);
 		killer.SendMessage("OnCollisionEnter", new Collision { gameObject = P.gameObject });
 		Assert.True(P.IsAlive());
@@ -213,24 +175,13 @@ public class RoomFeatureTests
 	public void GeneratorsGiveVoltageAndUnparentFromRoomLeavesItsRoomOnAwake()
 	{
 		Level.Build();
-		var rotor = new GameObject("Rotor").AddComponent<Rigidbody>();
-		rotor.angularVelocity = new Vector3(0, 3, 4);
-		var gen = rotor.gameObject.AddComponent<VoltageGenerator>();
-		gen.rotor = rotor;
-		gen.voltsPerAngularVelocity = 2;
-		var wheel = new GameObject("Wheel").AddComponent<Animation>();
-		wheel.clip = new AnimationClip { name = "spin" };
-		wheel["spin"].speed = 1.5f;
-		var drive = wheel.gameObject.AddComponent<VoltageGeneratorAnimated>();
-		drive.driveFrom = wheel;
-		Assert.Equal(10f, gen.Voltage(), 3);
-		Assert.Equal(1.5f, drive.Voltage(), 3);
-		var room = Level.AddRoom();
-		var lamp = Child(room.gameObject, "Lamp");
-		lamp.AddComponent<UnparentFromRoom>();
-		Assert.Equal(room.transform, lamp.transform.parent);
-		room.gameObject.SetActive(true);
-		Assert.Null(lamp.transform.parent);
+		Level.generator.rotor.angularVelocity = new Vector3(0, 3, 4);
+		Level.drive.driveFrom["spin"].speed = 1.5f;
+		Assert.Equal(10f, Level.generator.Voltage(), 3);
+		Assert.Equal(1.5f, Level.drive.Voltage(), 3);
+		// The lamp was built under the mine face room; waking with the room took it out.
+		Assert.Null(Level.lamp.transform.parent);
+		Assert.Equal(55f, Level.lamp.transform.position.x);
 	}
 
 	class LogWall : SpecialWalls
@@ -257,10 +208,10 @@ public class RoomFeatureTests
 		room.gameObject.SetActive(true);
 		room.gameObject.SetActive(false);
 		room.gameObject.SetActive(true);
-		Put(41);
-		Walk(45);
-		Walk(48);
-		Put(35);
+		Put(91);
+		Walk(95);
+		Walk(98);
+		Put(85);
 		Assert.Equal("IFBUBREXr", wall.log);
 		Assert.Equal(15, wall.moves);
 	}
@@ -315,9 +266,9 @@ public class RoomFeatureTests
 		room.gameObject.SetActive(true);
 		Attempt();
 		Dungeon.BranchInfoFor(Branch.FortLudios).ruledByPlayer = false;
-		Put(44);
+		Put(94);
 		Attempt();
-		Put(41);
+		Put(91);
 		Attempt();
 		Assert.Equal(0, Alive("jackal"));
 		Level.Monster("gnome", room, 2);
