@@ -19,7 +19,8 @@ public class Dungeon : MonoBehaviour
 	public static Vector3[] categoryShopFormRotation = EnumTable<ItemCategory, Vector3>(c =>
 			c == ItemCategory.Weapon ? new Vector3(90, 0, 0) : Vector3.zero);
 	public static float[] commerceServicePriceMultiplier = { 1f, 0.9f, 0.8f, 0.7f };
-	public static float[] commerceMarginMultiplier = { 1f, 1.25f, 1.5f, 2f };
+	// Commerce narrows the keeper's margin; at the top level buying and selling prices meet.
+	public static float[] commerceMarginMultiplier = { 1f, 0.75f, 0.5f, 0f };
 
 	public MonsterType[] monsterTypes = new MonsterType[0];
 	public ItemType[] itemTypes = new ItemType[0];

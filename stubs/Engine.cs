@@ -46,7 +46,6 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public float intensity { get; set; } = 1;
 		public Color color { get; set; } = Color.white;
 	}
 
@@ -70,7 +69,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip ? clip.length : 0; } }
-		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 	}
 
 	// Legacy animation: one state per clip, by name. Playing only records what plays; nothing moves.
@@ -88,13 +86,10 @@ namespace UnityEngine
 		public AnimationState this[string name] {
 			get { foreach (AnimationState s in states) if (s.name == name) return s; return null; }
 		}
-		public int GetClipCount() { return states.Count; }
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip ? clip.wrapMode : WrapMode.Default });
 		}
-		public bool isPlaying { get { foreach (AnimationState s in states) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 		public bool Play() { return defaultClip && Play(defaultClip.name); }
 		// Stops the other states of its layer, as Unity's default play mode does.
 		public bool Play(string animation)
@@ -129,7 +124,6 @@ namespace UnityEngine
 	public class ConstantForce : Behaviour
 	{
 		public Vector3 force { get; set; }
-		public Vector3 torque { get; set; }
 	}
 
 	public class Collider : Component
@@ -169,7 +163,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 
@@ -216,14 +209,12 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { prefs[key] = value; }
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static float GetFloat(string key) { return Get(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void DeleteAll() { prefs.Clear(); }
 		public static void Save() { }
 	}

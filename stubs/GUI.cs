@@ -97,7 +97,6 @@ namespace UnityEngine
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return DoToggle(value, new GUIContent(text)); }
 		public static string TextField(Rect position, string text) { return DoField(text, text); }
 		public static string TextField(Rect position, string text, GUIStyle style) { return DoField(text, text); }
-		public static void DrawTexture(Rect position, Texture image) { }
 	}
 
 	public class GUILayout
@@ -152,7 +151,6 @@ namespace UnityEngine
 		public static void EndVertical() { }
 		public static void BeginArea(Rect screenRect) { }
 		public static void BeginArea(Rect screenRect, GUIStyle style) { }
-		public static void EndArea() { }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
 		public static void EndScrollView() { }

@@ -42,12 +42,10 @@ namespace UnityEngine
 		}
 
 		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static float GetAxisRaw(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 		public static string[] GetJoystickNames() { return (string[])Host.joystickNames.Clone(); }
 	}
 
@@ -75,7 +73,6 @@ namespace UnityEngine
 		public char character { get; set; }
 		public bool shift { get; set; }
 		public Vector2 mousePosition { get; set; } = new Vector2(-10000, -10000);
-		public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
 		public void Use() { type = EventType.Used; }
 	}
 

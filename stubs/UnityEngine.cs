@@ -55,7 +55,6 @@ namespace UnityEngine
 				if ((object)c.go != null) c.go.components.Remove(c);
 			} else obj.destroyed = true;
 		}
-		public static void DestroyImmediate(Object obj) { Destroy(obj); }
 		public static void DontDestroyOnLoad(Object target) { }
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 	}
@@ -253,7 +252,6 @@ namespace UnityEngine
 			co.Advance();
 			return co;
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in Host.coroutines) if (c.owner == this) c.done = true; }
 	}
 
@@ -305,8 +303,6 @@ namespace UnityEngine
 			for (Transform t = this; t != null; t = t.parentT) if (ReferenceEquals(t, p)) return true;
 			return false;
 		}
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// A child (inactive ones too) by name or by path "a/b".
@@ -333,7 +329,6 @@ namespace UnityEngine
 			return Divide(Quaternion.Inverse(localRotation) * (v - localPosition), localScale);
 		}
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		static Vector3 Divide(Vector3 a, Vector3 b)
 		{

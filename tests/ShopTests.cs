@@ -178,11 +178,10 @@ public class ShopTests
 		Assert.Equal(110, shop.Price(good));
 		shop.customerStatus = CustomerStatus.Bad;
 		Assert.Equal(195, shop.Price(good));
-		// At the top of commerce every category counts as stocked.
+		// At the top of commerce the margin is gone and every category counts as stocked.
 		Player.commerce.level = 3;
-		int stocked = shop.Price(helmet);
 		shop.sell = new ItemCategory[0];
-		Assert.Equal(stocked, shop.Price(helmet));
+		Assert.Equal(100, shop.Price(helmet));
 		var apples = Level.Give(P, "apple", 3);
 		Assert.EndsWith(" coins each", shop.PriceLabel(apples, 1));
 		var box = (Container)Level.Give(P, "chest", 1);
