@@ -3,19 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// A sound effect played at a place. The engine stand-in has no audio output, so playing only
-/// records how often and where the sound was last played.
-/// </summary>
+/// <summary>A sound effect, played at a place through the engine.</summary>
 public class Sound
 {
-	public static Sound coins = new Sound();
-	public int timesPlayed;
-	public Vector3 lastPosition;
+	public static Sound coins = new Sound { clip = new AudioClip { name = "coins" } };
+	public AudioClip clip;
 
 	public void Play(Vector3 pos)
 	{
-		timesPlayed++;
-		lastPosition = pos;
+		AudioSource.PlayClipAtPoint(clip, pos);
 	}
 }

@@ -49,6 +49,17 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 	}
 
+	public class AudioClip : Object {}
+
+	// No audio output: the clip last played and where are kept for the host.
+	public class AudioSource : Behaviour
+	{
+		public static AudioClip lastPlayed { get; private set; }
+		public static Vector3 lastPlayedAt { get; private set; }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { lastPlayed = clip; lastPlayedAt = position; }
+		internal static void Reset() { lastPlayed = null; }
+	}
+
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public class AnimationClip : Object

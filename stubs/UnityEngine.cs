@@ -492,6 +492,7 @@ namespace UnityEngine
 			Input.Reset();
 			GUI.Reset();
 			Application.Reset();
+			AudioSource.Reset();
 			Event.current = new Event { type = EventType.Ignore };
 		}
 

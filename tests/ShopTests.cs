@@ -199,6 +199,7 @@ public class ShopTests
 		shop.ChargePlayer(100);
 		Assert.True(Said("\"Your store credit is now used.\"") && Said("That cost you 80 coins."));
 		Assert.Equal(580, Coins(keeper));
+		Assert.Same(Sound.coins.clip, AudioSource.lastPlayed);
 		shop.ChargePlayer(400);
 		Assert.Equal(0, Coins(P));
 		Assert.Equal(-180, shop.storeCredit);
