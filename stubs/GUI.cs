@@ -9,7 +9,7 @@ namespace UnityEngine
 	//   Label, Box: the text          Button, RepeatButton: "[text]"
 	//   Toggle: "[x] text" / "[ ] text"   TextField, TextArea: "{text}", PasswordField: "{***}" (masked)
 	//   HorizontalSlider: "<value>"   an image without text: "(texture name)"; empty labels are left out.
-	// A text is one line even when it holds newlines. The keyboard focus is not shown.
+	// A text is one line even when it holds newlines. The control with the keyboard focus is marked "> ".
 	// Buttons return false, toggles their value, fields their text: choices come through the keyboard.
 	public class GUI
 	{
@@ -55,7 +55,10 @@ namespace UnityEngine
 			if (control) {
 				if (nextName != null) {
 					named[nextName] = id;
-					if (nextName == focusName) GUIUtility.kb = id;
+					if (nextName == focusName) {
+						GUIUtility.kb = id;
+						if (line != null) line = "> " + line;
+					}
 				}
 				nextName = null;
 			}

@@ -115,7 +115,7 @@ public class InputTests
 		Press(KeyCode.DownArrow);
 		Press(KeyCode.D);
 		Assert.Equal(0.75f, v);
-		Assert.Contains("<0.75>", Host.screen);
+		Assert.Contains("> <0.75>", Host.screen);
 		Press(KeyCode.UpArrow);
 		Assert.Equal(1, ui.input.Focus());
 	}

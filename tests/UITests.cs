@@ -33,7 +33,7 @@ public class UITests
 			Host.Frame(KeyCode.Tab);
 			Press(KeyCode.Return);
 			Assert.True(pressed);
-			Assert.Equal(new[] { "[Continue Ann]", "[Requires Full Version]" }, Host.screen);
+			Assert.Equal(new[] { "> [Continue Ann]", "[Requires Full Version]" }, Host.screen);
 			game.depth = 5;
 			Host.Frame();
 			Assert.Contains("[Depth 6]", Host.screen);
@@ -58,7 +58,7 @@ public class UITests
 		InAppBilling.SetAvailabilityForTest(BillingAvailability.Available);
 		Host.Frame(KeyCode.Tab);
 		Press(KeyCode.Return);
-		Assert.Equal(new[] { "(wiz)", "(staff)", "Wizard", "\n\nCasts spells", "[$2]" }, Host.screen);
+		Assert.Equal(new[] { "(wiz)", "(staff)", "Wizard", "\n\nCasts spells", "> [$2]" }, Host.screen);
 		Assert.Equal("class.wizard", InAppBilling.requested);
 		Assert.False(prod.owned);
 		prod.owned = true;
