@@ -127,6 +127,7 @@ public class EffectTests
 		thrown.ActivateEffect(In(P, P, water));
 		Assert.Equal(BUC.Uncursed, dagger.buc);
 		Assert.Equal(BUC.Uncursed, apple.buc);
+		Assert.Contains("You absorb the curse of your dagger", UI.messages);
 		Assert.Equal(10, P.hp);
 		Assert.True(P.sickness.On());
 		var scroll = Level.Give(P, "scroll of identify", 1);
