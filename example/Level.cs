@@ -64,7 +64,6 @@ public static class Level
 
 		var uiObject = new GameObject("UI");
 		var ui = uiObject.AddComponent<UI>();
-		if (ui.input == null) ui.input = new GameInput();
 		ui.skin = new GUISkin();
 		uiObject.AddComponent<Minimap>();
 

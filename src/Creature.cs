@@ -79,6 +79,7 @@ public class Creature : MonoBehaviour
 		CON = stats[(int)StatType.Constitution];
 		INT = stats[(int)StatType.Intelligence];
 		CHA = stats[(int)StatType.Charisma];
+		inventory.owner = this;
 		all.Add(this);
 	}
 
@@ -311,6 +312,7 @@ public class Creature : MonoBehaviour
 		item.SetActive(false);
 	}
 
+	// The two flags that the callers pass change nothing here.
 	public void AddToInventory(Item[] items, bool a, bool b)
 	{
 		foreach (var it in items) AddToInventory(it);

@@ -74,7 +74,6 @@ public enum Skill
 {
 	None,
 	Dagger,
-	PickAxe,
 	Bow,
 }
 
@@ -91,9 +90,6 @@ public enum SkillLevel
 public enum Race
 {
 	Human,
-	Gnome,
-	Dwarf,
-	Animal,
 	Vortex,
 }
 

@@ -10,6 +10,8 @@ using UnityEngine;
 public class Inventory
 {
 	public Item[] items = new Item[0];
+	// The creature whose inventory this is, else null.
+	public Creature owner;
 	int[] flagCounts = new int[0];
 
 	// Follows the length of items, whoever adds to them.
@@ -56,8 +58,7 @@ public class Inventory
 		var coins = ItemType.ChooseRandom(ItemCategory.Coin, Dungeon.instance.rnd).GenerateInactive(null);
 		coins.count = n;
 		// A creature's inventory makes the coins its own.
-		var owners = Creature.AllInRange(Vector3.zero, float.PositiveInfinity, c => c.inventory == this);
-		if (owners.Length > 0) owners[0].AddToInventory(coins);
+		if (owner) owner.AddToInventory(coins);
 		else AppendToTemporary(coins);
 	}
 
