@@ -20,14 +20,11 @@ public class Interactive : MonoBehaviour
 	public virtual bool Interact(Creature c) { return false; }
 	public virtual void UpdateEnablements() {}
 
-	/// <summary>
-	/// Within the subclass's range field along x (as a scene sets it, e.g. ValveTap.range), else
-	/// within 0.5.
-	/// </summary>
+	/// <summary>Within a valve's range along x, else within 0.5.</summary>
 	public virtual bool InRange(Creature c)
 	{
-		var field = GetType().GetField("range");
-		float range = field != null ? Convert.ToSingle(field.GetValue(this)) : 0.5f;
+		var valve = this as ValveTap;
+		float range = valve ? valve.range : 0.5f;
 		return Mathf.Abs(c.transform.position.x - transform.position.x) <= range;
 	}
 
