@@ -36,7 +36,7 @@ public static class Level
 		};
 		dungeon.itemTypes = new ItemType[] {
 			ItemTypeOf("dagger", ItemCategory.Weapon, 4, 10),
-			ItemTypeOf("pick-axe", ItemCategory.Weapon, 50, 100),
+			ItemTypeOf("pickaxe", ItemCategory.Weapon, 50, 100),
 			ItemTypeOf("bow", ItemCategory.Weapon, 60, 30),
 			ItemTypeOf("arrow", ItemCategory.Weapon, 2, 1),
 			ItemTypeOf("leather armor", ItemCategory.Suit, 5, 150),
@@ -143,6 +143,7 @@ public static class Level
 		wheel.clip = new AnimationClip { name = "spin" };
 		drive = wheel.gameObject.AddComponent<VoltageGeneratorAnimated>();
 		drive.driveFrom = wheel;
+		valve.clickToToggle = wheel;
 		lamp = Part(mine.transform, "Lamp", new Vector3(55, 3, 0));
 		lamp.AddComponent<UnparentFromRoom>();
 
@@ -154,6 +155,11 @@ public static class Level
 		anim.AddClip(new AnimationClip(), "TrainTravel");
 		anim.AddClip(new AnimationClip(), "WheelsTurn");
 		var cabin = Part(anim.transform, "CabinBase", Vector3.zero);
+		// The cabin's floor, on a wall layer as floors are, for what stands in it.
+		cabin.layer = 8;
+		var floor = cabin.AddComponent<BoxCollider>();
+		floor.center = new Vector3(0, -0.25f, 0);
+		floor.size = new Vector3(4, 0.5f, 2);
 		Part(cabin.transform, "DriverPosition", new Vector3(1, 0.5f, 0));
 		Part(cabin.transform, "KillerCollider", Vector3.zero).AddComponent<KillerCollider>();
 		Host.PlaceResource("Gnomish/Train/LeftTunnel", left);

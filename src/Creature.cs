@@ -85,6 +85,9 @@ public class Creature : MonoBehaviour
 
 	public virtual void Update()
 	{
+		// What the creature stands on (the train's cabin), by a ray down from just above its feet.
+		RaycastHit hit;
+		standingOnObject = Physics.Raycast(transform.position + Vector3.up * 0.5f, Vector3.down, out hit, 1, Layers.AllWalls) ? hit.collider.gameObject : null;
 		// A creature stuck to another lets go when the time is up.
 		if (stuckTo && !Stuck()) {
 			if (stuckTo.IsAlive() && Player.CanSee(this))

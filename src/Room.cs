@@ -52,6 +52,19 @@ public class Room : MonoBehaviour
 		foreach (var w in walls) w.Build();
 	}
 
+	// The extras' items are made in the room when it first runs, after every room's walls got Init at
+	// the level's start (the train's Init makes the mine face's pickaxe sure); a loaded game has its own.
+	public virtual void Start()
+	{
+		if (Dungeon.instance && Dungeon.instance.saved != null) return;
+		foreach (var e in extras)
+			if (e.initialItems != null && e.initialItems.items != null)
+				foreach (var it in InventorySpec.Generate(e.initialItems.items, rnd, this)) {
+					it.transform.position = transform.position + new Vector3(width * (0.1f + 0.8f * rnd.NextSingle()), 0, 0);
+					it.SetActive(true);
+				}
+	}
+
 	public virtual void OnDisable()
 	{
 		foreach (var w in walls) w.Unbuild();

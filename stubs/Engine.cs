@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's assets, data-only components and services: textures, animation, physics (no colliders), PlayerPrefs, Resources, Application, SystemInfo, Debug.
+// Stand-in for the Unity engine's assets, data-only components and services: textures, animation, physics (rays against box colliders), PlayerPrefs, Resources, Application, SystemInfo, Debug.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -141,6 +141,13 @@ namespace UnityEngine
 	{
 	}
 
+	// A box by its centre and size around its transform's position (not turned or scaled).
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
 	// Made by whoever plays the physics (there is none here), to call OnCollisionEnter.
 	public class Collision
 	{
@@ -152,15 +159,41 @@ namespace UnityEngine
 	{
 		public float distance { get; set; }
 		public Vector3 point { get; set; }
+		public Collider collider { get; set; }
 	}
 
-	// There are no colliders: nothing is hit.
+	// A ray hits the nearest BoxCollider of the active objects on the mask's layers; as in the engine,
+	// not one that it starts inside.
 	public static class Physics
 	{
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			Vector3 d = direction / direction.magnitude;
+			foreach (GameObject go in Host.objects) {
+				if (!go.activeInHierarchy || (layerMask & 1 << go.layer) == 0) continue;
+				foreach (BoxCollider b in go.GetComponents<BoxCollider>()) {
+					Vector3 lo = go.transform.position + b.center - b.size / 2 - origin, hi = lo + b.size;
+					float near = float.NegativeInfinity, far = maxDistance;
+					Slab(lo.x, hi.x, d.x, ref near, ref far);
+					Slab(lo.y, hi.y, d.y, ref near, ref far);
+					Slab(lo.z, hi.z, d.z, ref near, ref far);
+					if (near >= 0 && near <= far && (!hitInfo.collider || near < hitInfo.distance))
+						hitInfo = new RaycastHit { distance = near, point = origin + d * near, collider = b };
+				}
+			}
+			return hitInfo.collider;
+		}
+
+		// Narrows the ray's span [near, far] to where it lies between lo and hi along one axis.
+		static void Slab(float lo, float hi, float d, ref float near, ref float far)
+		{
+			if (d == 0) {
+				if (lo > 0 || hi < 0) far = float.NegativeInfinity;
+				return;
+			}
+			near = Math.Max(near, Math.Min(lo / d, hi / d));
+			far = Math.Min(far, Math.Max(lo / d, hi / d));
 		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, -1); }
 	}

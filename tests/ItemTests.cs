@@ -182,7 +182,7 @@ public class ItemTests
 		Dungeon.ItemTypeNamed("arrow", null).multiple = 1;
 		var made = InventorySpec.Generate(new[] {
 			new InventorySpec { items = "arrow", count = "4" },
-			new InventorySpec { items = "dagger, pick-axe", count = "2" },
+			new InventorySpec { items = "dagger, pickaxe", count = "2" },
 			new InventorySpec { items = "apple", chance = 0 },
 		}, new RandomStream(1), Level.rooms[0]);
 		Assert.Equal(3, made.Length);

@@ -93,7 +93,9 @@ public class RoomFeatureTests
 		var trap = wall.GetComponentsInChildren<Trap>(true)[0];
 		Assert.Null(wall.MapIcon());
 		Player.detectTraps = true;
+		// The room wakes as the player enters it; its wall looks for the trap from the next frame.
 		Put(30);
+		Host.Frame();
 		Assert.True(trap.isDetected);
 		Assert.Equal("You detect a dart trap", LastMessage);
 		Assert.Contains(Minimap.instance.marks, m => m.label == "dart trap");
@@ -124,12 +126,13 @@ public class RoomFeatureTests
 		var driver = Driver();
 		Assert.Equal(new Vector3(66, 0.5f, 0), driver.transform.position);
 		var tc = GameObject.Find("LeftTunnel(Clone)/TrainController").transform;
-		P.standingOnObject = tc.Find("Train").gameObject;
+		Walk(65);
+		Assert.Equal(tc.Find("Train/CabinBase").gameObject, P.standingOnObject);
 		for (int i = 0; i < 100 && tc.position.x == 65; i++) Host.Frame();
 		float x = tc.position.x;
 		Host.Frame();
 		float step = tc.position.x - x;
-		Assert.Equal(tc.position.x - 65, P.transform.position.x - 62, 3);
+		Assert.Equal(tc.position.x - 65, P.transform.position.x - 65, 3);
 		driver.LoseHP(1000, "a test");
 		Host.Frame();
 		x = tc.position.x;
@@ -150,6 +153,41 @@ public class RoomFeatureTests
 		Answer(0);
 		Host.Frame(KeyCode.F);
 		Assert.False(Dungeon.instance.gnomishMines.mineShaftOperational || on.activeSelf);
+	}
+
+	[Fact]
+	public void TheWheelsVoltsFollowTheValve()
+	{
+		Level.Build();
+		Put(53);
+		Frames(30);
+		Assert.True(Level.drive.Voltage() < 0.1f);
+		Interact(0);
+		Frames(30);
+		Assert.True(Level.drive.Voltage() > 0.9f);
+	}
+
+	[Fact]
+	public void TheMineFaceHoldsThePickaxeThatTheTrainMakesSure()
+	{
+		Level.Build();
+		Put(53);
+		var items = Level.rooms[5].GetComponentsInChildren<Item>();
+		Assert.Equal("pickaxe", Assert.Single(items).type.identifiedName);
+		Assert.True(Level.rooms[5].Contains(items[0].transform.position));
+	}
+
+	[Fact]
+	public void RoomsAwayFromThePlayerAreUnbuiltAndBuiltAgainOnComingBack()
+	{
+		Level.Build();
+		Assert.Null(GameObject.Find("LeftTunnel(Clone)"));
+		Put(52);
+		Assert.NotNull(GameObject.Find("LeftTunnel(Clone)"));
+		Walk(48);
+		Assert.Null(GameObject.Find("LeftTunnel(Clone)"));
+		Walk(52);
+		Assert.NotNull(GameObject.Find("LeftTunnel(Clone)"));
 	}
 
 	[Fact]
