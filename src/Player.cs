@@ -169,7 +169,7 @@ public class Player : MonoBehaviour
 			if (room)
 				foreach (var w in room.walls) w.PlayerExitRoom();
 			room = newRoom;
-			// The player's room and the rooms next to it are kept active, the others not (Unbuild).
+			// The player's room and the rooms next to it are kept active, the others inactive (Unbuild).
 			if (room)
 				foreach (var r in Dungeon.instance.rooms) r.gameObject.SetActive(room.IsDirectlyConnectedTo(r));
 			if (room)

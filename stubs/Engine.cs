@@ -184,6 +184,7 @@ namespace UnityEngine
 			}
 			return hitInfo.collider;
 		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, -1); }
 
 		// Narrows the ray's span [near, far] to where it lies between lo and hi along one axis.
 		static void Slab(float lo, float hi, float d, ref float near, ref float far)
@@ -195,7 +196,6 @@ namespace UnityEngine
 			near = Math.Max(near, Math.Min(lo / d, hi / d));
 			far = Math.Min(far, Math.Max(lo / d, hi / d));
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, -1); }
 	}
 
 	public static class Gizmos
