@@ -11,7 +11,9 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Level.Build();
+		// PlayerPrefs, the saved game with them, are kept in the file PLAYERPREFS names.
+		PlayerPrefs.UseFile(Environment.GetEnvironmentVariable("PLAYERPREFS") ?? "PlayerPrefs.txt");
+		Level.Build(true);
 		int frame = 0, seen = 0;
 		var screen = new List<string>();
 		string line = "";
@@ -31,5 +33,6 @@ public static class Program
 			}
 			frame++;
 		} while ((line = Console.ReadLine()) != null);
+		PlayerPrefs.Save();
 	}
 }

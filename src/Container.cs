@@ -8,6 +8,20 @@ public class Container : Item
 {
 	public Inventory inventory = new Inventory();
 
+	public override void SerializeTo(TextTree t, int n, bool equip)
+	{
+		base.SerializeTo(t, n, equip);
+		var contents = t.Add("contents");
+		for (int i = 0; i < inventory.items.Length; i++) contents.Add(i.ToString(), inventory.items[i]);
+	}
+
+	public override void Deserialize(TextTree t)
+	{
+		base.Deserialize(t);
+		var contents = t.Subtree("contents");
+		for (int i = 0; contents.Subtree(i.ToString()) != null; i++) Add(contents.GetItem(i.ToString()));
+	}
+
 	public void Add(Item it)
 	{
 		it.RemoveFromInventories();

@@ -50,18 +50,37 @@ public class Dungeon : MonoBehaviour
 			for (int i = 0; i < branches.Length; i++) branches[i] = new BranchInfo();
 		}
 		if (PlayerPrefs.HasKey("save")) saved = TextTree.Parse(PlayerPrefs.GetString("save"));
+		if (saved != null)
+			for (int i = 0; i < branches.Length; i++) branches[i].ruledByPlayer = saved.Subtree("branches").GetBoolean(i.ToString());
 	}
 
-	/// <summary>Keeps each room's walls and interactives, and what they refer to, in PlayerPrefs.</summary>
+	/// <summary>
+	/// Keeps the player, the branches, each room's walls and interactives and what they refer to,
+	/// then the living creatures and the items in each room that nothing else kept, in PlayerPrefs.
+	/// </summary>
 	public virtual void Save()
 	{
 		var t = new TextTree();
+		TextTree.written.Clear();
+		t.Add("player", Player.creature);
+		var b = t.Add("branches");
+		for (int i = 0; i < branches.Length; i++) b.Add(i.ToString(), branches[i].ruledByPlayer);
 		for (int i = 0; i < rooms.Length; i++) {
 			var r = t.Add(i.ToString());
 			var walls = rooms[i].walls;
 			for (int j = 0; j < walls.Length; j++) walls[j].SerializeTo(r.Add(j.ToString()));
 			var interactives = rooms[i].GetComponentsInChildren<Interactive>(true);
 			for (int j = 0; j < interactives.Length; j++) interactives[j].SerializeTo(r.Add("i" + j));
+		}
+		for (int i = 0; i < rooms.Length; i++) {
+			var r = t.Subtree(i.ToString());
+			var room = rooms[i];
+			int k = 0;
+			foreach (var c in Creature.AllInRange(room.transform.position, float.MaxValue, x => x.IsAlive() && x.CurrentRoom() == room && !TextTree.written.Contains(x)))
+				r.Add("c" + k++, c);
+			k = 0;
+			foreach (var it in room.GetComponentsInChildren<Item>(true))
+				if (it.transform.parent == room.transform && !TextTree.written.Contains(it)) r.Add("it" + k++, it);
 		}
 		PlayerPrefs.SetString("save", t.ToString());
 		PlayerPrefs.Save();

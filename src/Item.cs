@@ -44,6 +44,8 @@ public class Item : MonoBehaviour
 		t.Add("y", transform.position.y);
 		t.Add("z", transform.position.z);
 		if (compoundedItem) t.Add("compoundedItem", compoundedItem);
+		// The shop is kept as its room.
+		if (shopOwner) t.Add("shop", Array.IndexOf(Dungeon.instance.rooms, shopOwner.room));
 	}
 
 	public virtual void Deserialize(TextTree t)
@@ -62,6 +64,8 @@ public class Item : MonoBehaviour
 		decayproof = (proof & 4) != 0;
 		transform.position = new Vector3(t.GetFloat("x"), t.GetFloat("y"), t.GetFloat("z"));
 		if (t.Subtree("compoundedItem") != null) compoundedItem = t.GetItem("compoundedItem");
+		int shop = t.GetInt("shop", -1);
+		if (shop >= 0) shopOwner = Dungeon.instance.rooms[shop].GetComponentInChildren<Shop>(true);
 	}
 
 	public virtual Texture Icon() { return type.Icon(); }

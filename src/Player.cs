@@ -121,6 +121,8 @@ public class Player : MonoBehaviour
 	public virtual void Awake()
 	{
 		creature = GetComponent<Creature>();
+		// A loaded game gives the player back as saved.
+		if (Dungeon.instance && Dungeon.instance.saved != null) Dungeon.instance.saved.GetCreature("player", creature);
 		detectTraps = false;
 		didInteract = false;
 	}

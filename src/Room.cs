@@ -47,6 +47,9 @@ public class Room : MonoBehaviour
 			if (saved != null) {
 				var interactives = GetComponentsInChildren<Interactive>(true);
 				for (int j = 0; j < interactives.Length; j++) interactives[j].Deserialize(saved.Subtree("i" + j));
+				// Then the creatures and items that no wall kept.
+				for (int j = 0; saved.Subtree("c" + j) != null; j++) saved.GetCreature("c" + j);
+				for (int j = 0; saved.Subtree("it" + j) != null; j++) saved.GetItem("it" + j);
 			}
 		}
 		foreach (var w in walls) w.Build();

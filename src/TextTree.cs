@@ -14,6 +14,8 @@ public class TextTree
 	public string key;
 	public string value;
 	public List<TextTree> children = new List<TextTree>();
+	// The creatures and items written since Dungeon.Save began, so that each is kept once.
+	public static HashSet<object> written = new HashSet<object>();
 
 	public TextTree Add(string key) {
 		var n = new TextTree();
@@ -28,9 +30,11 @@ public class TextTree
 	public void Add(string key, float value) { Add(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 	public void Add(string key, double value) { Add(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 	public void Add(string key, bool value) { Add(key, value ? "1" : "0"); }
-	// A creature is kept as its type, name, place, hp, state and inventory, and made again on load.
+	// A creature is kept as its type, name, place, hp, level, experience, clock, stats, state and
+	// inventory, and made again on load.
 	public void Add(string key, Creature value) {
 		if (!value) return;
+		written.Add(value);
 		var n = Add(key);
 		n.Add("type", value.monsterType.name);
 		n.Add("name", value.characterName);
@@ -38,13 +42,27 @@ public class TextTree
 		n.Add("y", value.transform.position.y);
 		n.Add("z", value.transform.position.z);
 		n.Add("hp", value.hp);
+		n.Add("hpMax", value.hpMax);
+		n.Add("xpLevel", value.xpLevel);
+		n.Add("xpLevelBest", value.xpLevelBest);
+		n.Add("xp", value.xp);
+		n.Add("time", value.time);
+		var st = n.Add("stats");
+		for (int i = 0; value.stats[i] != null; i++) {
+			st.Add("value" + i, value.stats[i].value);
+			st.Add("max" + i, value.stats[i].max);
+		}
 		n.Add("asleep", value.sleep.On());
 		n.Add("peaceful", value.peace.On());
 		var inv = n.Add("inventory");
 		for (int i = 0; i < value.inventory.items.Length; i++)
 			inv.Add(i.ToString(), value.inventory.items[i]);
 	}
-	public void Add(string key, Item value) { if (value) value.SerializeTo(Add(key), value.count, value.equipped); }
+	public void Add(string key, Item value) {
+		if (!value) return;
+		written.Add(value);
+		value.SerializeTo(Add(key), value.count, value.equipped);
+	}
 
 	public TextTree Subtree(string key) {
 		foreach (var n in children)
@@ -66,13 +84,30 @@ public class TextTree
 		return s != null ? double.Parse(s, CultureInfo.InvariantCulture) : 0;
 	}
 	public bool GetBoolean(string key) { return GetString(key, "0") == "1"; }
-	public Creature GetCreature(string key) {
+	// Made anew, or loaded into the given creature (the player), whose own things are dropped.
+	public Creature GetCreature(string key, Creature into = null) {
 		var n = Subtree(key);
 		if (n == null) return null;
 		var pos = new Vector3(n.GetFloat("x"), n.GetFloat("y"), n.GetFloat("z"));
-		var c = Dungeon.instance.GenerateCreature(pos, Dungeon.MonsterTypeNamed(n.GetString("type", null)), Dungeon.instance.rnd, false, n.GetBoolean("asleep"), false);
+		var c = into;
+		if (!c) c = Dungeon.instance.GenerateCreature(pos, Dungeon.MonsterTypeNamed(n.GetString("type", null)), Dungeon.instance.rnd, false, n.GetBoolean("asleep"), false);
+		else {
+			c.transform.position = pos;
+			c.sleep.Set(n.GetBoolean("asleep"));
+			foreach (var it in c.inventory.items) it.UseUp();
+		}
 		c.characterName = n.GetString("name", null);
 		c.hp = n.GetFloat("hp");
+		c.hpMax = n.GetFloat("hpMax");
+		c.xpLevel = n.GetInt("xpLevel");
+		c.xpLevelBest = n.GetInt("xpLevelBest");
+		c.xp = n.GetInt("xp");
+		c.time = n.GetDouble("time");
+		var st = n.Subtree("stats");
+		for (int i = 0; c.stats[i] != null; i++) {
+			c.stats[i].value = st.GetInt("value" + i);
+			c.stats[i].max = st.GetInt("max" + i);
+		}
 		c.peace.Set(n.GetBoolean("peaceful"));
 		var inv = n.Subtree("inventory");
 		for (int i = 0; inv.Subtree(i.ToString()) != null; i++)

@@ -2,6 +2,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
@@ -193,7 +195,7 @@ namespace UnityEngine
 		public static bool quitRequested { get; private set; }
 		public static void LoadLevel(int index) { loadedLevel = index; }
 		public static void OpenURL(string url) { openedURL = url; }
-		public static void Quit() { quitRequested = true; }
+		public static void Quit() { quitRequested = true; PlayerPrefs.Save(); }
 		internal static void Reset()
 		{
 			loadedLevel = -1;
@@ -211,10 +213,12 @@ namespace UnityEngine
 		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
 	}
 
-	// Kept in memory for the process; Host.Reset clears it.
+	// Kept in memory, and cleared by Host.Reset; a host that names a file (UseFile) keeps them there,
+	// as the engine keeps them on disk: read at once, written by Save (and so on Application.Quit).
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> prefs = new Dictionary<string, object>();
+		static string file;
 		static T Get<T>(string key, T defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
 
 		public static void SetInt(string key, int value) { prefs[key] = value; }
@@ -227,7 +231,28 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
+		// A line a key: its kind (i, f or s), then the key and the value, escaped.
+		public static void Save()
+		{
+			if (file == null) return;
+			var lines = new List<string>();
+			foreach (var p in prefs)
+				lines.Add((p.Value is int ? "i " : p.Value is float ? "f " : "s ") + Uri.EscapeDataString(p.Key) + " "
+					+ Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+			File.WriteAllLines(file, lines);
+		}
+		public static void UseFile(string path)
+		{
+			file = path;
+			prefs.Clear();
+			if (!File.Exists(path)) return;
+			foreach (var line in File.ReadAllLines(path)) {
+				var f = line.Split(' ');
+				var v = Uri.UnescapeDataString(f[2]);
+				prefs[Uri.UnescapeDataString(f[1])] = f[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
+					: f[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+			}
+		}
 	}
 
 	public abstract class PropertyAttribute : Attribute

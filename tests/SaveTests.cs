@@ -42,6 +42,8 @@ public class SaveTests
 		Level.Build();
 		Dungeon.instance.TryMoveCreatureAt(Player.creature.transform.position, new Vector3(25, 0, 0), Player.creature);
 		for (int i = 0; i < 25; i++) Host.Frame();
+		// The player comes back where he was: out of the hole, so that it does not start again.
+		Dungeon.instance.TryMoveCreatureAt(Player.creature.transform.position, new Vector3(2, 0, 0), Player.creature);
 		var red = Wall<SpawningWall>(2).MapColor();
 		SaveAndStartAgain();
 		Assert.Equal(red, Wall<SpawningWall>(2).MapColor());
