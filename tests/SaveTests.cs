@@ -12,6 +12,7 @@ public class SaveTests
 	}
 
 	static T Wall<T>(int room) where T : SpecialWalls { return (T)Level.rooms[room].walls[0]; }
+	static Creature P { get { return Player.creature; } }
 
 	[Fact]
 	public void ShopKeepsItsKeeperWithHisGoodsCreditStatusAndPlacedItems()
@@ -95,5 +96,68 @@ public class SaveTests
 		Level.valve.Interact(Player.creature);
 		SaveAndStartAgain();
 		Assert.True(Dungeon.instance.gnomishMines.mineShaftOperational);
+	}
+
+	[Fact]
+	public void ClaimedThroneStaysClaimed()
+	{
+		Level.Build();
+		Dungeon.BranchInfoFor(Branch.FortLudios).ruledByPlayer = true;
+		SaveAndStartAgain();
+		Assert.True(Dungeon.BranchInfoFor(Branch.FortLudios).ruledByPlayer);
+		Assert.False(Level.throne.destroyOnClaim[0]);
+	}
+
+	[Fact]
+	public void ShopsGoodsOnItsPlacesAndInItsChestStayForSale()
+	{
+		Level.Build();
+		Assert.Equal(4, Wall<Shop>(1).GetInventory().items.Length);
+		SaveAndStartAgain();
+		var shop = Wall<Shop>(1);
+		Assert.Equal(4, shop.GetInventory().items.Length);
+		Assert.All(shop.GetInventory().items, it => Assert.Equal(shop, it.shopOwner));
+	}
+
+	[Fact]
+	public void PlayerComesBackWhereHeWasWithHisThingsAtTheSameTime()
+	{
+		Level.Build();
+		for (int i = 0; i < 10; i++) Host.Frame(KeyCode.D);
+		Level.Give(P, "apple", 3);
+		float x = P.transform.position.x;
+		double time = P.time;
+		SaveAndStartAgain();
+		Assert.Equal(x, P.transform.position.x, 3);
+		// The clock goes on from there, by the start's one frame.
+		Assert.Equal(time + Host.deltaTime, P.time, 3);
+		Assert.Equal("3 apples", P.inventory.items[0].LabelX());
+	}
+
+	[Fact]
+	public void RoomsKeepTheirCreaturesAndLyingItems()
+	{
+		Level.Build();
+		Level.Monster("newt", Level.rooms[3], 2);
+		Level.Give(P, "dagger", 1).DropNear(P);
+		SaveAndStartAgain();
+		Assert.Single(Creature.AllInRange(new Vector3(32, 0, 0), 1, c => c.monsterType.name == "newt"));
+		Assert.Contains(Level.rooms[0].GetComponentsInChildren<Item>(), it => it.type.identifiedName == "dagger");
+	}
+
+	[Fact]
+	public void CreatureKeepsItsMaxHPLevelExperienceAndStats()
+	{
+		Level.Build();
+		var ruler = Level.throne.creature;
+		ruler.GainXP(50);
+		ruler.STR.value = 5;
+		float hpMax = ruler.hpMax;
+		SaveAndStartAgain();
+		ruler = Level.throne.creature;
+		Assert.Equal(hpMax, ruler.hpMax);
+		Assert.Equal(3, ruler.xpLevel);
+		Assert.Equal(50, ruler.xp);
+		Assert.Equal(5, ruler.STR.value);
 	}
 }
