@@ -66,6 +66,7 @@ public static class Level
 		var ui = uiObject.AddComponent<UI>();
 		ui.skin = new GUISkin();
 		uiObject.AddComponent<Minimap>();
+		MenuObjects(ui);
 
 		// Prefabs: kept under an inactive object, as assets are outside the scene.
 		var prefabs = new GameObject("Prefabs");
@@ -169,6 +170,7 @@ public static class Level
 
 		var player = dungeon.GenerateCreature(new Vector3(2, 0, 0), Dungeon.MonsterTypeNamed("human"), dungeon.rnd, true, false, true);
 		player.gameObject.name = "Player";
+		player.characterName = "Ann";
 		player.gameObject.layer = 10;
 		player.gameObject.AddComponent<Player>();
 
@@ -222,6 +224,37 @@ public static class Level
 		var wall = go.AddComponent<T>();
 		wall.type = new SpecialWallType { mapLabel = label };
 		return wall;
+	}
+
+	/// <summary>
+	/// What the scene holds for the menu: the controller icons, the help pages and their images, an
+	/// object shown only off touch devices and one hidden where the game is sold through Desura, and
+	/// the store's products and page. The UI is built for a touch device: the store lists the products.
+	/// </summary>
+	static void MenuObjects(UI ui)
+	{
+		UI.mobile = true;
+		UI.supplier = "Google Play";
+		var iconsObject = new GameObject("GeneratedIcons");
+		iconsObject.SetActive(false);
+		var icons = new System.Collections.Generic.List<Texture2D>();
+		for (int i = 0; i < 20; i++) icons.Add(new Texture2D { name = "J" + i });
+		for (int i = 1; i <= 10; i++) { icons.Add(new Texture2D { name = "+JA" + i }); icons.Add(new Texture2D { name = "-JA" + i }); }
+		iconsObject.AddComponent<GeneratedIcons>().icons = icons.ToArray();
+		iconsObject.SetActive(true);
+		new GameObject("HelpTexts").AddComponent<HelpTexts>().helpTexts = new[] {
+			new HelpText { page = "Keys", content = "<html><body><div class=\"content\">\n<h1>Keys</h1>\n<p>A and D walk, F interacts, Q drinks.<br>\nEscape shows the menu, M the map.</p></div></body></html>" },
+			new HelpText { page = "Map", content = "<html><body><div class=\"content\">\n<h1>Map</h1>\n<p>The map names each room's feature:</p><img src=\"img/help/map.png\"></div></body></html>" },
+		};
+		new GameObject("HtmlImages").AddComponent<ResourcesObject>().objects = new UnityEngine.Object[] { new Texture2D { name = "map" } };
+		new GameObject("Keyboard hints").AddComponent<IfMobile>();
+		new GameObject("Store link").AddComponent<IfSupplier>();
+		ui.cycleIcon = new Texture2D { name = "cycle" };
+		ui.storeUrl = "https://example.com/store";
+		ui.products = new[] {
+			new ClassProductInfo { id = "class.wizard", classes = new[] { "wizard" }, icons = new Texture[] { new Texture2D { name = "wizard" }, new Texture2D { name = "staff" } }, label = "Wizard", description = "Casts spells", price = "$1.99" },
+			new ClassProductInfo { id = "class.archer", classes = new[] { "archer" }, icons = new Texture[] { new Texture2D { name = "archer" }, new Texture2D { name = "bow" } }, label = "Archer", description = "Shoots from afar", price = "$1.99" },
+		};
 	}
 
 	static ItemType ItemTypeOf(string name, ItemCategory category, int cost, float weight)

@@ -30,6 +30,9 @@ public static class Program
 				screen = new List<string>(Host.screen);
 			}
 			frame++;
+			if (Application.quitRequested) break;
+			// The engine asked to load the level: it is built again from the save.
+			if (Application.loadedLevel >= 0) { Level.Build(true); seen = 0; }
 		} while ((line = Console.ReadLine()) != null);
 	}
 }

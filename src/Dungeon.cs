@@ -63,6 +63,10 @@ public class Dungeon : MonoBehaviour
 			var interactives = rooms[i].GetComponentsInChildren<Interactive>(true);
 			for (int j = 0; j < interactives.Length; j++) interactives[j].SerializeTo(r.Add("i" + j));
 		}
+		// The menu's saved-game button shows this GameInfo.
+		var game = t.Add("game");
+		game.Add("name", Player.creature.characterName);
+		game.Add("depth", Player.creature.CurrentRoom().depth);
 		PlayerPrefs.SetString("save", t.ToString());
 		PlayerPrefs.Save();
 	}

@@ -142,12 +142,16 @@ public enum UIMode
 	List,
 	InventoryOne,
 	InventoryMultiple,
+	Menu,
 }
 
 public enum Menu
 {
 	None,
 	Store,
+	Main,
+	Controls,
+	Help,
 }
 
 public enum FocusMode

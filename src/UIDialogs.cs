@@ -152,7 +152,8 @@ public partial class UI : MonoBehaviour
 	{
 		for (int i=Mathf.Max(0, messages.Count - logLines); i<messages.Count; ++i)
 			GUILayout.Label(messages[i]);
-		if (mode == UIMode.None)
+		DoMapAndMenu();
+		if (mode == UIMode.None || mode == UIMode.Menu)
 			return;
 		// The answer is applied after the whole ring is drawn, so every pass draws the same controls.
 		int chosen = -2;
@@ -181,6 +182,9 @@ public partial class UI : MonoBehaviour
 			if (input.Button(dialogAnswers[i])) chosen = i;
 		if (mode == UIMode.List && input.Button("Cancel")) chosen = -1;
 		input.EndFocusRing();
+		// The back binding does what the Cancel button does (a message's OK); a question waits for its answer.
+		if (chosen == -2 && !picked && mode != UIMode.Dialog && input.back.DownEvent())
+			chosen = mode == UIMode.List ? -1 : dialogAnswers.Length - 1;
 
 		if (chosen == -2 && !picked)
 			return;

@@ -72,7 +72,7 @@ public partial class UI : MonoBehaviour
 
 	public virtual bool LoggedIn() { return SignIn.signedIn; }
 
-	public virtual void GoInto(Menu m) { menu = m; }
+	public virtual void GoInto(Menu m) { menu = m; input.SetInitialFocus(0); input.SetFocus(0); }
 
 	/// <summary>
 	/// Opens a web page in the player's browser. The callers do not show what the flag changes;
