@@ -10,7 +10,7 @@ public class RoomFeatureTests
 	static void Frames(int n, params KeyCode[] keys) { for (int i = 0; i < n; i++) Host.Frame(keys); }
 
 	// Walks the player along x with the move keys until it stands at x.
-	static void Walk(float x)
+	internal static void Walk(float x)
 	{
 		for (int i = 0; i < 200 && Mathf.Abs(P.transform.position.x - x) > 0.3f; i++)
 			Host.Frame(P.transform.position.x < x ? KeyCode.D : KeyCode.A);
