@@ -82,6 +82,10 @@ public class Dungeon : MonoBehaviour
 			foreach (var it in room.GetComponentsInChildren<Item>(true))
 				if (it.transform.parent == room.transform && !TextTree.written.Contains(it)) r.Add("it" + k++, it);
 		}
+		// The menu's saved-game button shows this GameInfo.
+		var game = t.Add("game");
+		game.Add("name", Player.creature.characterName);
+		game.Add("depth", Player.creature.CurrentRoom().depth);
 		PlayerPrefs.SetString("save", t.ToString());
 		PlayerPrefs.Save();
 	}
