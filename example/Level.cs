@@ -26,11 +26,11 @@ public static class Level
 		else Host.Reset();
 		var dungeon = new GameObject("Dungeon").AddComponent<Dungeon>();
 		dungeon.monsterTypes = new MonsterType[] {
-			new MonsterType { name = "human" },
+			new MonsterType { name = "human", hpDice = "2d8+20" },
 			new MonsterType { name = "gnome" },
 			new MonsterType { name = "gnome lord" },
 			new MonsterType { name = "dwarf" },
-			new MonsterType { name = "jackal" },
+			new MonsterType { name = "jackal", hpDice = "1d4" },
 			new MonsterType { name = "newt" },
 			new MonsterType { name = "shopkeeper" },
 		};
@@ -51,6 +51,17 @@ public static class Level
 			ItemTypeOf("gold piece", ItemCategory.Coin, 1, 0.01f),
 			ItemTypeOf("shield", ItemCategory.Shield, 0, 50),
 		};
+		// The monsters' attacks and the dagger's, with the objects holding their effects.
+		var steal = new GameObject("Steal").AddComponent<Steal>();
+		steal.preferences = new[] { ItemCategory.Weapon };
+		steal.fleeTime = 10;
+		Attacks("jackal", new GameObject("Bite").AddComponent<Poison>(), "1d2").duration = 2;
+		Attacks("gnome lord", steal, "0");
+		Attacks("shopkeeper", new GameObject("Grab").AddComponent<Sticky>(), "1d2");
+		Attacks("dwarf", new GameObject("Explode").AddComponent<Suicide>(), "2d4");
+		var dagger = dungeon.itemTypes[0];
+		dagger.skillRequired = Skill.Dagger;
+		dagger.weaponAttack = new Attack { effect = new GameObject("Stab").AddComponent<SkillBasedDamage>().gameObject, damageDice = "1d4", duration = 1, range = 1.5f };
 		// The achievement shield's model: its "Visual" child shows the achievement's icon.
 		var shield = new GameObject("achievement shield");
 		shield.SetActive(false);
@@ -155,7 +166,7 @@ public static class Level
 		anim.AddClip(new AnimationClip(), "WheelsTurn");
 		var cabin = Part(anim.transform, "CabinBase", Vector3.zero);
 		Part(cabin.transform, "DriverPosition", new Vector3(1, 0.5f, 0));
-		Part(cabin.transform, "KillerCollider", Vector3.zero).AddComponent<KillerCollider>();
+		Part(cabin.transform, "KillerCollider", Vector3.zero).AddComponent<KillerCollider>().monsterKillBox = new Vector3(2, 1, 1);
 		Host.PlaceResource("Gnomish/Train/LeftTunnel", left);
 		Host.PlaceResource("Gnomish/Train/RightTunnel", Part(prefabs.transform, "RightTunnel", Vector3.zero));
 		Host.PlaceResource("Gnomish/Train/Track", Part(prefabs.transform, "Track", Vector3.zero));
@@ -171,6 +182,7 @@ public static class Level
 		player.gameObject.name = "Player";
 		player.gameObject.layer = 10;
 		player.gameObject.AddComponent<Player>();
+		UnityEngine.Object.Destroy(player.GetComponent<MonsterAI>());
 
 		foreach (var r in rooms) r.gameObject.SetActive(true);
 		Host.Frame();
@@ -222,6 +234,14 @@ public static class Level
 		var wall = go.AddComponent<T>();
 		wall.type = new SpecialWallType { mapLabel = label };
 		return wall;
+	}
+
+	// The type's one attack: its effect and damage, a second of its time, reaching 1.2.
+	static Attack Attacks(string type, EffectFunctions effect, string damage)
+	{
+		var a = new Attack { effect = effect.gameObject, damageDice = damage, duration = 1, range = 1.2f };
+		Dungeon.MonsterTypeNamed(type).attacks = new[] { a };
+		return a;
 	}
 
 	static ItemType ItemTypeOf(string name, ItemCategory category, int cost, float weight)

@@ -135,12 +135,13 @@ public class Dungeon : MonoBehaviour
 		if (onFloor && room) pos.y = FloorY(room);
 		var c = mt.Generate(pos, rnd, withInventory);
 		if (c) c.sleep.Set(asleep);
+		if (c) c.gameObject.AddComponent<MonsterAI>();
 		return c;
 	}
 
 	/// <summary>
-	/// Moves the creature to a place inside the rooms; hit when the place is outside them and the
-	/// creature stays. The walls of its room then get OnMonsterMoving, and entering another wall
+	/// Moves the creature to a place inside the rooms; hit when the place is outside them, or away
+	/// from a creature it is stuck to or held by, and the creature stays. The walls of its room then get OnMonsterMoving, and entering another wall
 	/// clears the creature's wall trigger state.
 	/// </summary>
 	public MoveResult TryMoveCreatureAt(Vector3 from, Vector3 to, Creature c)
@@ -149,6 +150,12 @@ public class Dungeon : MonoBehaviour
 		var room = RoomAt(to);
 		result.hit = room == null;
 		if (result.hit) return result;
+		// A creature stuck to another, or held by one, cannot move away from it.
+		foreach (var o in Creature.AllInRange(from, float.MaxValue, o => o.Stuck() && (o == c || o.stuckTo == c))) {
+			var p = (o == c ? o.stuckTo : o).transform.position;
+			result.hit = (to - p).sqrMagnitude > (from - p).sqrMagnitude;
+			if (result.hit) return result;
+		}
 		var fromRoom = RoomAt(from);
 		var fromWall = fromRoom ? fromRoom.SpecialWallsAt(from) : null;
 		c.transform.position = to;

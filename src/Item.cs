@@ -99,7 +99,7 @@ public class Item : MonoBehaviour
 		if (count != 1) s = count + " " + s;
 		else if (possession == Possessive.A) s = ("aeiouAEIOU".IndexOf(s[0]) >= 0 ? "an " : "a ") + s;
 		if (possession == Possessive.The) s = "the " + s;
-		else if (possession == Possessive.Your || possession == Possessive.YourNoBuc) s = "your " + s;
+		else if (possession == Possessive.Your || possession == Possessive.YourNoBuc) s = (owner && !owner.IsPlayer() ? owner.My() : "your") + " " + s;
 		return compoundedItem ? CompoundLabel(s) : s;
 	}
 

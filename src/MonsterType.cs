@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A kind of creature: its name, race, armour sizes, level, hit dice, magic resistance and inventory.</summary>
+/// <summary>A kind of creature: its name, race, armour sizes, level, hit dice, magic resistance, inventory and attacks.</summary>
 [Serializable]
 public class MonsterType
 {
@@ -18,6 +18,7 @@ public class MonsterType
 	// Percent chance to resist another's magic.
 	public int magicResistance;
 	public InventorySpec[] inventory;
+	public Attack[] attacks = new Attack[0];
 
 	public string Label1() { return name; }
 	public string LabelPlural() { return string.IsNullOrEmpty(plural) ? Util.Plural(name, true) : plural; }

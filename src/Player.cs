@@ -139,6 +139,7 @@ public class Player : MonoBehaviour
 				creature.FaceDirection(new Vector3(dir, 0, 0));
 				Dungeon.instance.TryMoveCreatureAt(pos, pos + new Vector3(dir * walkSpeed * Time.deltaTime, 0, 0), creature);
 			}
+			if (input.attack.Down()) Attack();
 		}
 		UpdateRoomAndWall();
 		if (free && input.interact.Down()) {
@@ -152,6 +153,21 @@ public class Player : MonoBehaviour
 			wall.QuaffBy(creature);
 			creature.UseTime(1);
 		}
+	}
+
+	/// <summary>The equipped weapon's attack on the nearest living creature ahead within its range.</summary>
+	public virtual void Attack()
+	{
+		var weapon = creature.FirstEquipped(ItemCategory.Weapon);
+		if (!weapon) return;
+		var a = weapon.type.weaponAttack;
+		var x = creature.transform.position.x;
+		Creature nearest = null;
+		foreach (var c in creature.OthersInRange(a.range, c => c.IsAlive() && (c.transform.position.x - x) * creature.facing.x >= 0))
+			if (!nearest || creature.DistanceTo(c.transform.position) < creature.DistanceTo(nearest.transform.position)) nearest = c;
+		if (!nearest) return;
+		nearest.BeAttacked(a, creature, weapon, null);
+		creature.UseTime(a.duration);
 	}
 
 	/// <summary>
