@@ -83,6 +83,7 @@ public class CreatureRuleTests
 			string.Join("|", p.I(), p.IFeel("sick"), p.My(), p.Me(), p.MyP(), p.PluralVerb("find(s) nothing"), p.PluralVerb("fail")));
 		Assert.Equal("the gnome|the gnome's|a gnome|the gnome finds nothing on| fails|the gnome touches|its",
 			string.Join("|", g.I(), g.My(), g.LabelA(), g.I("find(s) nothing on"), g.PluralVerb(" fail"), g.I("touch"), g.MyP()));
+		Assert.Equal("the gnome's dagger", Level.Give(g, "dagger", 1).LabelYour());
 		g.characterName = "Ann";
 		Assert.Equal("Ann's", g.My());
 	}

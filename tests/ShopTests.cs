@@ -130,6 +130,22 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void APeacefulKeeperLetsBeAHostileOneGrabsAndHoldsThePlayer()
+	{
+		Build();
+		Walk(15);
+		float hp = P.hp;
+		for (int i = 0; i < 20; i++) Host.Frame();
+		Assert.Equal(hp, P.hp);
+		keeper.peace.Set(false);
+		for (int i = 0; i < 30 && !keeper.Stuck(); i++) Host.Frame();
+		Assert.True(Said(keeper.characterName + " sticks to You") && P.hp < hp);
+		float x = P.transform.position.x;
+		Host.Frame(KeyCode.A);
+		Assert.Equal(x, P.transform.position.x);
+	}
+
+	[Fact]
 	public void ServicesListsPricesAsksForAnItemAndCharges()
 	{
 		Build();
