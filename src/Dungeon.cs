@@ -127,7 +127,7 @@ public class Dungeon : MonoBehaviour
 
 	/// <summary>
 	/// Makes a creature of the type at pos: with or without its inventory, asleep or awake, and
-	/// with y put on the floor of the room at pos when onFloor.
+	/// with y put on the floor of the room at pos when onFloor; it acts by its MonsterAI.
 	/// </summary>
 	public Creature GenerateCreature(Vector3 pos, MonsterType mt, RandomStream rnd, bool withInventory, bool asleep, bool onFloor)
 	{
@@ -141,8 +141,8 @@ public class Dungeon : MonoBehaviour
 
 	/// <summary>
 	/// Moves the creature to a place inside the rooms; hit when the place is outside them, or away
-	/// from a creature it is stuck to or held by, and the creature stays. The walls of its room then get OnMonsterMoving, and entering another wall
-	/// clears the creature's wall trigger state.
+	/// from a creature it is stuck to or held by, and the creature stays. The walls of its room
+	/// then get OnMonsterMoving, and entering another wall clears the creature's wall trigger state.
 	/// </summary>
 	public MoveResult TryMoveCreatureAt(Vector3 from, Vector3 to, Creature c)
 	{
