@@ -26,11 +26,11 @@ public static class Level
 		else Host.Reset();
 		var dungeon = new GameObject("Dungeon").AddComponent<Dungeon>();
 		dungeon.monsterTypes = new MonsterType[] {
-			new MonsterType { name = "human" },
+			new MonsterType { name = "human", hpDice = "2d8+20" },
 			new MonsterType { name = "gnome" },
 			new MonsterType { name = "gnome lord" },
 			new MonsterType { name = "dwarf" },
-			new MonsterType { name = "jackal" },
+			new MonsterType { name = "jackal", hpDice = "1d4" },
 			new MonsterType { name = "newt" },
 			new MonsterType { name = "shopkeeper" },
 		};
@@ -51,6 +51,17 @@ public static class Level
 			ItemTypeOf("gold piece", ItemCategory.Coin, 1, 0.01f),
 			ItemTypeOf("shield", ItemCategory.Shield, 0, 50),
 		};
+		// The monsters' attacks and the dagger's, with the objects holding their effects.
+		var steal = new GameObject("Steal").AddComponent<Steal>();
+		steal.preferences = new[] { ItemCategory.Weapon };
+		steal.fleeTime = 10;
+		Attacks("jackal", new GameObject("Bite").AddComponent<Poison>(), "1d2").duration = 2;
+		Attacks("gnome lord", steal, "0");
+		Attacks("shopkeeper", new GameObject("Grab").AddComponent<Sticky>(), "1d2");
+		Attacks("dwarf", new GameObject("Explode").AddComponent<Suicide>(), "2d4");
+		var dagger = dungeon.itemTypes[0];
+		dagger.skillRequired = Skill.Dagger;
+		dagger.weaponAttack = new Attack { effect = new GameObject("Stab").AddComponent<SkillBasedDamage>().gameObject, damageDice = "1d4", duration = 1, range = 1.5f };
 		// The achievement shield's model: its "Visual" child shows the achievement's icon.
 		var shield = new GameObject("achievement shield");
 		shield.SetActive(false);
@@ -162,7 +173,7 @@ public static class Level
 		floor.center = new Vector3(0, -0.25f, 0);
 		floor.size = new Vector3(4, 0.5f, 2);
 		Part(cabin.transform, "DriverPosition", new Vector3(1, 0.5f, 0));
-		Part(cabin.transform, "KillerCollider", Vector3.zero).AddComponent<KillerCollider>();
+		Part(cabin.transform, "KillerCollider", Vector3.zero).AddComponent<KillerCollider>().monsterKillBox = new Vector3(2, 1, 1);
 		Host.PlaceResource("Gnomish/Train/LeftTunnel", left);
 		Host.PlaceResource("Gnomish/Train/RightTunnel", Part(prefabs.transform, "RightTunnel", Vector3.zero));
 		Host.PlaceResource("Gnomish/Train/Track", Part(prefabs.transform, "Track", Vector3.zero));
@@ -179,6 +190,7 @@ public static class Level
 		player.characterName = "Ann";
 		player.gameObject.layer = 10;
 		player.gameObject.AddComponent<Player>();
+		UnityEngine.Object.Destroy(player.GetComponent<MonsterAI>());
 
 		foreach (var r in rooms) r.gameObject.SetActive(true);
 		Host.Frame();
@@ -261,6 +273,14 @@ public static class Level
 			new ClassProductInfo { id = "class.wizard", classes = new[] { "wizard" }, icons = new Texture[] { new Texture2D { name = "wizard" }, new Texture2D { name = "staff" } }, label = "Wizard", description = "Casts spells", price = "$1.99" },
 			new ClassProductInfo { id = "class.archer", classes = new[] { "archer" }, icons = new Texture[] { new Texture2D { name = "archer" }, new Texture2D { name = "bow" } }, label = "Archer", description = "Shoots from afar", price = "$1.99" },
 		};
+	}
+
+	// The type's one attack: its effect and damage, a second of its time, reaching 1.2.
+	static Attack Attacks(string type, EffectFunctions effect, string damage)
+	{
+		var a = new Attack { effect = effect.gameObject, damageDice = damage, duration = 1, range = 1.2f };
+		Dungeon.MonsterTypeNamed(type).attacks = new[] { a };
+		return a;
 	}
 
 	static ItemType ItemTypeOf(string name, ItemCategory category, int cost, float weight)
