@@ -166,6 +166,7 @@ public static class Level
 		train.driverInventory = new InventorySpec[0];
 		AddRoom().isPassage = true;
 		Wall<TrainExit>(AddRoom(), "Exit");
+		ItemEffects(dungeon);
 
 		var player = dungeon.GenerateCreature(new Vector3(2, 0, 0), Dungeon.MonsterTypeNamed("human"), dungeon.rnd, true, false, true);
 		player.gameObject.name = "Player";
@@ -222,6 +223,72 @@ public static class Level
 		var wall = go.AddComponent<T>();
 		wall.type = new SpecialWallType { mapLabel = label };
 		return wall;
+	}
+
+	/// <summary>
+	/// The effects that the item types' prefabs hold, more types to hold the rest, the throw attack;
+	/// one of each such item lies on the first room's floor at x 4.75, and three suits at x 9.7 (the
+	/// wand of polymorph's recipe turns them into a jackal).
+	/// </summary>
+	static void ItemEffects(Dungeon dungeon)
+	{
+		var types = new System.Collections.Generic.List<ItemType>(dungeon.itemTypes) {
+			ItemTypeOf("mushroom", ItemCategory.Food, 5, 1),
+			ItemTypeOf("scroll of remove curse", ItemCategory.Scroll, 80, 5),
+			ItemTypeOf("scroll of teleportation", ItemCategory.Scroll, 100, 5),
+			ItemTypeOf("potion of restore ability", ItemCategory.Potion, 100, 20),
+			ItemTypeOf("wand of polymorph", ItemCategory.Wand, 200, 7),
+			ItemTypeOf("wand of probing", ItemCategory.Wand, 150, 7),
+			ItemTypeOf("unicorn horn", ItemCategory.Tool, 100, 20),
+			ItemTypeOf("magic whistle", ItemCategory.Tool, 10, 3),
+		};
+		dungeon.itemTypes = types.ToArray();
+		dungeon.throwAttack = Effect<RangedAttack>(e => e.rangeByWeight = 8);
+		var zap = Effect<RangedAttack>();
+		Use("water", Effect<Message>(e => e.messageYou = "This tastes like water.")).weaponAttack.effect = Effect<ThrownWater>().gameObject;
+		Use("scroll of identify", Effect<NothingHappens>());
+		Use("wand of striking", zap).weaponAttack = new Attack { damageDice = "2d6", range = 4 };
+		Use("apple", Effect<Nutrition>()).useEffect.AddComponent<UseItemTime>();
+		Use("mushroom", Effect<MushroomEffect>(e => e.negativeAttack = new Attack { damageDice = "1d6" }));
+		Use("scroll of remove curse", Effect<RemoveCurse>());
+		Use("scroll of teleportation", Effect<Teleport>());
+		Use("potion of restore ability", Effect<RestoreStats>()).useEffect.AddComponent<RestoreLevel>();
+		var recipe = new ItemPolymorphRecipe { creature = "jackal", materials = new[] { new ItemPolymorphRecipe.Ingredient { material = ItemMaterialType.Leather } } };
+		Use("wand of polymorph", zap).weaponAttack = new Attack { range = 4, effect = Effect<PolymorphTarget>(e => e.itemPolymorphRecipes = new[] { recipe }).gameObject };
+		Use("wand of probing", zap).weaponAttack = new Attack { range = 4, effect = Effect<ShowAttributes>().gameObject };
+		Use("unicorn horn", Effect<RemoveIntrinsic>(e => {
+			e.sickness = e.blindness = e.hallucination = e.confusion = e.nothingHappensIfNothingHappens = true;
+			e.extraMessageYou = "You feel better.";
+		}));
+		Use("magic whistle", Effect<TeleportTame>());
+		foreach (var t in dungeon.itemTypes)
+			if (t.useEffect || t.identifiedName == "leather armor" || t.category == ItemCategory.Amulet) {
+				var it = t.Generate(new Vector3(4.75f, 0, 0), Quaternion.identity, rooms[0]);
+				if (t.identifiedName == "water") {
+					it.count = 2;
+					it.buc = BUC.Blessed;
+				} else if (t.identifiedName == "mushroom") it.enchantment = 1;
+			}
+		for (int i = 0; i < 3; i++) Dungeon.ItemTypeNamed("leather armor", null).Generate(new Vector3(9.6f + i * 0.1f, 0, 0), Quaternion.identity, rooms[0]);
+	}
+
+	// The type named gets the effect's object as its use effect.
+	static ItemType Use(string name, Component effect)
+	{
+		var t = Dungeon.ItemTypeNamed(name, null);
+		t.useEffect = effect.gameObject;
+		return t;
+	}
+
+	// An effect's object, as a prefab holds it: its fields are set before it wakes.
+	static T Effect<T>(Action<T> set = null) where T : EffectFunctions
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		var e = go.AddComponent<T>();
+		if (set != null) set(e);
+		go.SetActive(true);
+		return e;
 	}
 
 	static ItemType ItemTypeOf(string name, ItemCategory category, int cost, float weight)

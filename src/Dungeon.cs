@@ -28,6 +28,8 @@ public class Dungeon : MonoBehaviour
 	public Room[] rooms = new Room[0];
 	public BranchInfo[] branches;
 	public GnomishMines gnomishMines = new GnomishMines();
+	// What carries a thrown item (Item.DoAction "Throw"), on an object of the scene.
+	public RangedAttack throwAttack;
 	// A trap index to build in every trap wall instead of a random allowed one; -1 when unset.
 	public int debugTrapIndex = -1;
 	public RandomStream rnd = new RandomStream(1);

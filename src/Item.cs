@@ -80,7 +80,7 @@ public class Item : MonoBehaviour
 	// word before " of " takes it.
 	string Name(bool plural)
 	{
-		string s = type.identified || type.appearance == null ? type.identifiedName : type.appearance.name;
+		string s = type.identified || string.IsNullOrEmpty(type.appearance.name) ? type.identifiedName : type.appearance.name;
 		if (s.Contains("(s)")) return s.Replace("(s)", plural ? "s" : "");
 		if (!plural || s.IndexOf('{') >= 0) return Util.Plural(s, plural);
 		int of = s.IndexOf(" of ");
@@ -270,17 +270,77 @@ public class Item : MonoBehaviour
 
 	public bool IsSameItemType(Item other) { return other != this && other.type == type; }
 
-	/// <summary>
-	/// Inventory actions; the base has none ("Equip"/"Unequip" are done by DoAction for equipment).
-	/// </summary>
-	public virtual string[] GetValidInventoryActions(bool userActionsOnly) { return new string[0]; }
+	// The use of the item's category, else "Apply" when its type has a use effect; null for none.
+	string UseAction()
+	{
+		switch (type.category) {
+			case ItemCategory.Potion: return "Quaff";
+			case ItemCategory.Scroll: return "Read";
+			case ItemCategory.Food: return "Eat";
+			case ItemCategory.Wand: return "Zap";
+		}
+		return type.useEffect ? "Apply" : null;
+	}
 
 	/// <summary>
+	/// Inventory actions: the base has its use and "Throw" when not equipped ("Equip"/"Unequip" are
+	/// done by DoAction for equipment).
+	/// </summary>
+	public virtual string[] GetValidInventoryActions(bool userActionsOnly)
+	{
+		var a = new List<string>();
+		if (UseAction() != null) a.Add(UseAction());
+		if (!equipped) a.Add("Throw");
+		return a.ToArray();
+	}
+
+	/// <summary>
+	/// The owner uses the item: the type's use effect runs, on the owner for a Self effect, else on
+	/// the nearest living creature ahead. One of a quaffed, read or eaten stack is used up.
+	/// </summary>
+	bool Use(string action)
+	{
+		var user = owner;
+		bool usedUp = action != "Zap" && action != "Apply";
+		var it = usedUp ? Unmerge(1) : this;
+		UI.DoQuickMessage(user.I(action.ToLower()) + " " + it.LabelThe() + ".");
+		var input = new EffectInput { activator = user, item = it, itemType = type };
+		if (type.useEffect)
+			foreach (var e in type.useEffect.GetComponentsInChildren<EffectFunctions>()) {
+				var ahead = e.CastStyle() == CastSty.Self ? new[] { user } : DirectionalAttack.Ahead(user, RangedAttack.maxRange);
+				input.target = ahead.Length > 0 ? ahead[0] : null;
+				if (input.target) e.ActivateEffect(input);
+			}
+		if (usedUp) it.UseUp();
+		user.UseTime(1);
+		return true;
+	}
+
+	/// <summary>One of the stack flies along the owner's facing with the level's throw attack and lies where it stops; a potion breaks.</summary>
+	bool Throw()
+	{
+		var user = owner;
+		var it = Unmerge(1);
+		UI.DoQuickMessage(user.I("throw") + " " + it.LabelThe() + ".");
+		it.transform.position = Dungeon.instance.throwAttack.Fly(new EffectInput { activator = user, item = it, itemType = type });
+		it.RemoveFromInventories();
+		if (type.category == ItemCategory.Potion) {
+			UI.DoQuickMessage(UI.Capitalize(it.LabelThe()) + " breaks.");
+			it.UseUp();
+		} else it.SetActive(true);
+		user.UseTime(1);
+		return true;
+	}
+
+	/// <summary>
+	/// The use and "Throw" of a carried item (Use, Throw);
 	/// "Equip" and "Unequip" of equipment its owner carries. Equipping needs the category free and
 	/// the item to fit; a cursed item cannot be unequipped. The player is told what happens.
 	/// </summary>
 	public virtual bool DoAction(string action, bool giveNegativeFeedback = true)
 	{
+		if (owner && action == "Throw" && !equipped) return Throw();
+		if (owner && action != null && action == UseAction()) return Use(action);
 		var eq = this as Equipment;
 		if (!eq || !owner) return false;
 		bool tell = owner.IsPlayer();

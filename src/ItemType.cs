@@ -17,7 +17,8 @@ public class ItemType
 	public bool identified;
 	public bool unique;
 	public string identifiedName;
-	public ItemAppearance appearance;
+	// Never null, as the engine's serialized field; an empty name is no appearance.
+	public ItemAppearance appearance = new ItemAppearance { name = "" };
 	// Not 0 when items of the type stack.
 	public int multiple;
 	// Fired from a launcher that needs the same skill.
@@ -26,6 +27,8 @@ public class ItemType
 	public int cost;
 	public Texture icon;
 	public GameObject prefab;
+	// The effect object whose EffectFunctions run when an item of the type is used (Item.DoAction).
+	public GameObject useEffect;
 
 	public static ItemType ChooseRandom(ItemCategory category, RandomStream rnd)
 	{

@@ -61,6 +61,51 @@ public class Player : MonoBehaviour
 		}
 		creature.StartCoroutine(Choose());
 	}
+	/// <summary>
+	/// The item keys: quaff (when no wall at hand is quaffable), read, eat, zap and throw choose an
+	/// item with that action; inventory and equip choose an item, then one of its actions; pick up.
+	/// </summary>
+	void ItemKeys(GameInput input)
+	{
+		string act = input.quaff.Down() && !(wall && wall.Quaffable()) ? "Quaff" : input.read.Down() ? "Read"
+			: input.eat.Down() ? "Eat" : input.zap.Down() ? "Zap" : input.thro.Down() ? "Throw" : null;
+		if (act != null) StartCoroutine(ChooseItem(act, it => Array.IndexOf(it.GetValidInventoryActions(true), act) >= 0, act));
+		else if (input.inventory.Down()) StartCoroutine(ChooseItem("Use", null, null));
+		else if (input.equip.Down()) StartCoroutine(ChooseItem("Equip", it => it is Equipment, null));
+		else if (input.pickUp.Down()) PickUp();
+	}
+
+	IEnumerator ChooseItem(string title, Func<Item, bool> filter, string action)
+	{
+		var y = UI.DoInventorySelectOneFiltered(creature.inventory, title, filter);
+		if (y == null) {
+			UI.DoQuickMessage("You have nothing to " + title.ToLower() + ".");
+			yield break;
+		}
+		yield return y;
+		var it = UI.inventorySelectedItem;
+		if (!it) yield break;
+		if (action == null) {
+			var actions = it.GetValidInventoryActions(true);
+			yield return UI.DoList(actions, null, UI.Capitalize(it.LabelX()), it.SecondLineDetails());
+			if (UI.messageAnswer < 0 || UI.messageAnswer >= actions.Length) yield break;
+			action = actions[UI.messageAnswer];
+		}
+		it.DoAction(action);
+	}
+
+	/// <summary>The items lying within reach (1) are picked up; a shop's goods stay the shop's, unpaid.</summary>
+	void PickUp()
+	{
+		var near = Inventory.FilteredInRange(creature.transform.position, 1, null).items;
+		foreach (var it in near) {
+			creature.AddToInventory(it);
+			UI.DoQuickMessage("You pick up " + it.LabelA() + ".");
+		}
+		if (near.Length > 0) creature.UseTime(1);
+		else UI.DoQuickMessage("There is nothing here to pick up.");
+	}
+
 	/// <summary>Trading with a shop's keeper: buying flagged goods, selling, or its services.</summary>
 	public static IEnumerator DoShop(Shop shop)
 	{
@@ -141,6 +186,7 @@ public class Player : MonoBehaviour
 			}
 		}
 		UpdateRoomAndWall();
+		if (free) ItemKeys(input);
 		if (free && input.interact.Down()) {
 			if (wall) StartCoroutine(InteractWith(wall));
 			else {

@@ -140,12 +140,14 @@ public partial class UI : MonoBehaviour
 		return string.IsNullOrEmpty(s) ? s : char.ToUpper(s[0]) + s.Substring(1);
 	}
 
-	string ItemLine(Item it, int n)
+	// The label (and price), its details on a second line, and its icon.
+	GUIContent ItemLine(Item it, int n)
 	{
 		string s = it.LabelX();
 		if (inventoryShop && inventoryShopMode != ShopMode.Services)
 			s += " - " + inventoryShop.PriceLabel(it, n);
-		return s;
+		var d = it.SecondLineDetails();
+		return new GUIContent(string.IsNullOrEmpty(d) ? s : s + "\n" + d, it.Icon());
 	}
 
 	public virtual void OnGUI()
@@ -173,7 +175,7 @@ public partial class UI : MonoBehaviour
 				else
 					{
 					bool on = selectInventory.flags[i] != 0;
-					if (input.Toggle(on, ItemLine(it, it.count)) != on)
+					if (input.Toggle(on, ItemLine(it, it.count), GUI.skin.toggle) != on)
 						selectInventory.flags[i] = on ? 0 : it.count;
 					}
 				}

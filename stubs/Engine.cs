@@ -30,10 +30,11 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get; set; }
-		// One material for both (Unity would give this renderer its own copy).
+		[NonSerialized] Material own;
+		// The first read gives this renderer its own copy of the shared material, as Unity does.
 		public Material material {
-			get { if ((object)sharedMaterial == null) sharedMaterial = new Material(); return sharedMaterial; }
-			set { sharedMaterial = value; }
+			get { if (!own) own = sharedMaterial = sharedMaterial ? Instantiate(sharedMaterial) : new Material(); return own; }
+			set { own = sharedMaterial = value; }
 		}
 	}
 

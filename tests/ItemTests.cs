@@ -56,8 +56,8 @@ public class ItemTests
 	{
 		Level.Build();
 		var am = Level.Give(P, "amulet of life saving", 1);
-		Assert.Equal(new[] { "Wear" }, am.GetValidInventoryActions(true));
-		Assert.Equal(new[] { "Wear", "Equip" }, am.GetValidInventoryActions(false));
+		Assert.Equal(new[] { "Throw", "Wear" }, am.GetValidInventoryActions(true));
+		Assert.Equal(new[] { "Throw", "Wear", "Equip" }, am.GetValidInventoryActions(false));
 		double t = P.time;
 		Assert.True(am.DoAction("Wear", true));
 		Assert.Equal(t + 0.5, P.time, 5);
