@@ -80,6 +80,8 @@ public class ItemTests
 		var s = (AchievementShield)type.Generate(Vector3.zero, Quaternion.identity, Level.rooms[0]);
 		Assert.Equal("a shield", s.LabelA());
 		s.SetAchievement("shopper", 1, 2, "Big Spender", "You {bought|buy} a lot.");
+		// Another shield's icon is its own.
+		((AchievementShield)type.Generate(Vector3.zero, Quaternion.identity, Level.rooms[0])).SetAchievement("thief", 1, 1, "Thief", "");
 		Assert.Equal("shield named Big Spender", s.LabelA());
 		Assert.Equal("You buy a lot.", s.SecondLineDetails());
 		Assert.Same(icon, s.transform.Find("Visual").GetComponent<Renderer>().material.mainTexture);
@@ -190,5 +192,78 @@ public class ItemTests
 		Assert.Equal(made[1].type, made[2].type);
 		foreach (var it in made) Assert.True(!it.owner && !it.gameObject.activeSelf && it is Weapon);
 		Assert.Equal("leather armor", ItemType.ChooseRandom(ItemCategory.Suit, new RandomStream(1)).identifiedName);
+	}
+
+	// Walks to the first room's floor items and picks them up (G); the player faces right.
+	static void PickUpFloorItems() { RoomFeatureTests.Walk(4.75f); Host.Frame(KeyCode.G); }
+	// Presses the key, then picks entry n of the selection it opens.
+	static void Choose(KeyCode k, int n) { Host.Frame(k); RoomFeatureTests.Answer(n); }
+
+	[Fact]
+	public void QuaffingUsesUpOneOfTheStackRunsItsUseEffectAndTakesTime()
+	{
+		Level.Build();
+		PickUpFloorItems();
+		var water = P.inventory.items[2];
+		double t = P.time;
+		Choose(KeyCode.Q, 0);
+		Assert.Equal(1, water.count);
+		Assert.Contains("This tastes like water.", UI.messages);
+		Assert.True(P.time > t + 1);
+	}
+
+	[Fact]
+	public void ZappingAWandOfPolymorphAtACreaturePolymorphsIt()
+	{
+		Level.Build();
+		PickUpFloorItems();
+		var gnome = Level.Monster("gnome", Level.rooms[0], 7);
+		Choose(KeyCode.Z, 1);
+		Assert.Equal("gnome", gnome.polymorphedFrom.name);
+	}
+
+	[Fact]
+	public void ZappingAWandOfPolymorphAtAPileTurnsItIntoACreature()
+	{
+		Level.Build();
+		PickUpFloorItems();
+		RoomFeatureTests.Walk(7.5f);
+		Choose(KeyCode.Z, 1);
+		Assert.Contains("The items turn into a jackal!", UI.messages);
+	}
+
+	[Fact]
+	public void ThrownHolyWaterBreaksOnTheCreatureItMeetsAndAScrollLiesWhereItStops()
+	{
+		Level.Build();
+		PickUpFloorItems();
+		var gnome = Level.Monster("gnome", Level.rooms[0], 7);
+		var dagger = Level.Give(gnome, "dagger", 1);
+		dagger.buc = BUC.Cursed;
+		Choose(KeyCode.T, 2);
+		Assert.Equal(BUC.Uncursed, dagger.buc);
+		Assert.Equal("The water breaks.", LastMessage);
+		var scroll = P.inventory.items[3];
+		Choose(KeyCode.T, 3);
+		Assert.True(!scroll.owner && scroll.gameObject.activeInHierarchy);
+		Assert.Same(Level.rooms[1], scroll.transform.parent.GetComponent<Room>());
+	}
+
+	[Fact]
+	public void ArmourIsWornAndTakenOffThroughTheInventoryAndAnAmuletThroughEquip()
+	{
+		Level.Build();
+		PickUpFloorItems();
+		Choose(KeyCode.I, 0);
+		RoomFeatureTests.Answer(1);
+		Assert.Equal("You wear your leather armor.", LastMessage);
+		Host.Frame(KeyCode.I);
+		Assert.Contains("> [leather armor\nequipped]", Host.screen);
+		RoomFeatureTests.Answer(0);
+		RoomFeatureTests.Answer(0);
+		Assert.Equal("You take off your leather armor.", LastMessage);
+		Choose(KeyCode.U, 1);
+		RoomFeatureTests.Answer(1);
+		Assert.Equal("You wear your amulet of life saving.", LastMessage);
 	}
 }

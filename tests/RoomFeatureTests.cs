@@ -10,7 +10,7 @@ public class RoomFeatureTests
 	static void Frames(int n, params KeyCode[] keys) { for (int i = 0; i < n; i++) Host.Frame(keys); }
 
 	// Walks the player along x with the move keys until it stands at x.
-	static void Walk(float x)
+	internal static void Walk(float x)
 	{
 		for (int i = 0; i < 200 && Mathf.Abs(P.transform.position.x - x) > 0.3f; i++)
 			Host.Frame(P.transform.position.x < x ? KeyCode.D : KeyCode.A);
@@ -25,7 +25,7 @@ public class RoomFeatureTests
 
 	// Picks answer i of the open dialog (Tab moves the focus, Return pressed and released picks);
 	// the waiting coroutine goes on in the frame after.
-	static void Answer(int answer)
+	internal static void Answer(int answer)
 	{
 		for (int i = 0; i < answer; i++) Host.Frame(KeyCode.Tab);
 		Frames(1, KeyCode.Return);

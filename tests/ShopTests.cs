@@ -130,6 +130,18 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void GoodsPickedUpWithGStayTheShopsAndLeavingWithThemAsksToPay()
+	{
+		Build();
+		Walk(13.5f);
+		Host.Frame(KeyCode.G);
+		var good = P.inventory.items[P.inventory.items.Length - 1];
+		Assert.Equal(shop, good.shopOwner);
+		Walk(11);
+		Assert.True(Shown("\"You owe me " + shop.Price(good) + " coins.\""));
+	}
+
+	[Fact]
 	public void ServicesListsPricesAsksForAnItemAndCharges()
 	{
 		Build();
@@ -287,6 +299,7 @@ public class ShopTests
 		Press(1);
 		Press(2);
 		Assert.True(apple.buc == BUC.Blessed && UI.messages.Exists(m => m.EndsWith("apple glows golden.")));
+		Assert.True(Shop.IsPieIngredient(apple));
 		Assert.Equal(200, Coins(P));
 		apple.UseUp();
 		P.inventory.AddCoins(800);
