@@ -227,8 +227,8 @@ public static class Level
 
 	/// <summary>
 	/// The effects that the item types' prefabs hold, more types to hold the rest, the throw attack;
-	/// one of each such item lies on the first room's floor at x 4.75, and three suits at x 9.7 (the
-	/// wand of polymorph's recipe turns them into a jackal).
+	/// one of each such item lies on the first room's floor at x 4.75, and three suits at x 9.6 to
+	/// 9.8 (the wand of polymorph's recipe turns them into a jackal).
 	/// </summary>
 	static void ItemEffects(Dungeon dungeon)
 	{
