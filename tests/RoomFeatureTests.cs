@@ -25,7 +25,7 @@ public class RoomFeatureTests
 
 	// Picks answer i of the open dialog (Tab moves the focus, Return pressed and released picks);
 	// the waiting coroutine goes on in the frame after.
-	static void Answer(int answer)
+	internal static void Answer(int answer)
 	{
 		for (int i = 0; i < answer; i++) Host.Frame(KeyCode.Tab);
 		Frames(1, KeyCode.Return);
