@@ -164,7 +164,10 @@ public static class Level
 		// the driver's seat and the cabin's killer collider.
 		var left = Part(prefabs.transform, "LeftTunnel", Vector3.zero);
 		var anim = Part(Part(left.transform, "TrainController", Vector3.zero).transform, "Train", Vector3.zero).AddComponent<Animation>();
-		anim.AddClip(new AnimationClip(), "TrainTravel");
+		// The travel clip: out of the left tunnel, then from the track's end on into the right tunnel.
+		var travel = new AnimationClip();
+		travel.SetCurve("", typeof(Transform), "localPosition.x", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0), new Keyframe(2, 12)));
+		anim.AddClip(travel, "TrainTravel");
 		anim.AddClip(new AnimationClip(), "WheelsTurn");
 		var cabin = Part(anim.transform, "CabinBase", Vector3.zero);
 		// The cabin's floor, on a wall layer as floors are, for what stands in it.
@@ -191,7 +194,6 @@ public static class Level
 		player.characterName = "Ann";
 		player.gameObject.layer = 10;
 		player.gameObject.AddComponent<Player>();
-		UnityEngine.Object.Destroy(player.GetComponent<MonsterAI>());
 
 		foreach (var r in rooms) r.gameObject.SetActive(true);
 		Host.Frame();
@@ -286,8 +288,8 @@ public static class Level
 
 	/// <summary>
 	/// The effects that the item types' prefabs hold, more types to hold the rest, the throw attack;
-	/// one of each such item lies on the first room's floor at x 4.75, and three suits at x 9.6 to
-	/// 9.8 (the wand of polymorph's recipe turns them into a jackal).
+	/// one of each such item lies on the first room's floor at x 4.75 with a dagger to wield, and three
+	/// suits at x 9.6 to 9.8 (the wand of polymorph's recipe turns them into a dwarf, who explodes).
 	/// </summary>
 	static void ItemEffects(Dungeon dungeon)
 	{
@@ -312,7 +314,7 @@ public static class Level
 		Use("scroll of remove curse", Effect<RemoveCurse>());
 		Use("scroll of teleportation", Effect<Teleport>());
 		Use("potion of restore ability", Effect<RestoreStats>()).useEffect.AddComponent<RestoreLevel>();
-		var recipe = new ItemPolymorphRecipe { creature = "jackal", materials = new[] { new ItemPolymorphRecipe.Ingredient { material = ItemMaterialType.Leather } } };
+		var recipe = new ItemPolymorphRecipe { creature = "dwarf", materials = new[] { new ItemPolymorphRecipe.Ingredient { material = ItemMaterialType.Leather } } };
 		Use("wand of polymorph", zap).weaponAttack = new Attack { range = 4, effect = Effect<PolymorphTarget>(e => e.itemPolymorphRecipes = new[] { recipe }).gameObject };
 		Use("wand of probing", zap).weaponAttack = new Attack { range = 4, effect = Effect<ShowAttributes>().gameObject };
 		Use("unicorn horn", Effect<RemoveIntrinsic>(e => {
@@ -328,6 +330,7 @@ public static class Level
 					it.buc = BUC.Blessed;
 				} else if (t.identifiedName == "mushroom") it.enchantment = 1;
 			}
+		Dungeon.ItemTypeNamed("dagger", null).Generate(new Vector3(4.75f, 0, 0), Quaternion.identity, rooms[0]);
 		for (int i = 0; i < 3; i++) Dungeon.ItemTypeNamed("leather armor", null).Generate(new Vector3(9.6f + i * 0.1f, 0, 0), Quaternion.identity, rooms[0]);
 	}
 

@@ -166,6 +166,8 @@ public class Player : MonoBehaviour
 	public virtual void Awake()
 	{
 		creature = GetComponent<Creature>();
+		// The player acts by the keys, not by a MonsterAI.
+		Destroy(GetComponent<MonsterAI>());
 		// A loaded game gives the player back as saved.
 		if (Dungeon.instance && Dungeon.instance.saved != null) Dungeon.instance.saved.GetCreature("player", creature);
 		detectTraps = false;
@@ -209,12 +211,9 @@ public class Player : MonoBehaviour
 		var weapon = creature.FirstEquipped(ItemCategory.Weapon);
 		if (!weapon) return;
 		var a = weapon.type.weaponAttack;
-		var x = creature.transform.position.x;
-		Creature nearest = null;
-		foreach (var c in creature.OthersInRange(a.range, c => c.IsAlive() && (c.transform.position.x - x) * creature.facing.x >= 0))
-			if (!nearest || creature.DistanceTo(c.transform.position) < creature.DistanceTo(nearest.transform.position)) nearest = c;
-		if (!nearest) return;
-		nearest.BeAttacked(a, creature, weapon, null);
+		var ahead = DirectionalAttack.Ahead(creature, a.range);
+		if (ahead.Length == 0) return;
+		ahead[0].BeAttacked(a, creature, weapon, null);
 		creature.UseTime(a.duration);
 	}
 

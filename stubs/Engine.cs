@@ -65,10 +65,37 @@ namespace UnityEngine
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	// Straight lines between the keys (Unity's are smooth), held before the first and after the last.
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public float Evaluate(float time)
+		{
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time <= keys[i].time) return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+			return keys[keys.Length - 1].value;
+		}
+	}
+
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
+		// The curves kept by SetCurve: only a transform's "localPosition.x", ".y" or ".z" is played.
+		internal List<KeyValuePair<string, AnimationCurve>> curves = new List<KeyValuePair<string, AnimationCurve>>();
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + "/" + propertyName, curve));
+		}
 	}
 
 	[Serializable]
@@ -119,7 +146,20 @@ namespace UnityEngine
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
-		public void Sample() { }
+		// Sets what the enabled states' curves give at their times.
+		public void Sample()
+		{
+			foreach (AnimationState s in states)
+				if (s.enabled && s.clip)
+					foreach (var c in s.clip.curves) {
+						int slash = c.Key.LastIndexOf('/');
+						Transform t = slash == 0 ? transform : transform.Find(c.Key.Substring(0, slash));
+						Vector3 p = t.localPosition;
+						float v = c.Value.Evaluate(s.time);
+						char axis = c.Key[c.Key.Length - 1];
+						t.localPosition = new Vector3(axis == 'x' ? v : p.x, axis == 'y' ? v : p.y, axis == 'z' ? v : p.z);
+					}
+		}
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 	}
 

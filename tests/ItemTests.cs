@@ -229,7 +229,10 @@ public class ItemTests
 		PickUpFloorItems();
 		RoomFeatureTests.Walk(7.5f);
 		Choose(KeyCode.Z, 1);
-		Assert.Contains("The items turn into a jackal!", UI.messages);
+		Assert.Contains("The items turn into a dwarf!", UI.messages);
+		// The dwarf comes at the player and explodes.
+		for (int i = 0; i < 30; i++) Host.Frame();
+		Assert.Contains("the dwarf dies!", UI.messages);
 	}
 
 	[Fact]

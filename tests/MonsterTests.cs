@@ -45,8 +45,11 @@ public class MonsterTests
 		g.hp = 100;
 		Host.Frame(KeyCode.V);
 		Assert.Equal(100, g.hp);
-		Level.Give(P, "dagger", 1).DoAction("Equip");
-		Host.Frame();
+		// U, the dagger, then its action Equip.
+		Level.Give(P, "dagger", 1);
+		Host.Frame(KeyCode.U);
+		RoomFeatureTests.Answer(0);
+		RoomFeatureTests.Answer(1);
 		Host.Frame(KeyCode.V);
 		Assert.True(g.hp < 100);
 	}

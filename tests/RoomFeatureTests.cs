@@ -138,6 +138,9 @@ public class RoomFeatureTests
 		x = tc.position.x;
 		Host.Frame();
 		Assert.Equal(step / 4, tc.position.x - x, 3);
+		// The travel clip takes the cabin on into the right tunnel, and the player to the exit's room.
+		for (int i = 0; i < 600 && P.transform.position.x < 80; i++) Host.Frame();
+		Assert.Same(Level.rooms[8], P.CurrentRoom());
 	}
 
 	[Fact]
