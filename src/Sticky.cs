@@ -23,12 +23,12 @@ public class Sticky : EffectFunctions
 			if(Player.CanSee(input.activator))
 				UI.DoQuickMessage( input.activator.I()+" "+
 					input.activator.PluralVerb(verbStick, verbSticks) + " "+
-					input.target.I());
+					input.target.Me());
 			input.activator.StickTo(input.target, input.activator.rnd.Dice(timeDice), verbStuck, input.activator.PluralVerb(verbRelease, verbReleases) );
 		}
 		else if(Player.CanSee(input.activator))
 			UI.DoQuickMessage( input.activator.I()+
 				input.activator.PluralVerb(" fail")+" to "+verbStick+ " "+
-				input.target.I());
+				input.target.Me());
 	}
 }

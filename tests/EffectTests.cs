@@ -232,7 +232,7 @@ public class EffectTests
 		Setup();
 		G.transform.position = new Vector3(2.5f, 0, 0);
 		Fx<Sticky>(e => e.timeDice = "1").ActivateEffect(In(G, P));
-		Assert.Equal("the gnome sticks to You", Last());
+		Assert.Equal("the gnome sticks to you", Last());
 		Assert.True(G.Stuck());
 		Frames(12);
 		Assert.False(G.Stuck());

@@ -139,7 +139,7 @@ public class ShopTests
 		Assert.Equal(hp, P.hp);
 		keeper.peace.Set(false);
 		for (int i = 0; i < 30 && !keeper.Stuck(); i++) Host.Frame();
-		Assert.True(Said(keeper.characterName + " sticks to You") && P.hp < hp);
+		Assert.True(Said(keeper.characterName + " sticks to you") && P.hp < hp);
 		float x = P.transform.position.x;
 		Host.Frame(KeyCode.A);
 		Assert.Equal(x, P.transform.position.x);
