@@ -190,6 +190,14 @@ public class Player : MonoBehaviour
 			}
 			if (input.attack.Down()) Attack();
 		}
+		// Made to jump off (the train does so near its ride's end): one step along its facing, and what it
+		// stood on no longer carries it.
+		if (creature.controlJump) {
+			creature.controlJump = false;
+			creature.standingOnObject = null;
+			var at = creature.transform.position;
+			Dungeon.instance.TryMoveCreatureAt(at, at + creature.facing * walkSpeed * Time.deltaTime, creature);
+		}
 		UpdateRoomAndWall();
 		if (free) ItemKeys(input);
 		if (free && input.interact.Down()) {
@@ -232,9 +240,6 @@ public class Player : MonoBehaviour
 			if (room)
 				foreach (var w in room.walls) w.PlayerExitRoom();
 			room = newRoom;
-			// The player's room and the rooms next to it are kept active, the others inactive (Unbuild).
-			if (room)
-				foreach (var r in Dungeon.instance.rooms) r.gameObject.SetActive(room.IsDirectlyConnectedTo(r));
 			if (room)
 				foreach (var w in room.walls) w.PlayerEnterRoom();
 		}

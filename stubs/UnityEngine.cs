@@ -466,8 +466,9 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void PlaceResource(string path, Object obj) { resources[path] = obj; }
 
-		// A clean world for a test: every object destroyed (without messages), PlayerPrefs cleared,
-		// resources, input, time, coroutines, GUI state and Application's records reset.
+		// A clean world, as when a level is unloaded: the live behaviours get OnDisable, then OnDestroy;
+		// every object is destroyed, PlayerPrefs cleared, resources, input, time, coroutines, GUI state
+		// and Application's records reset.
 		public static void Reset()
 		{
 			ResetKeepPrefs();
@@ -475,6 +476,9 @@ namespace UnityEngine
 		}
 		public static void ResetKeepPrefs()
 		{
+			MonoBehaviour[] live = behaviours.ToArray();
+			foreach (MonoBehaviour b in live) if (!b.destroyed && b.onEnabled) { b.onEnabled = false; b.Send("OnDisable"); }
+			foreach (MonoBehaviour b in live) if (!b.destroyed && b.awoken) b.Send("OnDestroy");
 			foreach (GameObject go in objects) {
 				go.destroyed = true;
 				foreach (Component c in go.components) c.destroyed = true;

@@ -93,9 +93,7 @@ public class RoomFeatureTests
 		var trap = wall.GetComponentsInChildren<Trap>(true)[0];
 		Assert.Null(wall.MapIcon());
 		Player.detectTraps = true;
-		// The room wakes as the player enters it; its wall looks for the trap from the next frame.
 		Put(30);
-		Host.Frame();
 		Assert.True(trap.isDetected);
 		Assert.Equal("You detect a dart trap", LastMessage);
 		Assert.Contains(Minimap.instance.marks, m => m.label == "dart trap");
@@ -138,8 +136,17 @@ public class RoomFeatureTests
 		x = tc.position.x;
 		Host.Frame();
 		Assert.Equal(step / 4, tc.position.x - x, 3);
-		// The travel clip takes the cabin on into the right tunnel, and the player to the exit's room.
-		for (int i = 0; i < 600 && P.transform.position.x < 80; i++) Host.Frame();
+	}
+
+	// The travel clip takes the cabin on into the right tunnel; near its end the rider is made to jump off.
+	[Fact]
+	public void TheTrainCarriesItsRiderIntoTheExitsRoomWhereHeStepsOff()
+	{
+		Level.Build();
+		Put(62);
+		Walk(65);
+		for (int i = 0; i < 600 && (P.transform.position.x < 80 || GameObject.Find("TrainController/Train")); i++) Host.Frame();
+		Assert.True(P.transform.position.x > 82 && !P.standingOnObject && !P.controlJump);
 		Assert.Same(Level.rooms[8], P.CurrentRoom());
 	}
 
@@ -181,16 +188,41 @@ public class RoomFeatureTests
 	}
 
 	[Fact]
-	public void RoomsAwayFromThePlayerAreUnbuiltAndBuiltAgainOnComingBack()
+	public void TheDriverLivesThroughAWalkFromTheMineFaceToTheThroneAndBack()
 	{
 		Level.Build();
-		Assert.Null(GameObject.Find("LeftTunnel(Clone)"));
-		Put(52);
-		Assert.NotNull(GameObject.Find("LeftTunnel(Clone)"));
-		Walk(48);
-		Assert.Null(GameObject.Find("LeftTunnel(Clone)"));
-		Walk(52);
-		Assert.NotNull(GameObject.Find("LeftTunnel(Clone)"));
+		Put(55);
+		Walk(45);
+		Walk(55);
+		Assert.True(Driver().IsAlive());
+	}
+
+	[Fact]
+	public void GoodsSoldToTheShopAreStillForSaleAfterAWalkToRoom3AndBack()
+	{
+		Level.Build();
+		var helmet = Level.Give(P, "helmet", 1);
+		Walk(15);
+		// Sell: the helmet's toggle, then the Sell button.
+		Interact(1);
+		Answer(0);
+		Answer(1);
+		Walk(31);
+		Walk(15);
+		Interact(0);
+		Assert.Contains(Host.screen, l => l.Contains(helmet.LabelX()));
+	}
+
+	[Fact]
+	public void TheLevelsUnloadRunsItsWallsUnbuild()
+	{
+		Level.Build();
+		var room = Level.AddRoom();
+		var wall = Level.Wall<LogWall>(room, "Log");
+		room.gameObject.SetActive(true);
+		// As the start does when Continue in the menu loads the level.
+		Level.Build(true);
+		Assert.Equal("IFBU", wall.log);
 	}
 
 	[Fact]
