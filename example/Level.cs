@@ -24,6 +24,12 @@ public static class Level
 	{
 		if (keepPrefs) Host.ResetKeepPrefs();
 		else Host.Reset();
+		// The UI first: the dungeon asks it whether the player is signed in when it loads the save.
+		var uiObject = new GameObject("UI");
+		var ui = uiObject.AddComponent<UI>();
+		ui.skin = new GUISkin();
+		uiObject.AddComponent<Minimap>();
+		MenuObjects(ui);
 		var dungeon = new GameObject("Dungeon").AddComponent<Dungeon>();
 		dungeon.monsterTypes = new MonsterType[] {
 			new MonsterType { name = "human", hpDice = "2d8+20" },
@@ -50,6 +56,9 @@ public static class Level
 			ItemTypeOf("chest", ItemCategory.Container, 16, 350),
 			ItemTypeOf("gold piece", ItemCategory.Coin, 1, 0.01f),
 			ItemTypeOf("shield", ItemCategory.Shield, 0, 50),
+			ItemTypeOf("pie", ItemCategory.Food, 20, 5),
+			ItemTypeOf("ring(s) of protection", ItemCategory.Ring, 100, 3),
+			new ItemType { identifiedName = "robe", category = ItemCategory.Robe, mainMaterial = ItemMaterialType.Cloth, cost = 50, weight = 15 },
 		};
 		// The monsters' attacks and the dagger's, with the objects holding their effects.
 		var steal = new GameObject("Steal").AddComponent<Steal>();
@@ -71,13 +80,8 @@ public static class Level
 		visual.AddComponent<Renderer>().material = new Material();
 		dungeon.itemTypes[14].prefab = shield;
 		dungeon.itemTypes[4].mainMaterial = ItemMaterialType.Leather;
+		dungeon.itemTypes[5].mainMaterial = ItemMaterialType.Iron;
 		dungeon.classes = new PlayerClass[] { new PlayerClass { monsterType = "human" } };
-
-		var uiObject = new GameObject("UI");
-		var ui = uiObject.AddComponent<UI>();
-		ui.skin = new GUISkin();
-		uiObject.AddComponent<Minimap>();
-		MenuObjects(ui);
 
 		// Prefabs: kept under an inactive object, as assets are outside the scene.
 		var prefabs = new GameObject("Prefabs");
@@ -87,12 +91,12 @@ public static class Level
 		for (int i = 0; i < 4; i++) AddRoom();
 
 		var shop = Wall<Shop>(rooms[1], "Shop");
-		shop.sell = new ItemCategory[0];
+		shop.sell = new[] { ItemCategory.Wand, ItemCategory.Suit };
 		shop.sellItemTypes = new string[] { "dagger", "apple", "water" };
 		shop.sellCountDice = "4";
 		shop.forbiddenToBuyOrSell = new string[0];
 		shop.alsoNotGenerated = new string[0];
-		shop.services = new Shop.ShopService[] { Shop.ShopService.WeaponAppraisal, Shop.ShopService.Protection };
+		shop.services = (Shop.ShopService[])Enum.GetValues(typeof(Shop.ShopService));
 		shop.shopKeeperExtraInventory = new InventorySpec[0];
 		shop.chestType = "chest";
 		shop.fallbackStockToChest = true;
@@ -290,6 +294,8 @@ public static class Level
 	/// The effects that the item types' prefabs hold, more types to hold the rest, the throw attack;
 	/// one of each such item lies on the first room's floor at x 4.75 with a dagger to wield, and three
 	/// suits at x 9.6 to 9.8 (the wand of polymorph's recipe turns them into a dwarf, who explodes).
+	/// For the shop's services, gold for the dearest, a ring, and a robe and a helmet too large lie
+	/// at x 4.75 too. A loaded game has the floor items it saved.
 	/// </summary>
 	static void ItemEffects(Dungeon dungeon)
 	{
@@ -322,6 +328,7 @@ public static class Level
 			e.extraMessageYou = "You feel better.";
 		}));
 		Use("magic whistle", Effect<TeleportTame>());
+		if (dungeon.saved != null) return;
 		foreach (var t in dungeon.itemTypes)
 			if (t.useEffect || t.identifiedName == "leather armor" || t.category == ItemCategory.Amulet) {
 				var it = t.Generate(new Vector3(4.75f, 0, 0), Quaternion.identity, rooms[0]);
@@ -332,6 +339,11 @@ public static class Level
 			}
 		Dungeon.ItemTypeNamed("dagger", null).Generate(new Vector3(4.75f, 0, 0), Quaternion.identity, rooms[0]);
 		for (int i = 0; i < 3; i++) Dungeon.ItemTypeNamed("leather armor", null).Generate(new Vector3(9.6f + i * 0.1f, 0, 0), Quaternion.identity, rooms[0]);
+		var at = new Vector3(4.75f, 0, 0);
+		Dungeon.ItemTypeNamed("gold piece", null).Generate(at, Quaternion.identity, rooms[0]).count = 6000;
+		Dungeon.ItemTypeNamed("ring(s) of protection", null).Generate(at, Quaternion.identity, rooms[0]);
+		foreach (var name in new[] { "robe", "helmet" })
+			((Armour)Dungeon.ItemTypeNamed(name, null).Generate(at, Quaternion.identity, rooms[0])).size = ArmourSize.Large;
 	}
 
 	// The type named gets the effect's object as its use effect.

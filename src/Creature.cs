@@ -182,6 +182,8 @@ public class Creature : MonoBehaviour
 		stuckTo = null;
 		ForcePlayAnim("die");
 		if (Player.CanSee(this)) UI.DoQuickMessage(IsPlayer() ? "You die..." : LabelThe() + " dies!");
+		// The player's game is over: its save is deleted.
+		if (IsPlayer() && Dungeon.instance) Dungeon.instance.DeleteSave();
 		yield break;
 	}
 

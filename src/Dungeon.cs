@@ -35,6 +35,8 @@ public class Dungeon : MonoBehaviour
 	public RandomStream rnd = new RandomStream(1);
 	// The saved game this level was loaded from, or null for a new one.
 	public TextTree saved;
+	// The saved game kept in PlayerPrefs, loaded or not, which the menu offers to continue; null for none.
+	public TextTree savedGame;
 
 	static T[] EnumTable<E, T>(Func<E, T> f)
 	{
@@ -51,7 +53,11 @@ public class Dungeon : MonoBehaviour
 			branches = new BranchInfo[Enum.GetValues(typeof(Branch)).Length];
 			for (int i = 0; i < branches.Length; i++) branches[i] = new BranchInfo();
 		}
-		if (PlayerPrefs.HasKey("save")) saved = TextTree.Parse(PlayerPrefs.GetString("save"));
+		if (PlayerPrefs.HasKey("save")) savedGame = TextTree.Parse(PlayerPrefs.GetString("save"));
+		// Loaded only where the menu's Continue would load it: a game that needs the full version is
+		// kept for it, and the level starts afresh.
+		if (savedGame != null && (savedGame.Subtree("game").GetInt("depth") < Player.demoEndDepth || (UI.instance && UI.instance.LoggedIn())))
+			saved = savedGame;
 		if (saved != null)
 			for (int i = 0; i < branches.Length; i++) branches[i].ruledByPlayer = saved.Subtree("branches").GetBoolean(i.ToString());
 	}
@@ -62,6 +68,11 @@ public class Dungeon : MonoBehaviour
 	/// </summary>
 	public virtual void Save()
 	{
+		// A dead player's game is over: none is kept.
+		if (Player.creature.IsDead()) {
+			DeleteSave();
+			return;
+		}
 		var t = new TextTree();
 		TextTree.written.Clear();
 		t.Add("player", Player.creature);
@@ -90,6 +101,14 @@ public class Dungeon : MonoBehaviour
 		game.Add("depth", Player.creature.CurrentRoom().depth);
 		PlayerPrefs.SetString("save", t.ToString());
 		PlayerPrefs.Save();
+	}
+
+	/// <summary>The saved game is deleted, and the menu offers it no more.</summary>
+	public void DeleteSave()
+	{
+		PlayerPrefs.DeleteKey("save");
+		PlayerPrefs.Save();
+		savedGame = null;
 	}
 
 	public static MonsterType MonsterTypeNamed(string name)

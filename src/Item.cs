@@ -251,15 +251,10 @@ public class Item : MonoBehaviour
 
 	public void SetActive(bool on) { gameObject.SetActive(on); }
 
-	/// <summary>The base price of one: the type's cost, enchantment, compounding and a container's contents.</summary>
+	/// <summary>The base price of one, its own worth: the type's cost, enchantment and compounding (a container's contents are priced by themselves).</summary>
 	public int ShopCost()
 	{
-		int cost = type.cost + (Enchantable() ? Math.Max(0, enchantment) * 10 : 0) + (int)Shop.CompoundBonusValue(this);
-		var c = this as Container;
-		if (c)
-			foreach (var it in c.inventory.items)
-				if (it) cost += it.ShopCost() * it.count;
-		return cost;
+		return type.cost + (Enchantable() ? Math.Max(0, enchantment) * 10 : 0) + (int)Shop.CompoundBonusValue(this);
 	}
 
 	public void DropNear(Creature c)

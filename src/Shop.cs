@@ -1054,9 +1054,13 @@ public class Shop : SpecialWalls
 			it.shopOwner = null;
 			if (it == chest)
 				{
-				stolenValue += Price(chest.inventory.items);
+				// Its contents that are the shop's goods are among the items, priced already.
 				foreach (var cit in chest.inventory.items)
+					{
+					if (cit.shopOwner != this)
+						stolenValue += Price(cit)*cit.count;
 					cit.shopOwner = null;
+					}
 				chest = null;
 				// Taking the chest adds its contents' value plus 100 for the chest.
 				stolenValue += 100;

@@ -14,8 +14,11 @@ public class TextTree
 	public string key;
 	public string value;
 	public List<TextTree> children = new List<TextTree>();
-	// The creatures and items written since Dungeon.Save began, so that each is kept once.
-	public static HashSet<object> written = new HashSet<object>();
+	// The creatures and items written since Dungeon.Save began, so that each is kept once: an item
+	// met again is written as a reference ("ref") to its place in this list, kept with it ("entry").
+	public static List<object> written = new List<object>();
+	// The items made from the save being loaded, by entry, so that a reference gives the same item.
+	static Dictionary<string, Item> loaded = new Dictionary<string, Item>();
 
 	public TextTree Add(string key) {
 		var n = new TextTree();
@@ -60,8 +63,14 @@ public class TextTree
 	}
 	public void Add(string key, Item value) {
 		if (!value) return;
+		if (written.Contains(value)) {
+			Add(key).Add("ref", written.IndexOf(value));
+			return;
+		}
+		var n = Add(key);
+		n.Add("entry", written.Count);
 		written.Add(value);
-		value.SerializeTo(Add(key), value.count, value.equipped);
+		value.SerializeTo(n, value.count, value.equipped);
 	}
 
 	public TextTree Subtree(string key) {
@@ -117,12 +126,27 @@ public class TextTree
 	public Item GetItem(string key) {
 		var n = Subtree(key);
 		if (n == null) return null;
+		Item it;
+		string entry = n.GetString("ref", n.GetString("entry", null));
+		if (entry != null && loaded.TryGetValue(entry, out it)) return it;
+		// A reference met before its item's entry: the entry is loaded now.
+		if (n.Subtree("ref") != null) n = Dungeon.instance.saved.Entry(entry);
 		// Made awake first, so that what Awake sets up does not undo what is loaded.
-		var it = Dungeon.instance.itemTypes[n.GetInt("type")].Generate(Vector3.zero, Quaternion.identity, null);
+		it = Dungeon.instance.itemTypes[n.GetInt("type")].Generate(Vector3.zero, Quaternion.identity, null);
+		if (entry != null) loaded[entry] = it;
 		it.Deserialize(n);
 		var room = Dungeon.instance.RoomAt(it.transform.position);
 		if (room) it.transform.parent = room.transform;
 		return it;
+	}
+	// The item written with that entry, below this node.
+	TextTree Entry(string entry) {
+		if (GetString("entry", null) == entry) return this;
+		foreach (var c in children) {
+			var e = c.Entry(entry);
+			if (e != null) return e;
+		}
+		return null;
 	}
 
 	public override string ToString() {
@@ -150,6 +174,7 @@ public class TextTree
 	}
 
 	public static TextTree Parse(string text) {
+		loaded.Clear();
 		var root = new TextTree();
 		var path = new List<TextTree> { root };
 		foreach (var line in text.Split('\n')) {

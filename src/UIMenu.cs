@@ -67,7 +67,7 @@ public partial class UI : MonoBehaviour
 			}
 		else
 			{
-			var saved = Dungeon.instance ? Dungeon.instance.saved : null;
+			var saved = Dungeon.instance ? Dungeon.instance.savedGame : null;
 			var info = saved != null ? saved.Subtree("game") : null;
 			var game = info != null ? new GameInfo { name = info.GetString("name", ""), depth = info.GetInt("depth") } : null;
 			// A game that requires the full version is not loaded.

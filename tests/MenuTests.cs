@@ -13,7 +13,7 @@ public class MenuTests
 		Press(KeyCode.Return);
 	}
 
-	static void OpenMenu(int entry)
+	internal static void OpenMenu(int entry)
 	{
 		Press(KeyCode.Escape);
 		Pick(entry);

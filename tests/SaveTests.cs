@@ -160,4 +160,63 @@ public class SaveTests
 		Assert.Equal(50, ruler.xp);
 		Assert.Equal(5, ruler.STR.value);
 	}
+
+	// Save and Quit from the menu by keys (no saved game offered), and a new start.
+	static void SaveAndQuitByKeysAndStartAgain()
+	{
+		MenuTests.OpenMenu(3);
+		Level.Build(true);
+	}
+
+	[Fact]
+	public void AnUnpaidGoodThatAShopPlaceNamesComesBackOnce()
+	{
+		Level.Build();
+		RoomFeatureTests.Walk(13.5f);
+		Host.Frame(KeyCode.G);
+		SaveAndQuitByKeysAndStartAgain();
+		var shop = Wall<Shop>(1);
+		var good = P.inventory.items[0];
+		Assert.Equal(shop, good.shopOwner);
+		Assert.Equal(3, shop.GetInventory().items.Length);
+		Assert.Contains(shop.GetComponentsInChildren<ShopItemPlace>(true), p => p.lastItemPlaced == good);
+	}
+
+	[Fact]
+	public void TheFirstRoomsFloorItemsComeBackOnlyWhereTheSaveLeftThem()
+	{
+		Level.Build();
+		RoomFeatureTests.Walk(4.75f);
+		Host.Frame(KeyCode.G);
+		int carried = P.inventory.items.Length;
+		SaveAndQuitByKeysAndStartAgain();
+		Assert.Equal(carried, P.inventory.items.Length);
+		Assert.Empty(Inventory.FilteredInRange(P.transform.position, 1, null).items);
+	}
+
+	[Fact]
+	public void ADeadPlayersGameIsDeletedAndNotSavedAgain()
+	{
+		Level.Build();
+		SaveAndQuitByKeysAndStartAgain();
+		P.LoseHP(1000, "a test");
+		Assert.False(PlayerPrefs.HasKey("save"));
+		// The menu offers no saved game, so entry 3 is Save and Quit.
+		MenuTests.OpenMenu(3);
+		Assert.True(Application.quitRequested);
+		Assert.False(PlayerPrefs.HasKey("save"));
+	}
+
+	[Fact]
+	public void ASaveThatNeedsTheFullVersionIsKeptAndTheLevelStartsAfresh()
+	{
+		Level.Build();
+		RoomFeatureTests.Walk(4.75f);
+		MenuTests.OpenMenu(3);
+		var save = PlayerPrefs.GetString("save").Replace("\tdepth=1", "\tdepth=" + Player.demoEndDepth);
+		PlayerPrefs.SetString("save", save);
+		Level.Build(true);
+		Assert.Equal(2, P.transform.position.x, 1);
+		Assert.Equal(save, PlayerPrefs.GetString("save"));
+	}
 }

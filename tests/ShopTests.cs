@@ -166,7 +166,7 @@ public class ShopTests
 		Press(2);
 		int cost = Shop.allServices[(int)Shop.ShopService.WeaponAppraisal].Cost();
 		Assert.True(Shown("Weapon appraisal\n" + cost + " coins"));
-		Press(0);
+		Press((int)Shop.ShopService.WeaponAppraisal);
 		Assert.True(Shown(dagger.LabelX()));
 		Press(0);
 		Assert.True(Said(keeper.characterName + ": \"" + dagger.AppraisalOfWeapon() + "\""));
@@ -302,8 +302,26 @@ public class ShopTests
 
 		var chest = TakeAndLeave(true);
 		Assert.True(Shown("\"Where are you going with my chest?\"") && !Shown("[Pay]"));
+		// The chest's own worth (135), its goods' once, and 100 for taking it.
+		int owed = 135 + shop.Price(((Container)chest).inventory.items) + 100;
 		Press(1);
+		Assert.Equal(-owed, shop.storeCredit);
 		Assert.NotEqual("not for sale", shop.PriceLabel(chest, 1));
+	}
+
+	[Fact]
+	public void TheLevelsShopOffersEveryServiceTheFloorsGoldPaysAndAnAppleIsBakedIntoAPie()
+	{
+		Level.Build();
+		Walk(4.75f);
+		Host.Frame(KeyCode.G);
+		Enter();
+		Press(2);
+		foreach (var sv in Shop.allServices) Assert.True(Shown(sv.label + "\n" + sv.Cost() + " coins") && Coins(P) >= sv.Cost());
+		Press((int)Shop.ShopService.BakePie);
+		Press(0);
+		Assert.Contains(P.inventory.items, it => it.LabelX() == "pie");
+		Assert.DoesNotContain(P.inventory.items, it => it.LabelX() == "apple");
 	}
 
 	[Fact]
