@@ -192,6 +192,8 @@ public static class Level
 		var player = dungeon.GenerateCreature(new Vector3(2, 0, 0), Dungeon.MonsterTypeNamed("human"), dungeon.rnd, true, false, true);
 		player.gameObject.name = "Player";
 		player.characterName = "Ann";
+		// Basic in the dagger's skill, as a character class would give.
+		player.skills[(int)Skill.Dagger] = SkillLevel.Basic;
 		player.gameObject.layer = 10;
 		player.gameObject.AddComponent<Player>();
 

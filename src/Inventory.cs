@@ -23,7 +23,7 @@ public class Inventory
 		set { flagCounts = value ?? new int[0]; }
 	}
 
-	/// <summary>The items lying in the level's rooms (active, not carried by the living) within range.</summary>
+	/// <summary>The items within range lying in the level's rooms (active, not carried by the living) or carried by the dead.</summary>
 	public static Inventory FilteredInRange(Vector3 center, float range, Func<Item, bool> filter)
 	{
 		var r = new Inventory();
@@ -34,6 +34,10 @@ public class Inventory
 						if (it.gameObject.activeInHierarchy && (!it.owner || it.owner.IsDead())
 								&& (it.transform.position - center).magnitude <= range && (filter == null || filter(it)))
 							r.AppendToTemporary(it);
+		// What a dead creature carried stays inactive under its body, and is offered there.
+		foreach (var c in Creature.AllInRange(center, range, c => c.IsDead()))
+			foreach (var it in c.inventory.items)
+				if (filter == null || filter(it)) r.AppendToTemporary(it);
 		return r;
 	}
 

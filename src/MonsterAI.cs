@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// A monster's acting, on its own clock (Creature.time) until that catches up with the game clock:
 /// an awake creature that is neither peaceful nor tame attacks the player within an attack's range,
-/// else comes at it; while it flees it moves away instead.
+/// else comes at it; while it flees it moves away along the row instead.
 /// </summary>
 public class MonsterAI : MonoBehaviour
 {
@@ -34,6 +34,8 @@ public class MonsterAI : MonoBehaviour
 		}
 		float step = walkSpeed * (float)(now - c.time);
 		c.time = now;
+		// A fleeing creature runs along the row, keeping its depth (z).
+		if (c.flee.On()) d.z = 0;
 		float m = d.magnitude;
 		if (m == 0 || m < 1 && c.flee.Off()) return;
 		Dungeon.instance.TryMoveCreatureAt(c.transform.position, c.transform.position + d * ((c.flee.On() ? -step : step) / m), c);

@@ -119,7 +119,7 @@ public class Steal : EffectFunctions
 				if(Player.CanSee(input.target))
 					UI.DoQuickMessage(input.activator.I() + " "
 						+input.activator.PluralVerb(noneMessage) + " "
-						+input.target.I());
+						+input.target.Me());
 				if(fleeTimeIfFailed > 0)
 					input.activator.flee.AddTime(fleeTimeIfFailed);
 			}

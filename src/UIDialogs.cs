@@ -76,9 +76,10 @@ public partial class UI : MonoBehaviour
 		DoMessage(title, text);
 	}
 
+	/// The message is shown with its first letter in upper case.
 	public static void DoQuickMessage(string text)
 	{
-		messages.Add(text);
+		messages.Add(Capitalize(text));
 	}
 
 	/// Sets messageAnswer to the index of the answer chosen.

@@ -55,8 +55,12 @@ public partial class UI : MonoBehaviour
 			var pages = go ? go.GetComponent<HelpTexts>().helpTexts : new HelpText[0];
 			for (int i = 0; i < pages.Length; i++)
 				if (input.Button(pages[i].page)) helpPage = i;
+			var text = helpPage < pages.Length ? SimplifyHtml(pages[helpPage].content) : "";
+			// SimplifyHtml marks the heading's line <title>: that line is drawn first, as the page's title.
+			var title = Regex.Match(text, "<title>(.*)\n?");
+			if (title.Success) { GUILayout.Label(title.Groups[1].Value); text = text.Remove(title.Index, title.Length); }
 			// SimplifyHtml leaves each image as <img src=name.png>: the text is drawn around it.
-			var parts = helpPage < pages.Length ? Regex.Split(SimplifyHtml(pages[helpPage].content), "<img src=([^>]*)\\.png>") : new string[0];
+			var parts = Regex.Split(text, "<img src=([^>]*)\\.png>");
 			for (int i = 0; i < parts.Length; i++)
 				if (i % 2 == 0) GUILayout.Label(parts[i]);
 				else GUILayout.Label(HtmlImage(parts[i]));

@@ -12,25 +12,20 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public int width { get; set; }
-		public int height { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
 	public class Material : Object
 	{
 		public Texture mainTexture { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get; set; }
 		[NonSerialized] Material own;
 		// The first read gives this renderer its own copy of the shared material, as Unity does.
@@ -42,14 +37,11 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { this.text = text; }
 		public string text { get; private set; }
 	}
 
 	public class Light : Behaviour
 	{
-		public Color color { get; set; } = Color.white;
 	}
 
 	public class AudioClip : Object {}
@@ -88,7 +80,6 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
 		// The curves kept by SetCurve: only a transform's "localPosition.x", ".y" or ".z" is played.
 		internal List<KeyValuePair<string, AnimationCurve>> curves = new List<KeyValuePair<string, AnimationCurve>>();
@@ -109,7 +100,6 @@ namespace UnityEngine
 		public float speed { get; set; } = 1;
 		public int layer { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public float length { get { return clip ? clip.length : 0; } }
 	}
 
 	// Legacy animation: one state per clip, by name. Playing only records what plays; nothing moves.
@@ -123,7 +113,6 @@ namespace UnityEngine
 			get { return defaultClip; }
 			set { defaultClip = value; if (value && this[value.name] == null) AddClip(value, value.name); }
 		}
-		public WrapMode wrapMode { get; set; }
 		public AnimationState this[string name] {
 			get { foreach (AnimationState s in states) if (s.name == name) return s; return null; }
 		}
@@ -131,7 +120,6 @@ namespace UnityEngine
 		{
 			states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip ? clip.wrapMode : WrapMode.Default });
 		}
-		public bool Play() { return defaultClip && Play(defaultClip.name); }
 		// Stops the other states of its layer, as Unity's default play mode does.
 		public bool Play(string animation)
 		{
@@ -142,10 +130,6 @@ namespace UnityEngine
 			s.weight = 1;
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
 		// Sets what the enabled states' curves give at their times.
 		public void Sample()
 		{
@@ -177,7 +161,6 @@ namespace UnityEngine
 
 	public class ConstantForce : Behaviour
 	{
-		public Vector3 force { get; set; }
 	}
 
 	public class Collider : Component
@@ -195,7 +178,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject { get; set; }
-		public Transform transform { get { return gameObject ? gameObject.transform : null; } }
 	}
 
 	public struct RaycastHit
@@ -227,7 +209,6 @@ namespace UnityEngine
 			}
 			return hitInfo.collider;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, -1); }
 
 		// Narrows the ray's span [near, far] to where it lies between lo and hi along one axis.
 		static void Slab(float lo, float hi, float d, ref float near, ref float far)
@@ -257,7 +238,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) { Object o; return Host.resources.TryGetValue(path, out o) ? o : null; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
@@ -296,13 +276,9 @@ namespace UnityEngine
 		static T Get<T>(string key, T defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
 
 		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static string GetString(string key) { return Get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteAll() { prefs.Clear(); }
 		// A line a key: its kind (i, f or s), then the key and the value, escaped.

@@ -6,11 +6,11 @@ using System.Globalization;
 namespace UnityEngine
 {
 	// Screen lines (Host.screen), one per control drawn in the Repaint pass:
-	//   Label, Box: the text          Button, RepeatButton: "[text]"
-	//   Toggle: "[x] text" / "[ ] text"   TextField, TextArea: "{text}", PasswordField: "{***}" (masked)
+	//   Label: the text          Button: "[text]"
+	//   Toggle: "[x] text" / "[ ] text"   PasswordField: "{***}" (masked)
 	//   HorizontalSlider: "<value>"   an image without text: "(texture name)"; empty labels are left out.
 	// A text is one line even when it holds newlines. The control with the keyboard focus is marked "> ".
-	// Buttons return false, toggles their value, fields their text: choices come through the keyboard.
+	// Buttons return false, toggles their value, a password field its text: choices come through the keyboard.
 	public class GUI
 	{
 		static GUISkin defaultSkin = new GUISkin(), current;
@@ -84,90 +84,44 @@ namespace UnityEngine
 			GUIUtility.kb = name != null && named.TryGetValue(name, out id) ? id : 0;
 		}
 
-		public static void Label(Rect position, string text) { DoLabel(new GUIContent(text)); }
 		public static void Label(Rect position, string text, GUIStyle style) { DoLabel(new GUIContent(text)); }
-		public static void Label(Rect position, GUIContent content) { DoLabel(content); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { DoLabel(content); }
-		public static void Label(Rect position, Texture image) { DoLabel(new GUIContent(image)); }
-		public static void Box(Rect position, string text) { DoLabel(new GUIContent(text)); }
-		public static void Box(Rect position, string text, GUIStyle style) { DoLabel(new GUIContent(text)); }
-		public static bool Button(Rect position, string text) { return DoButton(new GUIContent(text)); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return DoButton(new GUIContent(text)); }
-		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return DoButton(content); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return DoButton(new GUIContent(image)); }
-		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return DoButton(new GUIContent(text)); }
-		public static bool Toggle(Rect position, bool value, string text) { return DoToggle(value, new GUIContent(text)); }
-		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return DoToggle(value, new GUIContent(text)); }
-		public static string TextField(Rect position, string text) { return DoField(text, text); }
-		public static string TextField(Rect position, string text, GUIStyle style) { return DoField(text, text); }
 	}
 
 	public class GUILayout
 	{
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.DoLabel(new GUIContent(text)); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel(new GUIContent(text)); }
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { GUI.DoLabel(content); }
-		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel(content); }
 		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.DoLabel(new GUIContent(image)); }
 		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel(new GUIContent(image)); }
 
-		public static void Box(string text, params GUILayoutOption[] options) { GUI.DoLabel(new GUIContent(text)); }
-		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel(new GUIContent(text)); }
-		public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel(content); }
-		public static void Box(Texture image, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel(new GUIContent(image)); }
 
-		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(text)); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(text)); }
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.DoButton(content); }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(content); }
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(image)); }
 		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(image)); }
-		public static bool RepeatButton(string text, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(text)); }
-		public static bool RepeatButton(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(text)); }
-		public static bool RepeatButton(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(content); }
-		public static bool RepeatButton(Texture image, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(image)); }
 
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.DoToggle(value, new GUIContent(text)); }
 		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoToggle(value, new GUIContent(text)); }
-		public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) { return GUI.DoToggle(value, content); }
 		public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoToggle(value, content); }
-		public static bool Toggle(bool value, Texture image, params GUILayoutOption[] options) { return GUI.DoToggle(value, new GUIContent(image)); }
 		public static bool Toggle(bool value, Texture image, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoToggle(value, new GUIContent(image)); }
 
-		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.DoField(text, text); }
-		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoField(text, text); }
-		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return GUI.DoField(text, text); }
-		public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoField(text, text); }
-		public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.DoField(text, text); }
-		public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoField(text, text); }
-		public static string PasswordField(string password, char maskChar, params GUILayoutOption[] options) { return GUI.DoField(password, new string(maskChar, (password ?? "").Length)); }
 		public static string PasswordField(string password, char maskChar, int maxLength, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoField(password, new string(maskChar, (password ?? "").Length)); }
 
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { GUI.Draw("<" + value.ToString("0.##", CultureInfo.InvariantCulture) + ">", true); return value; }
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb, params GUILayoutOption[] options) { return HorizontalSlider(value, leftValue, rightValue); }
 
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
-		public static void BeginArea(Rect screenRect) { }
-		public static void BeginArea(Rect screenRect, GUIStyle style) { }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
 		public static void EndScrollView() { }
 		public static void Space(float pixels) { }
 		public static void FlexibleSpace() { }
 
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
-		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption("MinWidth", minWidth); }
-		public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption("MaxWidth", maxWidth); }
-		public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption("MinHeight", minHeight); }
-		public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption("MaxHeight", maxHeight); }
 		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("ExpandWidth", expand ? 1 : 0); }
-		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption("ExpandHeight", expand ? 1 : 0); }
 	}
 
 	public class GUILayoutOption
@@ -180,11 +134,7 @@ namespace UnityEngine
 	public class GUILayoutUtility
 	{
 		public static Rect GetLastRect() { return GUI.lastRect; }
-		public static Rect GetRect(float width, float height, params GUILayoutOption[] options) { GUI.Draw(null, false); return GUI.lastRect; }
-		public static Rect GetRect(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Draw(null, false); return GUI.lastRect; }
 	}
-
-	public enum FocusType { Native = 0, Keyboard = 1, Passive = 2 }
 
 	public class GUIUtility
 	{
@@ -194,8 +144,6 @@ namespace UnityEngine
 		// The id of the control that has the keyboard focus, 0 for none.
 		public static int keyboardControl { get { return kb; } set { kb = value; if (value == 0) GUI.focusName = null; } }
 		public static int hotControl { get; set; }
-		public static int GetControlID(FocusType focus) { return ++GUI.ids; }
-		public static int GetControlID(int hint, FocusType focus) { return ++GUI.ids; }
 		// One state object (e.g. a TextEditor) per type and control id, kept across frames.
 		public static object GetStateObject(Type t, int controlID)
 		{
@@ -216,8 +164,6 @@ namespace UnityEngine
 		public string text { get; set; }
 		public Texture image { get; set; }
 		public string tooltip { get; set; }
-		public static GUIContent none { get { return new GUIContent(""); } }
-		public GUIContent() : this("") { }
 		public GUIContent(string text) { this.text = text; tooltip = ""; }
 		public GUIContent(Texture image) : this("") { this.image = image; }
 		public GUIContent(string text, Texture image) : this(text) { this.image = image; }
@@ -260,7 +206,6 @@ namespace UnityEngine
 		}
 		static GUIStyleState Copy(GUIStyleState s) { return s == null ? new GUIStyleState() : new GUIStyleState { background = s.background, textColor = s.textColor }; }
 
-		public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
 		// A style name stands for the current skin's style of that name.
 		public static implicit operator GUIStyle(string str) { return str == null ? null : GUI.skin.GetStyle(str); }
 	}
@@ -275,13 +220,10 @@ namespace UnityEngine
 		Dictionary<string, GUIStyle> styles = new Dictionary<string, GUIStyle>(StringComparer.OrdinalIgnoreCase);
 		public GUISettings settings { get; } = new GUISettings();
 
-		public GUIStyle box { get { return GetStyle("box"); } set { styles["box"] = value; } }
-		public GUIStyle label { get { return GetStyle("label"); } set { styles["label"] = value; } }
 		public GUIStyle button { get { return GetStyle("button"); } set { styles["button"] = value; } }
 		public GUIStyle toggle { get { return GetStyle("toggle"); } set { styles["toggle"] = value; } }
 		public GUIStyle textField { get { return GetStyle("textfield"); } set { styles["textfield"] = value; } }
 		public GUIStyle textArea { get { return GetStyle("textarea"); } set { styles["textarea"] = value; } }
-		public GUIStyle window { get { return GetStyle("window"); } set { styles["window"] = value; } }
 		public GUIStyle horizontalSlider { get { return GetStyle("horizontalslider"); } set { styles["horizontalslider"] = value; } }
 		public GUIStyle horizontalSliderThumb { get { return GetStyle("horizontalsliderthumb"); } set { styles["horizontalsliderthumb"] = value; } }
 
@@ -296,7 +238,6 @@ namespace UnityEngine
 
 	public class TextEditor
 	{
-		public GUIContent content = new GUIContent();
 		public int pos;
 		public int selectPos;
 	}

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static Object Instantiate(Object original) { return Host.Clone(original, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, false, Vector3.zero, Quaternion.identity); }
 
@@ -64,7 +63,6 @@ namespace UnityEngine
 		internal List<Component> components = new List<Component>();
 		bool active = true;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -111,11 +109,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (!c.destroyed && c is T) return (T)(object)c;
 			return default(T);
 		}
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
 		public T[] GetComponents<T>()
 		{
 			List<T> found = new List<T>();
@@ -136,14 +129,6 @@ namespace UnityEngine
 			Collect(found, includeInactive, false);
 			return found.ToArray();
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parentT) {
-				T c = t.go.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
 		void Collect<T>(List<T> found, bool includeInactive, bool first)
 		{
 			if (destroyed || !includeInactive && !activeInHierarchy) return;
@@ -155,7 +140,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessage(string methodName) { Host.SendMessage(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Host.SendMessage(this, methodName, value, true); }
 
 		// An active object by name, or by path "a/b" ("/a/b": a is a root object).
@@ -185,14 +169,10 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		public T GetComponent<T>() { return (object)go == null ? default(T) : go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return (object)go == null ? null : go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 
 		// Brings the messages up to date with the object's state (only behaviours get messages).
@@ -274,12 +254,9 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		// Setting the parent keeps the world position, rotation and scale, as in Unity.
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if ((object)p == null || p.destroyed) p = null;
@@ -350,7 +327,6 @@ namespace UnityEngine
 		internal bool done;
 		internal int frame;
 
-		protected Coroutine() { }
 		internal Coroutine(MonoBehaviour owner) { this.owner = owner; }
 		public override bool keepWaiting { get { return !done; } }
 
@@ -397,11 +373,9 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double now;
-		public static float time { get { return (float)now; } }
 		public static float deltaTime { get; internal set; } = 0.1f;
 		// The stand-in's clock is the frames' clock, so a run repeats exactly.
 		public static float realtimeSinceStartup { get { return (float)now; } }
-		public static int frameCount { get { return Host.frameCount; } }
 	}
 
 	// The host's side of the engine: it runs the frames, as Unity's player loop would.

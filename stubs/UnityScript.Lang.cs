@@ -7,7 +7,6 @@ namespace UnityScript.Lang
 	{
 		public Array() { }
 		public int length { get { return Count; } }
-		public object this[int index] { get { return List[index]; } set { List[index] = value; } }
 		public int Add(object value) { return List.Add(value); }
 		public object Pop()
 		{

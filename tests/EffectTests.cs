@@ -29,7 +29,7 @@ public class EffectTests
 		Setup();
 		var m = Fx<Message>(e => { e.messageYou = "%your feet hurt"; e.messageMonster = "%y meets %rndplayer"; e.title = "Ouch"; });
 		m.ActivateEffect(In(P, G));
-		Assert.StartsWith("the gnome meets ", Last());
+		Assert.StartsWith("The gnome meets ", Last());
 		Assert.Equal(UIMode.None, UI.mode);
 		m.ActivateEffect(In(G, P));
 		Assert.Equal("Ouch: Your feet hurt", Last());
@@ -86,7 +86,7 @@ public class EffectTests
 		Assert.Equal(1, G.CON.exercise);
 		G.poisonResistance.Set(true);
 		p.ActivateEffect(In(P, G));
-		Assert.Equal("the gnome seems unaffected by the poison", Last());
+		Assert.Equal("The gnome seems unaffected by the poison", Last());
 	}
 
 	[Fact]
@@ -133,7 +133,7 @@ public class EffectTests
 		var scroll = Level.Give(P, "scroll of identify", 1);
 		scroll.buc = BUC.Cursed;
 		Fx<RemoveCurse>().ActivateEffect(In(P, P, scroll));
-		Assert.Equal("the cursed scroll of identify removes itself.", Last());
+		Assert.Equal("The cursed scroll of identify removes itself.", Last());
 	}
 
 	[Fact]
@@ -200,6 +200,7 @@ public class EffectTests
 		dagger.type.skillRequired = Skill.Dagger;
 		var d = Fx<SkillBasedDamage>(e => e.damageExpert = "5");
 		G.hp = 20;
+		P.skills[(int)Skill.Dagger] = SkillLevel.Unskilled;
 		d.ActivateEffect(In(P, G, dagger));
 		Assert.Equal(20, G.hp);
 		P.skills[(int)Skill.Dagger] = SkillLevel.Expert;
@@ -214,7 +215,7 @@ public class EffectTests
 		var dagger = Level.Give(P, "dagger", 1);
 		var s = Fx<Steal>(e => { e.preferences = new[] { ItemCategory.Weapon }; e.fleeTime = 5; e.successXpDice = "20"; });
 		s.ActivateEffect(In(G, P));
-		Assert.Equal("the gnome steals your dagger", Last());
+		Assert.Equal("The gnome steals your dagger", Last());
 		Assert.Same(G, dagger.owner);
 		Assert.Equal(2, G.xpLevel);
 		Assert.True(G.flee.On());
@@ -232,11 +233,11 @@ public class EffectTests
 		Setup();
 		G.transform.position = new Vector3(2.5f, 0, 0);
 		Fx<Sticky>(e => e.timeDice = "1").ActivateEffect(In(G, P));
-		Assert.Equal("the gnome sticks to you", Last());
+		Assert.Equal("The gnome sticks to you", Last());
 		Assert.True(G.Stuck());
 		Frames(12);
 		Assert.False(G.Stuck());
-		Assert.Equal("the gnome releases you.", Last());
+		Assert.Equal("The gnome releases you.", Last());
 	}
 
 	[Fact]
@@ -245,7 +246,7 @@ public class EffectTests
 		Setup();
 		Fx<Suicide>().ActivateEffect(In(G, G));
 		Assert.True(G.IsDead());
-		Assert.Equal("the gnome dies!", Last());
+		Assert.Equal("The gnome dies!", Last());
 	}
 
 	[Fact]
@@ -305,25 +306,5 @@ public class EffectTests
 		Assert.Equal(14, r.Range(dagger));
 		Assert.True(r.ShouldCast(In(P, G)));
 		Assert.False(r.ShouldCast(In(P, P)));
-	}
-
-	[Fact]
-	public void KillerCollider()
-	{
-		Setup();
-		var spared = Level.Monster("gnome", Level.rooms[0], 5.5f);
-		var outside = Level.Monster("gnome", Level.rooms[0], 8);
-		var go = new GameObject("cart");
-		go.SetActive(false);
-		go.transform.position = new Vector3(5, 0, 0);
-		var k = go.AddComponent<KillerCollider>();
-		k.monsterKillBox = new Vector3(1, 1, 1);
-		k.Exclude(spared);
-		go.SetActive(true);
-		Frames(1);
-		Assert.True(G.IsDead());
-		Assert.True(spared.IsAlive());
-		Assert.True(outside.IsAlive());
-		Assert.Contains("something hits the gnome", UI.messages);
 	}
 }

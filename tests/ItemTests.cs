@@ -232,7 +232,40 @@ public class ItemTests
 		Assert.Contains("The items turn into a dwarf!", UI.messages);
 		// The dwarf comes at the player and explodes.
 		for (int i = 0; i < 30; i++) Host.Frame();
-		Assert.Contains("the dwarf dies!", UI.messages);
+		Assert.Contains("The dwarf dies!", UI.messages);
+	}
+
+	[Fact]
+	public void GBesideADeadCreaturePicksUpWhatItCarried()
+	{
+		Level.Build();
+		var gnome = Level.Monster("gnome", Level.rooms[0], 2.8f);
+		var dagger = Level.Give(gnome, "dagger", 1);
+		gnome.LoseHP(1000, "a test");
+		Host.Frame(KeyCode.G);
+		Assert.Same(P, dagger.owner);
+		Assert.Equal("You pick up a dagger.", LastMessage);
+	}
+
+	// Each creature hit spends 2 of the wand's range of 4; with affectCreatures off none is hit.
+	[Fact]
+	public void AStrikingBoltStopsAfterTheCreaturesItsRangePaysFor()
+	{
+		Level.Build();
+		var wand = Level.Give(P, "wand of striking", 1);
+		var newts = new List<Creature>();
+		foreach (var x in new[] { 3, 3.5f, 4 }) {
+			var newt = Level.Monster("newt", Level.rooms[0], x);
+			newt.sleep.Set(true);
+			newt.hp = newt.hpMax = 100;
+			newts.Add(newt);
+		}
+		Choose(KeyCode.Z, 0);
+		Assert.Equal(new[] { true, true, false }, newts.ConvertAll(n => n.hp < 100));
+		wand.type.useEffect.GetComponent<RangedAttack>().affectCreatures = false;
+		newts.ForEach(n => n.hp = 100);
+		Choose(KeyCode.Z, 0);
+		Assert.All(newts, n => Assert.Equal(100, n.hp));
 	}
 
 	[Fact]

@@ -75,7 +75,9 @@ public class MenuTests
 	{
 		Level.Build();
 		OpenMenu(1);
-		Assert.Contains(Host.screen, s => s.StartsWith("<title>Keys\nA and D walk"));
+		// The first page's heading is its title, drawn without SimplifyHtml's marker.
+		Assert.Equal("Keys", Host.screen[2]);
+		Assert.StartsWith("A and D walk", Host.screen[3]);
 		Pick(1);
 		Assert.Contains("(map)", Host.screen);
 	}

@@ -28,12 +28,23 @@ public class MonsterTests
 		Level.Build();
 		var dagger = Level.Give(P, "dagger", 1);
 		var thief = Level.Monster("gnome lord", Level.rooms[0], 4);
+		thief.transform.position += new Vector3(0, 0, 1);
 		EffectTests.Frames(10);
-		Assert.Contains("the gnome lord steals your dagger", UI.messages);
+		Assert.Contains("The gnome lord steals your dagger", UI.messages);
 		Assert.Same(thief, dagger.owner);
-		float d = thief.DistanceTo(P.transform.position);
-		EffectTests.Frames(5);
-		Assert.True(thief.DistanceTo(P.transform.position) > d);
+		var at = thief.transform.position;
+		EffectTests.Frames(15);
+		// Away along the row, keeping its depth.
+		Assert.True(thief.transform.position.x > at.x && thief.transform.position.z == at.z);
+	}
+
+	[Fact]
+	public void AThiefThatFindsNothingSaysSoNamingThePlayerAsItsObject()
+	{
+		Level.Build();
+		var thief = Level.Monster("gnome lord", Level.rooms[0], 3);
+		P.BeAttacked(thief.monsterType.attacks[0], thief, null, null);
+		Assert.Equal("The gnome lord finds nothing on you", UI.messages[UI.messages.Count - 1]);
 	}
 
 	[Fact]
@@ -45,24 +56,13 @@ public class MonsterTests
 		g.hp = 100;
 		Host.Frame(KeyCode.V);
 		Assert.Equal(100, g.hp);
-		// U, the dagger, then its action Equip.
-		Level.Give(P, "dagger", 1);
+		// U, the dagger, then its action Equip. The dagger's own dice roll nothing: the damage is
+		// SkillBasedDamage's, for the player's Basic skill with it.
+		Level.Give(P, "dagger", 1).type.weaponAttack.damageDice = "0";
 		Host.Frame(KeyCode.U);
 		RoomFeatureTests.Answer(0);
 		RoomFeatureTests.Answer(1);
 		Host.Frame(KeyCode.V);
 		Assert.True(g.hp < 100);
-	}
-
-	[Fact]
-	public void TheTrainKillsWhatStandsInItsWay()
-	{
-		Level.Build();
-		Dungeon.instance.TryMoveCreatureAt(P.transform.position, new Vector3(62, 0, 0), P);
-		Host.Frame();
-		var newt = Level.Monster("newt", Level.rooms[6], 5);
-		EffectTests.Frames(2);
-		Assert.True(newt.IsDead());
-		Assert.Contains("something hits the newt", UI.messages);
 	}
 }

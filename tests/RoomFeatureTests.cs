@@ -54,7 +54,7 @@ public class RoomFeatureTests
 		Walk(25);
 		Frames(25);
 		Assert.Equal(2, Alive("jackal"));
-		Assert.Contains("jackals come out of the hole!", UI.messages);
+		Assert.Contains("Jackals come out of the hole!", UI.messages);
 		Interact(1);
 		Frames(25);
 		Assert.Equal(4, Alive("jackal"));
@@ -200,7 +200,10 @@ public class RoomFeatureTests
 		Put(62);
 		var killer = GameObject.Find("LeftTunnel(Clone)/TrainController/Train/CabinBase/KillerCollider").GetComponent<KillerCollider>();
 		killer.Kill(Driver());
-		Assert.True(Driver().IsAlive());
+		// The kill box takes what stands in the train's way, the driver left out.
+		var newt = Level.Monster("newt", Level.rooms[6], 5);
+		Frames(2);
+		Assert.True(Driver().IsAlive() && newt.IsDead());
 		killer.Exclude(P);
 		killer.SendMessage("OnCollisionEnter", new Collision { gameObject = P.gameObject });
 		Assert.True(P.IsAlive());
@@ -209,7 +212,7 @@ public class RoomFeatureTests
 		Assert.True(P.IsAlive());
 		killer.SendMessage("OnTriggerEnter", P.gameObject.AddComponent<Collider>());
 		Assert.True(P.IsDead());
-		Assert.Contains("something hits you", UI.messages);
+		Assert.Contains("Something hits you", UI.messages);
 	}
 
 	[Fact]

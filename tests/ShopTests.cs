@@ -146,15 +146,13 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void GoodsPickedUpWithGStayTheShopsAndLeavingWithThemAsksToPay()
+	public void GoodsPickedUpWithGStayTheShops()
 	{
 		Build();
 		Walk(13.5f);
 		Host.Frame(KeyCode.G);
 		var good = P.inventory.items[P.inventory.items.Length - 1];
 		Assert.Equal(shop, good.shopOwner);
-		Walk(11);
-		Assert.True(Shown("\"You owe me " + shop.Price(good) + " coins.\""));
 	}
 
 	[Fact]

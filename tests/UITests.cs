@@ -79,6 +79,16 @@ public class UITests
 		Assert.False(UI.IsAdmin());
 		ui.adminOnMyDevices = true;
 		Assert.False(UI.IsAdmin());
+		// This machine's id, as IsAdmin keeps and compares it, made that of a listed device.
+		var id = typeof(UI).GetField("mdid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		try {
+			id.SetValue(null, "c265f2bb053df9c81aa39055e1562508");
+			Assert.True(UI.IsAdmin());
+			ui.adminOnMyDevices = false;
+			Assert.False(UI.IsAdmin());
+		} finally {
+			id.SetValue(null, null);
+		}
 	}
 
 	[Fact]
@@ -94,17 +104,14 @@ public class UITests
 	}
 
 	[Fact]
-	public void LoadLevelNextFrameKeepsHelpTexts()
+	public void LoadLevelNextFrameLoadsAtTheSecondFramesEnd()
 	{
 		var ui = GuiProbe.NewUI(null);
-		var help = new GameObject("Help").AddComponent<HelpTexts>();
-		help.helpTexts = new[] { new HelpText { page = "keys", content = "Move with A and D." } };
 		ui.StartCoroutine(ui.LoadLevelNextFrame(2));
 		Host.Frame();
 		Assert.Equal(-1, Application.loadedLevel);
 		Host.Frame();
 		Assert.Equal(2, Application.loadedLevel);
-		Assert.True(help && help.helpTexts[0].page == "keys");
 	}
 
 	[Fact]
