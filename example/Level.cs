@@ -28,6 +28,8 @@ public static class Level
 		var uiObject = new GameObject("UI");
 		var ui = uiObject.AddComponent<UI>();
 		ui.skin = new GUISkin();
+		// Spent features (a sprung-out trap, a looted hole) are grey on the map.
+		ui.unimportantMapIconColor = new Color(0.5f, 0.5f, 0.5f);
 		uiObject.AddComponent<Minimap>();
 		MenuObjects(ui);
 		var dungeon = new GameObject("Dungeon").AddComponent<Dungeon>();
@@ -168,9 +170,10 @@ public static class Level
 		// the driver's seat and the cabin's killer collider.
 		var left = Part(prefabs.transform, "LeftTunnel", Vector3.zero);
 		var anim = Part(Part(left.transform, "TrainController", Vector3.zero).transform, "Train", Vector3.zero).AddComponent<Animation>();
-		// The travel clip: out of the left tunnel, then from the track's end on into the right tunnel.
+		// The travel clip: out of the left tunnel, then from the track's end into the exit's room by
+		// time 1.4, where the controller puts the rider off, and slowly on into the right tunnel.
 		var travel = new AnimationClip();
-		travel.SetCurve("", typeof(Transform), "localPosition.x", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0), new Keyframe(2, 12)));
+		travel.SetCurve("", typeof(Transform), "localPosition.x", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0), new Keyframe(1.4f, 10), new Keyframe(2, 12)));
 		anim.AddClip(travel, "TrainTravel");
 		anim.AddClip(new AnimationClip(), "WheelsTurn");
 		var cabin = Part(anim.transform, "CabinBase", Vector3.zero);
@@ -181,6 +184,9 @@ public static class Level
 		floor.size = new Vector3(4, 0.5f, 2);
 		Part(cabin.transform, "DriverPosition", new Vector3(1, 0.5f, 0));
 		Part(cabin.transform, "KillerCollider", Vector3.zero).AddComponent<KillerCollider>().monsterKillBox = new Vector3(2, 1, 1);
+		// The train starts hidden, as the controller's Advance shows it: its killer collider starts only
+		// after the controller has excluded the driver, who is at his seat already in a loaded game.
+		anim.gameObject.SetActive(false);
 		Host.PlaceResource("Gnomish/Train/LeftTunnel", left);
 		Host.PlaceResource("Gnomish/Train/RightTunnel", Part(prefabs.transform, "RightTunnel", Vector3.zero));
 		Host.PlaceResource("Gnomish/Train/Track", Part(prefabs.transform, "Track", Vector3.zero));

@@ -34,8 +34,9 @@ public class Inventory
 						if (it.gameObject.activeInHierarchy && (!it.owner || it.owner.IsDead())
 								&& (it.transform.position - center).magnitude <= range && (filter == null || filter(it)))
 							r.AppendToTemporary(it);
-		// What a dead creature carried stays inactive under its body, and is offered there.
-		foreach (var c in Creature.AllInRange(center, range, c => c.IsDead()))
+		// What a dead creature carried stays inactive under its body, and is offered there: along the
+		// row, whatever the body's depth, as the player walks along x only.
+		foreach (var c in Creature.AllInRange(center, float.MaxValue, c => c.IsDead() && Mathf.Abs(c.transform.position.x - center.x) <= range))
 			foreach (var it in c.inventory.items)
 				if (filter == null || filter(it)) r.AppendToTemporary(it);
 		return r;

@@ -34,8 +34,9 @@ public class MonsterAI : MonoBehaviour
 		}
 		float step = walkSpeed * (float)(now - c.time);
 		c.time = now;
-		// A fleeing creature runs along the row, keeping its depth (z).
-		if (c.flee.On()) d.z = 0;
+		// A fleeing creature runs along the row, keeping its depth (z); from the player's own x it runs
+		// off towards lower x.
+		if (c.flee.On()) { d.z = 0; if (d.x == 0) d.x = 1; }
 		float m = d.magnitude;
 		if (m == 0 || m < 1 && c.flee.Off()) return;
 		Dungeon.instance.TryMoveCreatureAt(c.transform.position, c.transform.position + d * ((c.flee.On() ? -step : step) / m), c);

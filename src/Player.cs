@@ -168,8 +168,12 @@ public class Player : MonoBehaviour
 		creature = GetComponent<Creature>();
 		// The player acts by the keys, not by a MonsterAI.
 		Destroy(GetComponent<MonsterAI>());
-		// A loaded game gives the player back as saved.
-		if (Dungeon.instance && Dungeon.instance.saved != null) Dungeon.instance.saved.GetCreature("player", creature);
+		// A loaded game gives the player back as saved, in the room and wall he had entered.
+		if (Dungeon.instance && Dungeon.instance.saved != null) {
+			Dungeon.instance.saved.GetCreature("player", creature);
+			room = creature.CurrentRoom();
+			wall = room ? room.SpecialWallsAt(creature.transform.position) : null;
+		}
 		detectTraps = false;
 		didInteract = false;
 	}

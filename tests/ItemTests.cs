@@ -236,10 +236,11 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void GBesideADeadCreaturePicksUpWhatItCarried()
+	public void GBesideADeadCreatureAtAnyDepthPicksUpWhatItCarried()
 	{
 		Level.Build();
 		var gnome = Level.Monster("gnome", Level.rooms[0], 2.8f);
+		gnome.transform.position += new Vector3(0, 0, 1.2f);
 		var dagger = Level.Give(gnome, "dagger", 1);
 		gnome.LoseHP(1000, "a test");
 		Host.Frame(KeyCode.G);

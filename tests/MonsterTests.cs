@@ -39,6 +39,17 @@ public class MonsterTests
 	}
 
 	[Fact]
+	public void AThiefAtThePlayersXFleesAlongTheRow()
+	{
+		Level.Build();
+		Level.Give(P, "dagger", 1);
+		var thief = Level.Monster("gnome lord", Level.rooms[0], 2);
+		thief.transform.position += new Vector3(0, 0, 1);
+		EffectTests.Frames(20);
+		Assert.True(thief.flee.On() && thief.transform.position.x < 2 && thief.transform.position.z == 1);
+	}
+
+	[Fact]
 	public void AThiefThatFindsNothingSaysSoNamingThePlayerAsItsObject()
 	{
 		Level.Build();

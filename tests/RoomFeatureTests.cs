@@ -138,15 +138,17 @@ public class RoomFeatureTests
 		Assert.Equal(step / 4, tc.position.x - x, 3);
 	}
 
-	// The travel clip takes the cabin on into the right tunnel; near its end the rider is made to jump off.
+	// The travel clip takes the cabin on into the right tunnel; near its end the rider is made to jump
+	// off, into the exit's room even from the cabin's back facing back.
 	[Fact]
 	public void TheTrainCarriesItsRiderIntoTheExitsRoomWhereHeStepsOff()
 	{
 		Level.Build();
 		Put(62);
-		Walk(65);
-		for (int i = 0; i < 600 && (P.transform.position.x < 80 || GameObject.Find("TrainController/Train")); i++) Host.Frame();
-		Assert.True(P.transform.position.x > 82 && !P.standingOnObject && !P.controlJump);
+		Walk(63.5f);
+		Host.Frame(KeyCode.A);
+		for (int i = 0; i < 600 && (P.transform.position.x < 70 || P.standingOnObject); i++) Host.Frame();
+		Assert.False(P.controlJump);
 		Assert.Same(Level.rooms[8], P.CurrentRoom());
 	}
 

@@ -195,6 +195,32 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void TheTrainsDriverLivesThroughALoadAndAContinue()
+	{
+		Level.Build();
+		SaveAndQuitByKeysAndStartAgain();
+		MenuTests.OpenMenu(0);
+		Host.Frame();
+		Level.Build(true);
+		RoomFeatureTests.Walk(62);
+		Assert.Single(Creature.AllInRange(Vector3.zero, 1000, c => c.IsAlive() && c.monsterType.name == "gnome"));
+	}
+
+	// The keeper greets a player who comes in, not one who is loaded in the shop.
+	[Fact]
+	public void ALoadedPlayerIsInTheRoomAndWallHeHadEntered()
+	{
+		Level.Build();
+		RoomFeatureTests.Walk(16);
+		SaveAndQuitByKeysAndStartAgain();
+		Host.Frame();
+		Assert.Empty(UI.messages);
+		RoomFeatureTests.Walk(11);
+		RoomFeatureTests.Walk(16);
+		Assert.Contains("\"Welcome back to Rosmirwen Doralel's General Store\"", UI.messages);
+	}
+
+	[Fact]
 	public void ADeadPlayersGameIsDeletedAndNotSavedAgain()
 	{
 		Level.Build();
