@@ -57,6 +57,7 @@ public class TextTree
 		}
 		n.Add("asleep", value.sleep.On());
 		n.Add("peaceful", value.peace.On());
+		n.Add("specialWallTriggerState", value.specialWallTriggerState, 0);
 		var inv = n.Add("inventory");
 		for (int i = 0; i < value.inventory.items.Length; i++)
 			inv.Add(i.ToString(), value.inventory.items[i]);
@@ -118,6 +119,7 @@ public class TextTree
 			c.stats[i].max = st.GetInt("max" + i);
 		}
 		c.peace.Set(n.GetBoolean("peaceful"));
+		c.specialWallTriggerState = n.GetInt("specialWallTriggerState");
 		var inv = n.Subtree("inventory");
 		for (int i = 0; inv.Subtree(i.ToString()) != null; i++)
 			c.AddToInventory(inv.GetItem(i.ToString()));

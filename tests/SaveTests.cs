@@ -220,6 +220,17 @@ public class SaveTests
 		Assert.Contains("\"Welcome back to Rosmirwen Doralel's General Store\"", UI.messages);
 	}
 
+	// A trap that went off under the player goes off again only once he has stepped off it.
+	[Fact]
+	public void ALoadedPlayerOnASprungTrapDoesNotSetItOffByStepping()
+	{
+		Level.Build();
+		RoomFeatureTests.Walk(34.5f);
+		SaveAndQuitByKeysAndStartAgain();
+		Host.Frame(KeyCode.D);
+		Assert.Empty(UI.messages);
+	}
+
 	[Fact]
 	public void ADeadPlayersGameIsDeletedAndNotSavedAgain()
 	{
