@@ -835,8 +835,8 @@ public partial class GameInput
         System.Action backspace= delegate {
             int pos = te.pos;
             // A caret past the end is clamped first, so Substring stays in range.
+            if (pos > text.Length) pos = text.Length;
             if (pos > 0) {
-                if (pos > text.Length) pos = text.Length;
                 text = text.Substring(0, pos - 1) + text.Substring(pos, text.Length-pos);
                 te.pos = pos - 1;
                 te.selectPos = te.pos;
@@ -914,8 +914,7 @@ public partial class GameInput
               if (UnityEngine.GUILayout.Button(k, keyStyle(), new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(virtualKeyboardKeyWidth)}) || keyDone())
               {
                 int pos = te.pos;
-                // A negative caret is set to 1, not 0. On empty text Substring(0,1) throws.
-                if (pos < 0) pos = 1;
+                if (pos < 0) pos = 0;
                 else if (pos > text.Length) pos = text.Length;
                 text = (text.Substring(0, pos) + k) + text.Substring(pos, text.Length - pos);
                 te.pos = pos + 1;
@@ -968,7 +967,6 @@ public partial class GameInput
             keyboardFocus=focusid;
         }
         if (mobileKeyboard!=null && mobileKeyboard.done) {mobileKeyboardFocus=-1; mobileKeyboard.text=string.Empty;}
-        keyboardFocus=focusid;
         return text; 
     }
 

@@ -66,7 +66,7 @@ public class RangedAttack : DirectionalAttack
 			launcher = null;
 		var ret = item.type.weaponAttack.range;
 		if(launcher)
-			ret *= launcher.type.weaponAttack.range * launcher.type.weaponAttack.range;
+			ret *= launcher.type.weaponAttack.range;
 		else if(rangeByWeight != 0 && item.type.category != ItemCategory.Wand)
 		{
 			// Thrown range falls with weight and rises with strength; an unowned item uses

@@ -810,10 +810,12 @@ public class Shop : SpecialWalls
 			else
 				{
 				itype = Dungeon.ItemTypeNamed(sellItemTypes[type - sell.Length], room.rnd);
-				// An unknown name is only logged; itype stays null and category keeps its last
-				// value.
+				// An unknown name is only logged, and nothing is stocked for it.
 				if (itype == null)
+					{
 					UnityEngine.Debug.Log("Bad shop item: " + sellItemTypes[type - sell.Length]);
+					continue;
+					}
 				else
 					category = itype.category;
 				}

@@ -9,8 +9,7 @@ public class ShowAttributes : EffectFunctions
 			if(input.item)
 				input.item.IdentifyAfterUse();
 			var atts = input.target.ProbeInfo();
-			// input.item is read unguarded here, so this must be used with an item.
-			UI.DoMessage(input.item.LabelX(), atts, input.target);
+			UI.DoMessage(input.item ? input.item.LabelX() : "", atts, input.target);
 		}
 	}
 }

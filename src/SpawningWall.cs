@@ -147,10 +147,9 @@ public class SpawningWall : SpecialWalls {
 			monster.sleep.Set(false); monster.alert.Set(true);
 			if (!string.IsNullOrEmpty(spawn.animation)) monster.ForcePlayAnim(spawn.animation);
 			spawned ++;
-			// A finite group delay keeps spawning going past count and adds the extra wait;
-			// otherwise spawning stops once count is reached. The total cap below still applies in
-			// both cases.
-			if (interSpawnGroupDelay > 0 && interSpawnGroupDelay < float.PositiveInfinity) spawnTime += interSpawnGroupDelay;
+			// Once count is reached, a finite group delay starts the next group after the extra wait;
+			// otherwise spawning stops. The total cap below still applies in both cases.
+			if (spawned >= spawn.count && interSpawnGroupDelay > 0 && interSpawnGroupDelay < float.PositiveInfinity) { spawnTime += interSpawnGroupDelay; spawned = 0; }
 			else if (spawned >= spawn.count) spawning = false;
 			spawnedTotal++;
 			//these properties of the first spawn are special-case handled

@@ -190,6 +190,8 @@ public class EffectTests
 		Assert.True(wand.type.identified);
 		Assert.StartsWith("wand of striking: gnome, level 1\n", Last());
 		Assert.EndsWith("\nsleep\nCarrying a dagger", Last());
+		Fx<ShowAttributes>().ActivateEffect(In(P, G));
+		Assert.StartsWith(": gnome, level 1\n", Last());
 	}
 
 	[Fact]
@@ -298,7 +300,7 @@ public class EffectTests
 		bow.type.weaponAttack.range = 3;
 		arrow.type.weaponAttack.range = 2;
 		Assert.True(bow.DoAction("Equip"));
-		Assert.Equal(18, r.Range(arrow));
+		Assert.Equal(6, r.Range(arrow));
 		var dagger = Level.Give(P, "dagger", 1);
 		dagger.type.weight = 30;
 		Assert.Equal(20, r.Range(dagger));

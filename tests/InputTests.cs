@@ -129,6 +129,9 @@ public class InputTests
 		MyInput.joystickChoice = 1;
 		try {
 			Host.Frame(KeyCode.Tab);
+			// Backspace in the empty field, its caret sent past the end, deletes nothing.
+			Press(KeyCode.JoystickButton2);
+			Assert.Equal("", text);
 			// The controller's select opens the keyboard on G; select again types it, a stick step right moves to H.
 			Press(KeyCode.JoystickButton0);
 			Press(KeyCode.JoystickButton0);
@@ -138,6 +141,15 @@ public class InputTests
 			Host.SetAxis("JA5", 0);
 			Press(KeyCode.JoystickButton0);
 			Assert.Equal("gh", text);
+			// Back closes the keyboard; the caret stepped left past the start types at the start.
+			Press(KeyCode.JoystickButton1);
+			for (int i = 0; i < 3; i++) { Host.SetAxis("JA5", -1); Host.Frame(); Host.SetAxis("JA5", 0); Host.Frame(); }
+			Press(KeyCode.JoystickButton0);
+			Host.SetAxis("JA5", 1);
+			Host.Frame();
+			Host.SetAxis("JA5", 0);
+			Press(KeyCode.JoystickButton0);
+			Assert.Equal("hgh", text);
 		} finally {
 			MyInput.joystickChoice = 0;
 		}
