@@ -316,7 +316,7 @@ public partial class GameInput
         // Short labels use "KeyButton". That means one character, or two to three characters
         // starting with 'J'. Longer text uses "KeyButtonLong", and icon-only content (empty text)
         // uses "KeyButtonIcon".
-        ret=UnityEngine.GUILayout.Toggle(ret, content,FocusStyle(contentText.Length>0 ? ((contentText.Length==1 || (contentText.Length<=3 && contentText.Length>1 && contentText[0]=="J"[0]) ) ? "KeyButton" : "KeyButtonLong") : "KeyButtonIcon"),new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(buttonWidth)});
+        ret=UnityEngine.GUILayout.Toggle(ret, content,FocusStyle(contentText.Length>0 ? ((contentText.Length==1 || (contentText.Length<=3 && contentText.Length>1 && contentText[0]=='J') ) ? "KeyButton" : "KeyButtonLong") : "KeyButtonIcon"),new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(buttonWidth)});
         if (!ret) ret=FocusSelected();
         return ret;
     }
@@ -945,7 +945,7 @@ public partial class GameInput
     public virtual string PasswordField(string text, int max, UnityEngine.GUILayoutOption opts)
     {
         BeginKeyboard();
-        text=UnityEngine.GUILayout.PasswordField(text, "•"[0], max, FocusStyle(UI.instance.skin.textField), new UnityEngine.GUILayoutOption[]{opts});
+        text=UnityEngine.GUILayout.PasswordField(text, '•', max, FocusStyle(UI.instance.skin.textField), new UnityEngine.GUILayoutOption[]{opts});
         return EndKeyboard(text, false);
     }
 
@@ -1192,20 +1192,20 @@ public partial class GameInput
 			}
             // Malformed entries throw, and the catch ends parsing. Entries before the bad one stay
             // applied and later ones are skipped. Unknown field names are ignored.
-            string[] entries=def.Split(";"[0]);
+            string[] entries=def.Split(';');
 			foreach (string entry in entries)
             {
-		        int ci=entry.IndexOf(":"[0]);
+		        int ci=entry.IndexOf(':');
 				string key=entry.Substring(0, ci);
-				int coi=entry.IndexOf("/"[0], ci);
+				int coi=entry.IndexOf('/', ci);
 				KeyCode directEntry=(KeyCode)int.Parse(entry.Substring(ci+1, coi-ci-1));
 				KeyCode altEntry=KeyCode.None; 
 				string joyEntry=entry.Substring(coi+1);
                 string joyAxis=string.Empty;
                 bool joyPositive=false;
                 // An empty alt part throws at joyEntry[0] and so counts as corrupt.
-                if (joyEntry[0] == "+"[0]) { joyAxis=joyEntry.Substring(1); joyPositive = true; }
-				else if (joyEntry[0] == "-"[0]) {joyAxis=joyEntry.Substring(1); joyPositive = false; }
+                if (joyEntry[0] == '+') { joyAxis=joyEntry.Substring(1); joyPositive = true; }
+				else if (joyEntry[0] == '-') {joyAxis=joyEntry.Substring(1); joyPositive = false; }
 				else altEntry=(KeyCode)int.Parse(joyEntry);
                 if (keys.ContainsKey(key)){
                     keys[key].key=directEntry;

@@ -51,10 +51,10 @@ public class GameInputKey : GameInputField {
 	/// </summary>
 	public static KeyCode KeyCodeFromLabel(string lbl) {
 		if (lbl.Length == 1) {
-			if (lbl[0] >= "A"[0] && lbl[0] <= "Z"[0])
-				return KeyCode.A + (lbl[0] - "A"[0]);
-			else if (lbl[0] >= "0"[0] && lbl[0] <= "9"[0])
-				return KeyCode.Alpha0 + (lbl[0] - "0"[0]);
+			if (lbl[0] >= 'A' && lbl[0] <= 'Z')
+				return KeyCode.A + (lbl[0] - 'A');
+			else if (lbl[0] >= '0' && lbl[0] <= '9')
+				return KeyCode.Alpha0 + (lbl[0] - '0');
 			else if (lbl == ",")
 				return KeyCode.Comma;
 			else if (lbl == ".")
@@ -62,10 +62,10 @@ public class GameInputKey : GameInputField {
 		} else {
 			// Takes every digit after "J", so "J12" gives JoystickButton12; a non-digit after the
 			// first digit makes int.Parse throw.
-			if (lbl.StartsWith("J") && lbl.Length >= 2 && lbl[1] >= "0"[0] && lbl[1] <= "9"[0])
+			if (lbl.StartsWith("J") && lbl.Length >= 2 && lbl[1] >= '0' && lbl[1] <= '9')
 				return KeyCode.JoystickButton0 + int.Parse(lbl.Substring(1));
 			else if (lbl.StartsWith("KP") && lbl.Length == 3) {
-				if (lbl[2] >= "0"[0] && lbl[2] <= "9"[0])
+				if (lbl[2] >= '0' && lbl[2] <= '9')
 					return KeyCode.Keypad0 + int.Parse(lbl.Substring(2));
 				else if (lbl == "KP.")
 					return KeyCode.KeypadPeriod;
