@@ -78,9 +78,9 @@ public partial class GameInput
         scroll=new Flickable();
 
         // Sized 350 so that any joystick button KeyCode up to 349 can index the arrays directly.
-        MyInput.joyKeyPressed=new bool[349 + 1 - 0];
-        MyInput.joyKeyDown=new bool[349 + 1 - 0];
-        MyInput.joyKeyUp=new bool[349 + 1 - 0];
+        MyInput.joyKeyPressed=new bool[350];
+        MyInput.joyKeyDown=new bool[350];
+        MyInput.joyKeyUp=new bool[350];
 
         if (JoystickMode ()) focus = 0;
 

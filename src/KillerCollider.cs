@@ -80,7 +80,7 @@ public class KillerCollider : MonoBehaviour {
 				return;
 			if ( Player.CanSee( c ) )
 				UI.DoQuickMessage( deathDescription.Replace("%c", c.Me()) );
-			StartCoroutine( c.Die( causeOfDeath, (Creature)null, (Item)null, transform.TransformDirection( killForce ) ) );
+			StartCoroutine( c.Die( causeOfDeath, null, null, transform.TransformDirection( killForce ) ) );
 		}
 	}
 

@@ -13,7 +13,7 @@ public class MushroomEffect : EffectFunctions
 		{
 			// The effect is cloned and parented here so the shared prefab itself is never used as
 			// this attack's effect.
-			negativeAttack.effect = (GameObject)Instantiate(negativeAttack.effect);
+			negativeAttack.effect = Instantiate(negativeAttack.effect);
 			negativeAttack.effect.transform.parent = transform;
 		}
 		

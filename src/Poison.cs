@@ -21,7 +21,7 @@ public class Poison : EffectFunctions
 			if(input.target.CON.Value() < input.target.rnd.Next(35))
 			{
 				input.target.CON.exercise++;
-				input.target.sickness.AddTime( (float) input.target.rnd.Dice(damageTime) );
+				input.target.sickness.AddTime( input.target.rnd.Dice(damageTime) );
 			}
 			else if(Player.CanSee(input.target))
 					UI.DoQuickMessage( input.target.IFeel( "a bit sick" ));

@@ -114,7 +114,7 @@ public class PolymorphTarget : EffectFunctions
 						if(see)
 							UI.DoQuickMessage("The items turn into " + cr.LabelA()+"!");
 						else if(Player.CanSee(cr))
-							UI.DoQuickMessage(""+cr.LabelA() + " suddenly appears!");
+							UI.DoQuickMessage(cr.LabelA() + " suddenly appears!");
 						
 						if(recipe.visualEffect)
 							Instantiate(recipe.visualEffect, cr.HotSpot(), Quaternion.identity);

@@ -361,7 +361,6 @@ public class Shop : SpecialWalls
 		{
 		ShopServiceInfo.currentShop = this;
 		var s = allServices[(int)ss];
-		string[] ans = new string[]{"Cancel"};
 		int cost = s.Cost();
 		
 		// Check if affordable
@@ -719,13 +718,12 @@ public class Shop : SpecialWalls
 	/// The first time a shop is built, this method should be called to initialize the contents
 	public override void FirstEnabled()
 		{
-		var s = this;
 		if (!string.IsNullOrEmpty(chestType))
 			{
 			// Any contents the chest comes with are cleared so it only holds shop goods and cash.
 			chest = Dungeon.ItemTypeNamed(chestType, room.rnd).Generate(transform.TransformPoint(chestLocation), ItemType.InitialRotation(ItemCategory.Container, 0.5f), room) as Container;
 			chest.DestroyContents();
-			s.PositionChest();
+			PositionChest();
 			chest.shopOwner = this;
 			}
 		
@@ -834,7 +832,7 @@ public class Shop : SpecialWalls
 					var as_purchased = places[j].transform.rotation * Quaternion.Euler(Dungeon.categoryShopFormRotation[(int) category]);
 					var it = itype.Generate(where, as_purchased, room);
 					places[j].lastItemPlaced = it;
-					s.PrepareAsNewStock(it);
+					PrepareAsNewStock(it);
 					// Only moves the start forward when the first free place was used, so skipped
 					// places are tried again for later items.
 					if (j==lastPlaced) ++lastPlaced;
@@ -846,7 +844,7 @@ public class Shop : SpecialWalls
 				if (!printed && fallbackStockToChest)
 					{
 					var it = itype.GenerateInactive(room);
-					s.PrepareAsNewStock(it);
+					PrepareAsNewStock(it);
 					chest.Add(it);
 					}
 			}
@@ -864,7 +862,6 @@ public class Shop : SpecialWalls
 	/// Add specific item to stock
 	public void AddToStock(Item it)
 		{
-		var s = this;
 		ItemType type = it.type;
 		ItemCategory category = type.category;
 		// Only shops with a keeper put goods on display; the others send everything to the chest.
@@ -887,7 +884,7 @@ public class Shop : SpecialWalls
 					}
 		// Current shop cannot hold this, store in the chest
 		if (it == chest)
-			s.PositionChest();
+			PositionChest();
 		else
 			{
 			chest.Add(it);
@@ -1264,20 +1261,18 @@ public class Shop : SpecialWalls
 	/// Sell items
 	public void SellTaken(Item[] items)
 		{
-		var s = this;
 		// Passing null flags makes unaffordable entries null, so those are skipped below.
-		int stolen = s.SellFlagged(items, null);
+		int stolen = SellFlagged(items, null);
 		foreach (var it in items)
 			if (it)
-				s.Unown(it);
+				Unown(it);
 		ChargePlayer(stolen);
 		}
 	
 	/// Sell flagged items
 	public void SellFlagged(Inventory inv)
 		{
-		var s = this;
-		int total = s.SellFlagged(inv.items, inv.flags);
+		int total = SellFlagged(inv.items, inv.flags);
 		// Flagged items move to the player and Unown is called on each.
 		inv.MoveFlaggedTo(Player.creature, Unown);
 		ChargePlayer(total);
@@ -1333,9 +1328,7 @@ public class Shop : SpecialWalls
 	/// Sell flagged items
 	private int SellFlagged(Item[] items, int[] flags)
 		{
-		var s = this;
-		bool affordable = s.ShopKeeperPresent();
-		bool allPaid = true;
+		bool affordable = ShopKeeperPresent();
 		int total = 0;
 		for (int i=0; i<items.Length; ++i)
 			{
@@ -1351,7 +1344,7 @@ public class Shop : SpecialWalls
 			
 			if (flags == null || flags[i] != 0)
 				{
-				int cost = s.Price(it);
+				int cost = Price(it);
 				if (flags != null) cost *= flags[i];
 				// Without a keeper the player is not limited by what they can pay.
 				if (total + cost <= Player.creature.inventory.TotalCoins() + storeCredit || !affordable)
@@ -1364,7 +1357,6 @@ public class Shop : SpecialWalls
 					UI.DoQuickMessage("You cannot afford " + it.LabelThe());
 					if (flags != null) flags[i] = 0;
 					else items[i] = null;
-					allPaid = false;
 					}
 				}
 			}
@@ -1484,7 +1476,7 @@ public class Shop : SpecialWalls
 		if (!string.IsNullOrEmpty(shopKeeperCreature))
 			Gizmos.DrawCube(transform.TransformPoint(shopKeeperStartPosition) + new Vector3(0,1,0), new Vector3(0.5f, 2, 0.5f));
 		if (!string.IsNullOrEmpty(chestType))
-			Gizmos.DrawCube(transform.TransformPoint(chestLocation) + new Vector3(0,0,0), new Vector3(1, 0.5f, 0.5f));
+			Gizmos.DrawCube(transform.TransformPoint(chestLocation), new Vector3(1, 0.5f, 0.5f));
 		}
 	
 	/// Unbuild shop

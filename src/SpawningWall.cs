@@ -82,7 +82,7 @@ public class SpawningWall : SpecialWalls {
 	public override void FirstEnabled() {
 		if (!string.IsNullOrEmpty(extraInitialSpawn)) {
 			var initialMt = Dungeon.MonsterTypeNamed(extraInitialSpawn);
-			var initial = Dungeon.instance.GenerateMonster(extraInitialSpawnPoint.position, initialMt);
+			Dungeon.instance.GenerateMonster(extraInitialSpawnPoint.position, initialMt);
 		}
 
 		if (spawnMode == SpawnMode.Always) MaybeStartSpawning();

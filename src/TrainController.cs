@@ -80,7 +80,7 @@ public class TrainController : SpecialWalls {
 			SpecialWalls t = rr.SpecialWallsAtIndex(0);
 			// The number of track pieces fills the gap less two 4-unit tunnel pieces; a 40-unit
 			// gap gives 8.
-			int extraLength = (int)(Mathf.RoundToInt( t.transform.position.x-transform.position.x )/4 - 2);
+			int extraLength = Mathf.RoundToInt( t.transform.position.x-transform.position.x )/4 - 2;
 			leftTunnelPrefab = Resources.Load( leftTunnelResource ) as GameObject;
 			rightTunnelPrefab = Resources.Load( rightTunnelResource ) as GameObject;
 			extraTrackPrefab = Resources.Load( extraTrackResource ) as GameObject;
@@ -220,8 +220,8 @@ public class TrainController : SpecialWalls {
 				if ( diffOffs != 0 ) {
 					float x = Player.creature.transform.position.x+diffOffs;
 					Vector3 v = Player.creature.transform.position;
-					float v_x = x; v.x = v_x;
-					Vector3 _v = Player.creature.transform.position = v;
+					v.x = x;
+					Player.creature.transform.position = v;
 					// Near the end of the arrival clip the player is made to jump off.
 					if ( trainPosition > 1.4f + fullStopTime )
 						Player.creature.controlJump = true;
