@@ -367,10 +367,10 @@ public partial class GameInput
             normallyNegative = new System.Collections.Generic.Dictionary<string, bool>();
             normallyPositive = new System.Collections.Generic.Dictionary<string, bool>();
             for (int ji = 1; ji <= 10; ji++) {
-                string cname="JA" + ji;
-                float neg= MyInput.GetAxisRaw(cname);
-                if (neg<-0.1f) normallyNegative.Add(cname, true);
-                else if (neg>0.1f) normallyPositive.Add(cname, true);
+                string axisName="JA" + ji;
+                float value= MyInput.GetAxisRaw(axisName);
+                if (value<-0.1f) normallyNegative.Add(axisName, true);
+                else if (value>0.1f) normallyPositive.Add(axisName, true);
             }
             systemJoystickNames=UnityEngine.Input.GetJoystickNames();
             if (systemJoystickNames.Length>0) joystickNames=new string[]{"No Controller","Any Controller","Joystick 1","Joystick 2","Joystick 3","Joystick 4"};
@@ -403,8 +403,8 @@ public partial class GameInput
             }
             foreach (GameInputKey axisButton in joystickAxisButtons)
             {
-                float neg=MyInput.GetAxisRaw(axisButton.joyAxis);
-                bool half = axisButton.joyAxisPositive ? neg > 0.1f : neg < -0.1f;
+                float value=MyInput.GetAxisRaw(axisButton.joyAxis);
+                bool half = axisButton.joyAxisPositive ? value > 0.1f : value < -0.1f;
                 // An axis half acts as a button. Down or Up is set only on the frame the ±0.1
                 // threshold is crossed, and cleared on the frames after.
                 if (half != axisButton.joyAxisLastFrame)
@@ -448,15 +448,15 @@ public partial class GameInput
                 }
             }
             if (virtualKeyboardFocus < 0) {
-                int review= GetAxisVStepped();
+                int step= GetAxisVStepped();
                 // Horizontal steps move focus only when AllowHFocus is on. Right maps to next
                 // because the sign is flipped.
-                if (review==0 && focusHV) review=-GetAxisHStepped();
-                if (review>0) FocusPrevious();
-                else if (review<0) FocusNext();
+                if (step==0 && focusHV) step=-GetAxisHStepped();
+                if (step>0) FocusPrevious();
+                else if (step<0) FocusNext();
                 // In AutoOnThenStayOn, a real stick move that changes focus locks the mode to
                 // AlwaysOn when a controller is present.
-                if (review!=0 && (moveVertical.GetInt()!=0 || moveHorizontal.GetInt()!=0) && focusMode == FocusMode.AutoOnThenStayOn && AnyJoysticks()) focusMode = FocusMode.AlwaysOn;
+                if (step!=0 && (moveVertical.GetInt()!=0 || moveHorizontal.GetInt()!=0) && focusMode == FocusMode.AutoOnThenStayOn && AnyJoysticks()) focusMode = FocusMode.AlwaysOn;
             }
         }
         if (focus>=0) UnityEngine.GUI.FocusControl("F" + focus);
@@ -824,13 +824,13 @@ public partial class GameInput
         if (UnityEngine.GUIUtility.keyboardControl == 0) return text;
         UnityEngine.TextEditor te=UnityEngine.GUIUtility.GetStateObject(typeof(UnityEngine.TextEditor), UnityEngine.GUIUtility.keyboardControl) as UnityEngine.TextEditor;
         if (te == null) return text;
-        int write=GetAxisHStepped();
-        int review=-GetAxisVStepped();
+        int hStep=GetAxisHStepped();
+        int vStep=-GetAxisVStepped();
         // Stepping is only applied on Layout, so it moves once per frame. axisHStepped is cleared
         // so the same step cannot also move the focus ring.
         if (UnityEngine.Event.current.type != UnityEngine.EventType.Layout) {
-            write=0;
-            review=0;
+            hStep=0;
+            vStep=0;
         } else axisHStepped=0;
         System.Action backspace= delegate {
             int pos = te.pos;
@@ -843,8 +843,8 @@ public partial class GameInput
             }
         };
         if (virtualKeyboardFocus<0) {
-            if (write!=0) {
-                te.pos=te.pos+write;
+            if (hStep!=0) {
+                te.pos=te.pos+hStep;
                 te.selectPos=te.pos;
             }
             // Up and down leave the field for the previous or next control. In a multiline field
@@ -887,10 +887,10 @@ public partial class GameInput
         System.Func<UnityEngine.GUIStyle> keyStyle = delegate {
             bool ret = (virtualKeyboardFocus == last);
             if (ret) {
-                if (rowNum==3 && review>0) review=0;
-                if (rowNum==3 && review<0) review=-12;
-                else if (rowNum==2 && review>0) review=12;
-                else review*=11;
+                if (rowNum==3 && vStep>0) vStep=0;
+                if (rowNum==3 && vStep<0) vStep=-12;
+                else if (rowNum==2 && vStep>0) vStep=12;
+                else vStep*=11;
             }
             last++;
             return ret ? highlight : normal;
@@ -933,7 +933,7 @@ public partial class GameInput
             UnityEngine.GUILayout.EndHorizontal();
             rowNum++;
         }
-        virtualKeyboardFocus += write + review;
+        virtualKeyboardFocus += hStep + vStep;
         // Stepping before the first key closes the keyboard. Stepping past the last key stays on
         // it.
         if (virtualKeyboardFocus <= -1) emergencyExit();
@@ -1009,8 +1009,8 @@ public partial class GameInput
             // Held vertical input nudges the list when a flickable becomes current, at 30 per
             // step, with up scrolling back.
             if (f.active && !f.Focusing() && UnityEngine.Event.current.type == UnityEngine.EventType.Layout) {
-                int review=GetAxisV();
-                f.velocity+= new UnityEngine.Vector2(0,review*-30f);
+                int v=GetAxisV();
+                f.velocity+= new UnityEngine.Vector2(0,v*-30f);
             }
         }
     }
@@ -1069,10 +1069,10 @@ public partial class GameInput
             // the input to bind. Axes that idle deflected are skipped.
             for (KeyCode altKey = KeyCode.JoystickButton0; altKey <= KeyCode.JoystickButton19; altKey++) if (MyInput.GetKey(altKey)) { key=altKey; break; }
             for (int ji = 1; ji <= 10; ji++) {
-                string cname="JA" + ji;
-                float neg= MyInput.GetAxisRaw(cname);
-                if (neg<-0.1f && !normallyNegative.ContainsKey(cname)) { axis=cname; half=false; break; }
-                if (neg>0.1f && !normallyPositive.ContainsKey(cname)) { axis=cname; half=true; break; }
+                string axisName="JA" + ji;
+                float value= MyInput.GetAxisRaw(axisName);
+                if (value<-0.1f && !normallyNegative.ContainsKey(axisName)) { axis=axisName; half=false; break; }
+                if (value>0.1f && !normallyPositive.ContainsKey(axisName)) { axis=axisName; half=true; break; }
             }
         }
         foreach (System.Reflection.FieldInfo field in fields)

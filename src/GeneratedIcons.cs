@@ -13,9 +13,9 @@ public class GeneratedIcons : MonoBehaviour {
 	
 	void Awake () {
 		dict = new Dictionary<string, Texture2D>();
-		foreach (Texture2D up in icons)
-			if (up)
-				dict.Add(up.name, up);
+		foreach (Texture2D icon in icons)
+			if (icon)
+				dict.Add(icon.name, icon);
 	}
 	
 	/// <summary>

@@ -819,10 +819,10 @@ public class Shop : SpecialWalls
 				}
 			
 		    // Try to place item at specified locations, placing each at the next availabe location in order each time
-		    bool printed = false;
+		    bool placed = false;
 			// Starts from the first place that may still be free, since earlier places are filled
 			// in order.
-			for (int j=lastPlaced; !printed && j<places.Length; ++j)
+			for (int j=lastPlaced; !placed && j<places.Length; ++j)
 				{
 				// Try to add item here
 				if (!places[j].lastItemPlaced || places[j].lastItemPlaced.shopOwner != this)
@@ -836,12 +836,12 @@ public class Shop : SpecialWalls
 					// Only moves the start forward when the first free place was used, so skipped
 					// places are tried again for later items.
 					if (j==lastPlaced) ++lastPlaced;
-					printed = true;
+					placed = true;
 					}
 				}
 				// Items with no matching place go into the chest only when allowed; this assumes a
 				// chest exists.
-				if (!printed && fallbackStockToChest)
+				if (!placed && fallbackStockToChest)
 					{
 					var it = itype.GenerateInactive(room);
 					PrepareAsNewStock(it);
@@ -1188,9 +1188,9 @@ public class Shop : SpecialWalls
 			// Searches nested containers too, so goods hidden in bags are still found.
 			if (it.shopOwner == this)
 				r = Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Item), r, new Item[]{it}) as Item[];
-			Container it2 = it as Container;
-			if (it2)
-				r = Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Item), r, GetOwned(it2.inventory)) as Item[];
+			Container container = it as Container;
+			if (container)
+				r = Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Item), r, GetOwned(container.inventory)) as Item[];
 			}
 		return r;
 		}

@@ -212,21 +212,21 @@ public class SpawningWall : SpecialWalls {
 			UI.DoMessage(label, forceInteractFailMessage);
 		} else if (StartSpawning()) spawnTime = Player.creature.time;
 		else {
-			Item[] temp = null;
+			Item[] found = null;
 			// Loot is generated only once. Later interactions find nothing and fall through to
 			// interactMessage.
 			if (loot != null || spawn.loot != null) {
 				if (!looted) {
-					temp = new Item[0];
-					if (loot != null) temp = temp.Concat(InventorySpec.Generate(loot, room.rnd, room)).ToArray();
-					if (spawn.loot != null) temp = temp.Concat(InventorySpec.Generate(spawn.loot, room.rnd, room)).ToArray();
+					found = new Item[0];
+					if (loot != null) found = found.Concat(InventorySpec.Generate(loot, room.rnd, room)).ToArray();
+					if (spawn.loot != null) found = found.Concat(InventorySpec.Generate(spawn.loot, room.rnd, room)).ToArray();
 					looted = true;
 				}
 			}
-			if (temp != null && temp.Length > 0) {
+			if (found != null && found.Length > 0) {
 				Player.didInteract = true;
-				UI.DoQuickMessage("You find " + (temp.Length == 1 ? temp[0].LabelA() : "some items in the "+label) + "!");
-				foreach (var ii in temp) ii.DropNear(Player.creature);
+				UI.DoQuickMessage("You find " + (found.Length == 1 ? found[0].LabelA() : "some items in the "+label) + "!");
+				foreach (var it in found) it.DropNear(Player.creature);
 			} else if (!string.IsNullOrEmpty(interactMessage)) UI.DoQuickMessage(interactMessage);
 		}
 	}

@@ -83,8 +83,8 @@ public class ValveTap : Interactive {
 		if ( clickToToggleForce )
 			clickToToggleForce.enabled = on;
 		else if ( clickToToggle ) {
-			AnimationState base_ = clickToToggle[clickToToggle.clip.name];
-			base_.speed = Mathf.Lerp( base_.speed, spinSpeed, Time.deltaTime );
+			AnimationState state = clickToToggle[clickToToggle.clip.name];
+			state.speed = Mathf.Lerp( state.speed, spinSpeed, Time.deltaTime );
 		}
 		if ( pressureGaugeNeedle )
 			pressureGaugeNeedle.transform.localRotation = Quaternion.Slerp( pressureGaugeNeedle.transform.localRotation, Quaternion.Slerp( pressureGaugeNeedleMin, pressureGaugeNeedleMax, power ), Time.deltaTime*2f );
