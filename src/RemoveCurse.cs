@@ -69,7 +69,6 @@ public class RemoveCurse : EffectFunctions
 			
 			foreach(Item ci in toCheck)
 			{
-				var rlabel = ci.LabelX();
 				ci.bucKnown = true;
 				ci.Uncurse();
 				if(absorb)
